@@ -1,0 +1,11 @@
+namespace ZalnoMex.Objects;
+
+/// <summary>
+/// Holds paired A and J values for a grid field.
+/// </summary>
+public abstract class BabRasterFeld
+{
+  public decimal A { get; set; }
+
+  public decimal J { get; set; }
+}
