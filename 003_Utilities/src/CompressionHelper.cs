@@ -25,7 +25,7 @@ public static class CompressionHelper
             if (encoded <= 0)
                 return Array.Empty<byte>();
 
-            return buffer[..encoded];
+            return buffer.AsSpan(0, encoded).ToArray();
         }
 
         using var ms = new MemoryStream();
@@ -33,7 +33,7 @@ public static class CompressionHelper
         // flushed into the memory stream.
         using (var stream = Compress(ms, type))
         {
-            stream.Write(data);
+            stream.Write(data.ToArray(), 0, data.Length);
         }
         return ms.ToArray();
     }
@@ -90,6 +90,6 @@ public static class CompressionHelper
 
         stream.Position -= total;
 
-        return buffer[..total];
+        return buffer.Take(total);
     }
 }

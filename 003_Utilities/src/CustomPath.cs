@@ -59,7 +59,7 @@ public record CustomPath : ICustomPath
 
         if (!fileSystem.Path.HasExtension(imp))
         {
-            if (!imp.EndsWith(_fileSystem.Path.DirectorySeparatorChar.ToString()))
+            if (!_path.EndsWith(_fileSystem.Path.DirectorySeparatorChar.ToString()))
             {
                 _path += fileSystem.Path.DirectorySeparatorChar.ToString();
             }
@@ -128,7 +128,7 @@ public record CustomPath : ICustomPath
 
     public List<string> Parts { get { return cn; } }
 
-    public string PathWithoutSlash { get { return string.Join(_fileSystem.Path.DirectorySeparatorChar, Parts); } }
+    public string PathWithoutSlash { get { return string.Join(_fileSystem.Path.DirectorySeparatorChar.ToString(), Parts); } }
 
     public static bool operator ==(CustomPath left, string right)
     {
@@ -142,7 +142,7 @@ public record CustomPath : ICustomPath
         return !left.Path.Equals(right);
     }
 
-    public ICustomPath this[Range range] { get { return _pathService.Create(Parts.ToArray()[range]); } }
+    public ICustomPath this[Range range] { get { var (offset, length) = range.GetOffsetAndLength(Parts.Count); return _pathService.Create(Parts.Skip(offset).Take(length).ToArray()); } }
 
     public ICustomPath Append(params string[] path)
     {
@@ -218,7 +218,7 @@ public record CustomPath : ICustomPath
     {
         if (FileExists())
         {
-            return await _fileSystem.File.ReadAllBytesAsync(Path).ConfigureAwait(false);
+            return await Task.FromResult(_fileSystem.File.ReadAllBytes(Path)).ConfigureAwait(false);
         }
         return [];
     }
@@ -230,7 +230,7 @@ public record CustomPath : ICustomPath
         {
             return;
         }
-        await _fileSystem.File.WriteAllBytesAsync(Path, bytes).ConfigureAwait(false);
+        await Task.Run(() => _fileSystem.File.WriteAllBytes(Path, bytes)).ConfigureAwait(false);
     }
 
     public override string ToString()
@@ -262,7 +262,7 @@ public record CustomPath : ICustomPath
         if (!IsFile()) { return 0; }
         if (!FileExists()) { return 0; }
 
-        return _fileSystem.FileInfo.FromFileName(Path).Length;
+        return _fileSystem.FileInfo.New(Path).Length;
     }
 
     public Encoding? DetectFileEncoding()
@@ -314,7 +314,8 @@ public record CustomPath : ICustomPath
             return;
         }
 
-        await stream.WriteAsync(remoteFile.ReadAllBytes().AsMemory());
+        var bytes = remoteFile.ReadAllBytes();
+        await stream.WriteAsync(bytes, 0, bytes.Length);
     }
 
 
@@ -408,7 +409,7 @@ public record CustomPath : ICustomPath
     {
         if (FileExists())
         {
-            return await _fileSystem.File.ReadAllTextAsync(Path).ConfigureAwait(false);
+            return await Task.FromResult(_fileSystem.File.ReadAllText(Path)).ConfigureAwait(false);
         }
         else
         {
@@ -422,7 +423,7 @@ public record CustomPath : ICustomPath
         enc ??= Encoding.Default;
         if (FileExists())
         {
-            var content = await _fileSystem.File.ReadAllLinesAsync(Path, enc).ConfigureAwait(false);
+            var content = await Task.FromResult(_fileSystem.File.ReadAllLines(Path, enc)).ConfigureAwait(false);
             return content.ToList();
         }
         else
@@ -435,7 +436,7 @@ public record CustomPath : ICustomPath
     {
         if (IsFile())
         {
-            await _fileSystem.File.WriteAllLinesAsync(Path, content, enc ?? System.Text.Encoding.Default).ConfigureAwait(false);
+            await Task.Run(() => _fileSystem.File.WriteAllLines(Path, content, enc ?? System.Text.Encoding.Default)).ConfigureAwait(false);
         }
 
         return this;
@@ -445,7 +446,7 @@ public record CustomPath : ICustomPath
     {
         if (IsFile())
         {
-            await _fileSystem.File.WriteAllTextAsync(Path, content, enc ?? System.Text.Encoding.Default).ConfigureAwait(false);
+            await Task.Run(() => _fileSystem.File.WriteAllText(Path, content, enc ?? System.Text.Encoding.Default)).ConfigureAwait(false);
         }
 
         return this;
@@ -454,6 +455,9 @@ public record CustomPath : ICustomPath
 
     public ICustomPath StartProcess(string? exe = null)
     {
+        // Mono on Linux can't shell-open a document (it tries to run the file itself), so there the
+        // desktop's opener xdg-open starts it.
+        exe ??= System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows) ? null : "xdg-open";
         if (IsFile() && FileExists())
         {
             // Shell execution opens the file with the program associated with its type.
@@ -478,7 +482,7 @@ public record CustomPath : ICustomPath
         }
         if (IsDirectory() && DirExists())
         {
-            Process.Start(new ProcessStartInfo(Path) { UseShellExecute = true });
+            Process.Start(exe is null ? new ProcessStartInfo(Path) { UseShellExecute = true } : new ProcessStartInfo(exe, "\"" + Path + "\""));
         }
 
         return this;

@@ -53,7 +53,7 @@ public class FinanzamtsDaten
                 {
                     // Groups 2 to 6 are all kept, so Tage always has five items and unused
                     // optional groups are empty strings.
-                    yield return new Oeffnungszeit() { Stelle = match.Groups[1].Value.Trim(':'), Tage = match.Groups.Skip<Group>(2).Select(x => x.Value).ToArray() };
+                    yield return new Oeffnungszeit() { Stelle = match.Groups[1].Value.Trim(':'), Tage = match.Groups.Cast<Group>().Skip(2).Select(x => x.Value).ToArray() };
                 }
             }
         }
@@ -71,7 +71,7 @@ public class Oeffnungszeit
         // including empty ones.
         if (Tage.Length == 0)
             return Stelle;
-        return string.Join('\n', Tage);
+        return string.Join("\n", Tage);
     }
 }
 

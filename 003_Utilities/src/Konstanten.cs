@@ -1,5 +1,5 @@
 using Flurl;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using NodaTime;
 
 namespace Utilities;
@@ -45,8 +45,8 @@ public static class Konstanten
     /// Each read returns a new Font instance, so callers can change size or style without affecting
     /// other users.
     /// </summary>
-    public static MigraDoc.DocumentObjectModel.Font DefaultPrintFont  => new(FontName, 10);
-    public static MigraDoc.DocumentObjectModel.Font BigBoldPrintFont  => new(FontName, 14) { Bold = true };
+    public static MigraDocCore.DocumentObjectModel.Font DefaultPrintFont  => new(FontName, 10);
+    public static MigraDocCore.DocumentObjectModel.Font BigBoldPrintFont  => new(FontName, 14) { Bold = true };
     public static Unit                              DefaulTableLineWidth => 1;
     private static string                             FontName             => "Consolas";
 

@@ -3,7 +3,7 @@
 using BaseForms;
 using BaseForms.Services;
 using ZalnoMex.Auswertung.Print;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using Serilog;
 using Utilities.Extension;
 using Utilities.Interfaces;

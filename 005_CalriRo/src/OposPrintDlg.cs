@@ -4,7 +4,7 @@ using BaseForms;
 using ZalnoMex.Auswertung.Print;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using NodaTime;
 using System.ComponentModel;
 using Utilities;

@@ -6,8 +6,8 @@ using System.Threading.Tasks;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
 using System.Security.Cryptography;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.Rendering;
 using MigraDoc.RtfRendering;
 using Newtonsoft.Json;
 using PdfSharpCore.Pdf;
@@ -116,13 +116,13 @@ public static class Extensions
     /// </summary>
     /// <param name="doc"></param>
     /// <param name="path"></param>
-    public static async Task RenderTo(this MigraDoc.DocumentObjectModel.Document doc, ICustomPath path)
+    public static async Task RenderTo(this MigraDocCore.DocumentObjectModel.Document doc, ICustomPath path)
     {
         if (path.IsEmpty()) return;
         // The file type comes only from the extension suffix; any other extension writes nothing.
         if (path.Extension.EndsWith("pdf"))
         {
-            var renderer = new PdfDocumentRenderer(doc, false);
+            var renderer = new PdfDocumentRenderer(false) { Document = doc };
             renderer.RenderDocument();
             renderer.Save(path.ToString());
             path.StartProcess();
@@ -162,7 +162,7 @@ public static class Extensions
     /// <param name="pdf"></param>
     /// <param name="pageToRender"></param>
     /// <returns></returns>
-    public static string RenderToBase64(this MigraDoc.DocumentObjectModel.Document doc, bool pdf,
+    public static string RenderToBase64(this MigraDocCore.DocumentObjectModel.Document doc, bool pdf,
         int? pageToRender = null)
     {
         if (pdf)
@@ -170,7 +170,7 @@ public static class Extensions
             using var ms = new System.IO.MemoryStream();
             // The second argument is the unicode flag of the PDF renderer; the file output above
             // passes false.
-            var renderer = new PdfDocumentRenderer(doc, true);
+            var renderer = new PdfDocumentRenderer(true) { Document = doc };
             renderer.RenderDocument();
             renderer.Save(ms, true);
             var datafile = ms.ToArray();
@@ -283,13 +283,13 @@ public static class Extensions
 
     public static async Task<byte[]> ReadFullyAsync(this System.IO.Stream input, IncrementProgress? progress = null)
     {
-        await using var ms = new System.IO.MemoryStream();
+        using var ms = new System.IO.MemoryStream();
         if (progress is null)
 
             await input.CopyToAsync(ms);
         else
             await input.CopyToAsync(ms, progress);
-        await input.DisposeAsync();
+        input.Dispose();
         return ms.ToArray();
     }
 

@@ -8,11 +8,11 @@ namespace Utilities.Extension
         /// </summary>
         public static async Task CopyToAsync(this Stream source, Stream destination, IncrementProgress progress, int bufferSize = 4096, CancellationToken cancellationToken = default)
         {
-            Memory<byte> buffer = new(new byte[bufferSize]);
+            var buffer = new byte[bufferSize];
             int bytesRead;
-            while ((bytesRead = await source.ReadAsync(buffer, cancellationToken)) > 0)
+            while ((bytesRead = await source.ReadAsync(buffer, 0, buffer.Length, cancellationToken)) > 0)
             {
-                await destination.WriteAsync(buffer[0..(bytesRead - 0)], cancellationToken);
+                await destination.WriteAsync(buffer, 0, bytesRead, cancellationToken);
                 // Checked after each write, so a cancelled copy may already have written the
                 // latest chunk.
                 cancellationToken.ThrowIfCancellationRequested();
@@ -26,13 +26,13 @@ namespace Utilities.Extension
             // a shorter stream leaves trailing zero bytes.
             var destination = new byte[source.Length];
 
-            Memory<byte> buffer = new(new byte[bufferSize]);
+            var buffer = new byte[bufferSize];
 
             int totalBytes = 0;
             int bytesRead;
-            while ((bytesRead = await source.ReadAsync(buffer, cancellationToken)) > 0)
+            while ((bytesRead = await source.ReadAsync(buffer, 0, buffer.Length, cancellationToken)) > 0)
             {
-                buffer[0..(bytesRead - 0)].CopyTo(destination.AsMemory(totalBytes, bytesRead));
+                Array.Copy(buffer, 0, destination, totalBytes, bytesRead);
                 cancellationToken.ThrowIfCancellationRequested();
                 totalBytes += bytesRead;
                 progress?.Report(bytesRead);
@@ -40,7 +40,7 @@ namespace Utilities.Extension
             // Disposal happens only after a full read; if reading throws or is cancelled, the
             // stream stays open.
             if (!keepOpen)
-                await source.DisposeAsync();
+                source.Dispose();
 
             return destination;
         }

@@ -6,7 +6,7 @@ using ZalnoMex.Auswertung.Print;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using Newtonsoft.Json;
 using Utilities;
 using Utilities.Extension;

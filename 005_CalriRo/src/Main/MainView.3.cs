@@ -37,7 +37,7 @@ using CalriRo.Settings;
 using CalriRo.Stammdaten;
 using CalriRo.Ust;
 using CalriRo.Services;
-using MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Shapes;
 using MoreLinq;
 using NodaTime;
 using SimpleInjector;

@@ -1,8 +1,8 @@
 using ZalnoMex.Auswertung.Static;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Utilities.Extension;
 using Utilities;
 

@@ -6,7 +6,7 @@ using static Utilities.Results.Result;
 
 namespace ZalnoMex.Auswertung.Print;
 
-using BaseObjects; using Builder; using Builder.Objects; using Interfaces; using MigraDoc.DocumentObjectModel; using MigraDoc.DocumentObjectModel.Tables;
+using BaseObjects; using Builder; using Builder.Objects; using Interfaces; using MigraDocCore.DocumentObjectModel; using MigraDocCore.DocumentObjectModel.Tables;
 
 public class PrintGuVService
 {

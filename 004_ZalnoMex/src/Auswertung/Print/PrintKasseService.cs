@@ -1,7 +1,7 @@
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Utilities;
 using Utilities.Extension;
 using Utilities.Results;

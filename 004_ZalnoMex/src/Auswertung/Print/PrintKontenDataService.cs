@@ -1,6 +1,6 @@
 using ZalnoMex.Interfaces;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Utilities;
 using Utilities.Extension;
 using Utilities.Results;

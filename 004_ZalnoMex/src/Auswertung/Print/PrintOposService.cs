@@ -1,14 +1,14 @@
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 
 using Utilities.Extension;
 using Utilities.Results;
 using Utilities.Interfaces;
 
-using Row = MigraDoc.DocumentObjectModel.Tables.Row;
+using Row = MigraDocCore.DocumentObjectModel.Tables.Row;
 
 namespace ZalnoMex.Auswertung.Print;
 public class PrintOposService
@@ -282,7 +282,7 @@ public class PrintOposService
         return table;
     }
 
-    private void GetOposTable(Fst fst, MigraDoc.DocumentObjectModel.Tables.Table tab, bool mitGgk)
+    private void GetOposTable(Fst fst, MigraDocCore.DocumentObjectModel.Tables.Table tab, bool mitGgk)
     {
         // Account column widths follow the number of account digits: with Stellen 7 the first
         // column is 1.34 cm and the second 3.76 cm, so together they stay at 5.1 cm.

@@ -5,18 +5,18 @@ using System.Threading.Tasks;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Utilities;
 using Utilities.Extension;
 using Utilities.Helper;
 using Utilities.Results;
-using Color = MigraDoc.DocumentObjectModel.Color;
-using Document = MigraDoc.DocumentObjectModel.Document;
-using Font = MigraDoc.DocumentObjectModel.Font;
-using Orientation = MigraDoc.DocumentObjectModel.Orientation;
-using Table = MigraDoc.DocumentObjectModel.Tables.Table;
-using Unit = MigraDoc.DocumentObjectModel.Unit;
+using Color = MigraDocCore.DocumentObjectModel.Color;
+using Document = MigraDocCore.DocumentObjectModel.Document;
+using Font = MigraDocCore.DocumentObjectModel.Font;
+using Orientation = MigraDocCore.DocumentObjectModel.Orientation;
+using Table = MigraDocCore.DocumentObjectModel.Tables.Table;
+using Unit = MigraDocCore.DocumentObjectModel.Unit;
 
 namespace ZalnoMex.Auswertung.Print
 {

@@ -2,8 +2,8 @@ using Humanizer;
 using ZalnoMex.Auswertung.Builder;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Utilities;
 using Utilities.Extension;
 using Utilities.Results;
@@ -53,10 +53,10 @@ public class PrintUstvaService
         table.AddColumn("10cm").CenterAlignment();
         table.AddColumn("3.5cm").RightAlignment();
         var row = table.AddRow();
-        row[0].Format.LeftIndent = MigraDoc.DocumentObjectModel.Unit.FromMillimeter(3);
+        row[0].Format.LeftIndent = MigraDocCore.DocumentObjectModel.Unit.FromMillimeter(3);
         row[0].AddParagraph(fst.SelectedNr + " " + fst.MandantenAdresse.Name);
         row[1].AddParagraph("USTVA-KONTENNACHWEIS");
-        row[0].Format.RightIndent = MigraDoc.DocumentObjectModel.Unit.FromMillimeter(3);
+        row[0].Format.RightIndent = MigraDocCore.DocumentObjectModel.Unit.FromMillimeter(3);
         row[2].AddParagraph(zeitraum.ToString());
         row.Borders.Bottom.Width = 1;
 
@@ -94,7 +94,7 @@ public class PrintUstvaService
             else
             {
                 var hRow2 = table.AddRow();
-                hRow2[0].Format.LeftIndent = MigraDoc.DocumentObjectModel.Unit.FromMillimeter(8);
+                hRow2[0].Format.LeftIndent = MigraDocCore.DocumentObjectModel.Unit.FromMillimeter(8);
                 hRow2[0].AddParagraph(posten.Text);
                 // A posting line follows, so the current heading keeps its place even if a later
                 // heading follows.
@@ -108,7 +108,7 @@ public class PrintUstvaService
                     // printed.
                     var cells = row2.AddCells(k.Nr + "  " + (await _kontenService.GetKto(k.Nr).ConfigureAwait(false))?.Text,
                         k.Umsatz.Geld(), k.Steuer.Geld());
-                    cells[0].Format.LeftIndent = MigraDoc.DocumentObjectModel.Unit.FromMillimeter(12);
+                    cells[0].Format.LeftIndent = MigraDocCore.DocumentObjectModel.Unit.FromMillimeter(12);
                 }
                 // The line with tax key 83 closes the list. The balance row is printed right after
                 // it, framed top and bottom.

@@ -1,0 +1,7 @@
+namespace Utilities.Interfaces;
+
+public interface IMainPathService
+{
+    string Get();
+    void Set(string path);
+}

@@ -1,0 +1,151 @@
+using System.IO.Abstractions;
+using System.Text;
+using MigraDocCore.DocumentObjectModel;
+using NodaTime;
+using ProtoBuf;
+using Serilog;
+using Utilities;
+using Utilities.Enums;
+using Utilities.Extension;
+using Utilities.Interfaces;
+using Utilities.Results;
+using Utilities.Services;
+
+namespace CalriRo.Tests;
+
+/// <summary>
+/// A main folder of the test's own choosing (the program takes it from the registry).
+/// </summary>
+public sealed class TestMainPath(string dir) : IMainPathService
+{
+    public string Get() => dir;
+    public void Set(string path) { }
+}
+
+[ProtoContract]
+public record ProtoRow([property: ProtoMember(1)] string Name, [property: ProtoMember(2)] decimal Betrag)
+{
+    private ProtoRow() : this("", 0) { }
+}
+
+public class UtilitiesTests
+{
+    internal static IPathService NewPathService(out string dir)
+    {
+        dir = Path.Combine(Path.GetTempPath(), "calriro-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return new PathService(new TestMainPath(dir), new FileSystem(), new LoggerConfiguration().CreateLogger());
+    }
+
+    [Fact]
+    public void CustomPath_TellsFilesFromFolders_AndBuildsNames()
+    {
+        var ps = NewPathService(out var dir);
+        var file = ps.Create(dir, "Mandanten", "1", "bsp2019.dat");
+        Assert.True(file.IsFile());
+        Assert.Equal(".dat", file.Extension);
+        Assert.Equal("bsp2019", file.FilenameWithouExtension);
+        Assert.True(file.Directory.IsDirectory());
+        Assert.EndsWith("1" + Path.DirectorySeparatorChar, file.Directory.Path);
+        Assert.Equal(Path.Combine("1", "bsp2019.dat"), file[^2..].Path);
+        Assert.Equal("scan10.txt", ps.Create(dir, "scan09.txt").IncreaseInd().Filename);
+        Assert.Equal("report1.pdf", ps.Create(dir, "report.pdf").IncreaseInd().Filename);
+        Assert.True(ps.Create("").IsEmpty());
+        Assert.Equal("Mandanten" + Path.DirectorySeparatorChar, new PathService(new TestMainPath(""), new FileSystem(), Log.Logger).MandantenPfad.Path);
+    }
+
+    [Fact]
+    public async Task ProtoSave_ThenLoad_GivesTheSameData_AndBrokenFileThrowsUnlessSilent()
+    {
+        var ps = NewPathService(out var dir);
+        var path = ps.Create(dir, "daten.dat");
+        var rows = new List<ProtoRow> { new("Kasse", 12.5M), new("Bank", -3M) };
+
+        Assert.True((await path.ProtoSaveAsync(rows)).Success);
+        Assert.False(path.ChangeExtension(".dat$").FileExists());
+        Assert.Equal(rows, await path.ProtoLoadAsync<List<ProtoRow>>());
+
+        await path.WriteAllBytesAsync([0x04, 0x22, 0x4D, 0x18, 1, 2, 3]);
+        await Assert.ThrowsAsync<Exception>(() => path.ProtoLoadAsync<List<ProtoRow>>());
+        Assert.Empty(await path.ProtoLoadAsync<List<ProtoRow>>(silent: true));
+    }
+
+    [Fact]
+    public void Result_OkFailBindAndConversions()
+    {
+        Result<int> fromFail = Result.Fail<string>("kaputt");
+        Assert.False(fromFail.Success);
+        Assert.Equal("kaputt", fromFail.Error);
+
+        Assert.Equal(4, Result.Ok(2).Bind(x => x * 2).Value);
+        Assert.Equal("nein", Result.Ok(2).Bind(_ => Result<int>.Fail("nein")).Bind(x => x + 1).Error);
+        Assert.Equal(7, Result<int>.Fail("x").IfNone(7));
+
+        Assert.Equal("zweiter", Result.Combine(Result.Ok(), Result.Fail("zweiter"), Result.Fail("dritter")).Error);
+        Assert.True(Result.Combine(Result.Ok(), Result.FailIf(false, "nie")).Success);
+
+        ResultWithFocus<object> focus = Result.Fail(("Konto fehlt", InputFields.Konto));
+        Assert.Equal(("Konto fehlt", InputFields.Konto), (focus.Error.EMessage, focus.ToFocus));
+        ResultWithFocus<object> plain = Result.Fail("ohne Feld");
+        Assert.Equal(InputFields.None, plain.ToFocus);
+
+        ResultBase<int, (string, string)> failed = Result.Fail(("Text", "Titel"));
+        ResultBase<int, (string, string)> ok = Result.Ok(5);
+        Assert.Equal(("Text", "Titel"), failed.Error);
+        Assert.Equal(5, ok.Value);
+    }
+
+    [Fact]
+    public void GermanDatesAndAmounts_AreParsedAndFormatted()
+    {
+        Assert.Equal(new LocalDate(2024, 3, 15), DatumFkt.GetDateTime(15032024));
+        Assert.Equal(new LocalDate(DateTime.Now.Year, 3, 15), DatumFkt.GetDateTime(1503));
+        Assert.Equal(Konstanten.MinDate, DatumFkt.GetDateTime(31022024));
+        Assert.Equal(3, DatumFkt.GetMonateZwischen(new LocalDate(2024, 1, 31), new LocalDate(2024, 3, 1)));
+
+        Assert.Equal(1234.56M, "1.234,56".ToDecimal());
+        Assert.Equal(0M, "abc".ToDecimal());
+        Assert.Equal(-12L, ((object)"-12").ToInt64());
+        Assert.Equal("1.234,50", 1234.5M.Geld0());
+        Assert.Equal("1234.50", 1234.5M.Geld0(international: true));
+        Assert.Equal("", 0M.Geld());
+        Assert.Equal("H 5,00", (-5M).FormatSollHaben());
+        Assert.Equal(19M, 100M.CalcPercent(1900));
+
+        var conv = new CsvDecimalConverter();
+        Assert.Equal(1234.5M, conv.ConvertFromString("1234,50", null, null));
+        Assert.Equal("1234,50", conv.ConvertToString(1234.5M, null, null));
+
+        Assert.Equal("45", "12345".SubstringSafe(-2));
+        Assert.Equal("1234", "12345".SubstringSafe(0, -1));
+        Assert.Equal("", "12".SubstringSafe(5));
+    }
+
+    [Fact]
+    public void Compression_RoundTrips_AndPassesPlainDataThrough()
+    {
+        var data = Encoding.UTF8.GetBytes(string.Concat(Enumerable.Repeat("Buchung 4711 Kasse an Erlöse; ", 50)));
+        using var ms = new MemoryStream();
+        using (var s = CompressionHelper.Compress(ms, CompressionHelper.SerializationType.GZip))
+            s.Write(data, 0, data.Length);
+        Assert.Equal(data, CompressionHelper.Decompress(ms.ToArray()));
+        Assert.Equal(data, CompressionHelper.Decompress(data));
+    }
+
+    [Fact]
+    public async Task Document_RenderTo_WritesPdfAndRtf()
+    {
+        var ps = NewPathService(out var dir);
+        var doc = new Document();
+        doc.AddSection().AddParagraph("Summen- und Saldenliste 1200 Bank 1.234,56 €");
+        var pdf = ps.Create(dir, "liste.pdf");
+        var rtf = ps.Create(dir, "liste.rtf");
+        await doc.RenderTo(pdf);
+        await doc.RenderTo(rtf);
+        Assert.StartsWith("%PDF", Encoding.ASCII.GetString(await pdf.ReadAllBytesAsync()));
+        var text = Encoding.GetEncoding(1252).GetString(await rtf.ReadAllBytesAsync());
+        Assert.StartsWith("{\\rtf1", text);
+        Assert.Contains("1.234,56}", text);
+        Assert.Contains("\\'80", text);
+    }
+}
