@@ -82,6 +82,14 @@ public class Result<T>
     public async Task<Result<T>> OrAsync(Func<Task<Result<T>>> func) => Success ? this : await func();
 
     public T IfNone(T value) => Success ? Value : value;
+    public T ValueOrDefault => Success ? Value : default;
+    public TS Match<TS>(Func<T, TS> some, TS none) => Success ? some(Value) : none;
+
+    public void OnSuccess(Action<T> action)
+    {
+        if (Success)
+            action(Value);
+    }
 
     public async Task OnSuccessAsync(Func<T, Task> func)
     {
