@@ -5,7 +5,7 @@ namespace ZalnoMex
       /// <summary>
         /// Anlageverzeichnis für EÜR
         /// </summary>
-        [ProtoContract]
+        [ProtoContract(SkipConstructor = true)]
       public sealed class AvEuer
       {
         /// <summary>

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Utilities.Enums;
+using Utilities.Extension;
 
 namespace ZalnoMex
 {

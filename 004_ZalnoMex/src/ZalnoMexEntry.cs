@@ -4,11 +4,6 @@ using Humanizer;
 using MessagePack;
 using MessagePack.Resolvers;
 using ZalnoMex.BaseObjects;
-using ZalnoMex.BaseObjects.Anlage;
-using ZalnoMex.BaseObjects.FiBu;
-using ZalnoMex.BaseObjects.Kostenrechnung;
-using ZalnoMex.BaseObjects.Options;
-using ZalnoMex.Enums;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
 using MongoDB.Bson;
@@ -19,11 +14,9 @@ using MongoDB.Bson.Serialization.Serializers;
 using NodaTime;
 using NodaTime.Extensions;
 using Utilities;
-using Utilities.Datei;
 using Utilities.Enums;
 using Utilities.Extension;
 using Utilities.Interfaces;
-using Utilities.Options;
 using Utilities.Results;
 using StringExtension = Utilities.Extension.StringExtension;
 
@@ -127,7 +120,7 @@ public class Fibu : IFibu
                     var newAdr = await _kontenService.GetKontoAdresse(pKto).ConfigureAwait(false);
                     // An address without a VAT ID yields an empty string, not null, so
                     // NormalizedUstId always sees a string.
-                    newBu.UstId = newAdr?.UstId ?? "";
+                    newBu = newBu with { UstId = newAdr?.UstId ?? "" };
                     bu = newBu;
                 }
                 catch

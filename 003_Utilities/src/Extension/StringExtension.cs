@@ -1,4 +1,6 @@
+using System.Drawing;
 using System.Globalization;
+using System.Text;
 
 namespace Utilities.Extension;
 
@@ -45,10 +47,11 @@ public static class StringExtension
     public static ulong ToULong(this string s) => (ulong)Math.Max(0, s.ToInt64());
 
     /// <summary>
-    /// German amount text ("1.234,56", "-0,5") to a decimal; anything else gives 0.
+    /// German amount text ("1.234,56", "-0,5"), or one in the given culture, to a decimal; anything
+    /// else gives 0.
     /// </summary>
-    public static decimal ToDecimal(this string s) =>
-        decimal.TryParse(s?.Trim(), NumberStyles.Number, Konstanten.CultureInfo, out var d) ? d : 0M;
+    public static decimal ToDecimal(this string s, CultureInfo culture = null) =>
+        decimal.TryParse(s?.Trim(), NumberStyles.Number, culture ?? Konstanten.CultureInfo, out var d) ? d : 0M;
 
     public static string ToBase64(byte[] bytes) => Convert.ToBase64String(bytes);
 
@@ -58,6 +61,88 @@ public static class StringExtension
         stream.CopyTo(ms);
         return ms.ToArray();
     }
+
+    /// <summary>
+    /// True when every character of s is one of allowed (an empty s too).
+    /// </summary>
+    public static bool ConsistsOf(this string s, string allowed) => (s ?? "").All(allowed.Contains);
+
+    /// <summary>
+    /// True for a non-empty text of digits only.
+    /// </summary>
+    public static bool ContainsOnlyNumbers(this string s) => !string.IsNullOrEmpty(s) && s.All(char.IsDigit);
+
+    /// <summary>
+    /// Removes every character that is one of chars.
+    /// </summary>
+    public static string RemoveAll(this string s, string chars) => new((s ?? "").Where(c => !chars.Contains(c)).ToArray());
+
+    /// <summary>
+    /// Keeps only the allowed characters; letters are compared without case, so "abc" keeps "A" too.
+    /// </summary>
+    public static string RemoveAllBut(this string s, string allowed) =>
+        new((s ?? "").Where(c => allowed.Contains(c) || allowed.Contains(char.ToLowerInvariant(c))).ToArray());
+
+    /// <summary>
+    /// Writes umlauts and ß as they are written without them (ä -> ae, ß -> ss).
+    /// </summary>
+    public static string ConvertInternational(this string s)
+    {
+        var sb = new StringBuilder();
+        foreach (var c in s ?? "")
+            sb.Append(Konstanten.UmlauteReplacement.TryGetValue(c, out var r) ? r : c.ToString());
+        return sb.ToString();
+    }
+
+    /// <summary>
+    /// Text for an XML element: umlauts converted when international is set, cut to maxLength
+    /// characters, then the XML special characters escaped.
+    /// </summary>
+    public static string ToXml(this string s, bool international, int maxLength)
+    {
+        s ??= "";
+        if (international)
+            s = s.ConvertInternational();
+        s = s.SubstringSafe(0, maxLength);
+        var sb = new StringBuilder();
+        foreach (var c in s)
+            sb.Append(Konstanten.XmlReplacements.TryGetValue(c, out var r) ? r : c.ToString());
+        return sb.ToString();
+    }
+
+    /// <summary>
+    /// Content of the first &lt;tag&gt;...&lt;/tag&gt; element in s (tag with or without the angle
+    /// brackets); "" when there is none.
+    /// </summary>
+    public static string GetXmlTag(this string s, string tag)
+    {
+        tag = tag.Trim('<', '>');
+        var start = (s ?? "").IndexOf("<" + tag + ">", StringComparison.Ordinal);
+        if (start < 0)
+            return "";
+        start += tag.Length + 2;
+        var end = s.IndexOf("</" + tag + ">", start, StringComparison.Ordinal);
+        return end < 0 ? "" : s.Substring(start, end - start);
+    }
+
+    /// <summary>
+    /// Base64 of the text's UTF-8 bytes.
+    /// </summary>
+    public static string ToBase64(this string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s ?? ""));
+
+    /// <summary>
+    /// Printed width of the text in the font, in tenths of a millimetre.
+    /// </summary>
+    public static int GetGdiLength(this string s, string fontName, float size)
+    {
+        using var bmp = new Bitmap(1, 1);
+        using var g = Graphics.FromImage(bmp);
+        using var font = new Font(fontName, size);
+        g.PageUnit = GraphicsUnit.Millimeter;
+        return (int)Math.Round(g.MeasureString(s ?? "", font).Width * 10);
+    }
+
+    public static byte ToByte(this bool b) => b ? (byte)1 : (byte)0;
 
     /// <summary>
     /// Lets "foreach (var (key, value) in dictionary)" compile on net48.

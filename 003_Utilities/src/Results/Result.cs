@@ -70,6 +70,7 @@ public class Result<T>
     public Result<TS> Bind<TS>(Func<T, TS> func) => Success ? Result<TS>.Ok(func(Value)) : Result<TS>.Fail(Error);
     public Result Bind(Func<T, Result> func) => Success ? func(Value) : Result.Fail(Error);
     public async Task<Result> BindAsync(Func<T, Task<Result>> func) => Success ? await func(Value) : Result.Fail(Error);
+    public async Task<Result<TS>> BindAsync<TS>(Func<T, Task<Result<TS>>> func) => Success ? await func(Value) : Result<TS>.Fail(Error);
 
     public async Task BiBindAsync(Func<T, Task> success, Action<string> error)
     {

@@ -36,37 +36,38 @@ namespace ZalnoMex.BaseObjects
             this.zweck = "";
         }
 
-        /// <summary>
-        /// These numbers are the wire tags in stored data, so renumbering or reusing one breaks
-        /// reading anything already serialized.
-        /// </summary>
-        [ProtoMember(1)]
         public string Inhaber => this.inhaber;
 
-        [ProtoMember(2)]
         public string BankName => this.bankName;
 
-        [ProtoMember(3)]
         public string Blz => this.blz;
 
-        [ProtoMember(4)]
         public string KtoNr => this.ktoNr;
 
-        [ProtoMember(5)]
         public string Zweck => this.zweck;
 
-        [ProtoMember(6)]
         public string Bic => this.bic;
 
-        [ProtoMember(7)]
         public string Iban => this.iban;
 
+        /// <summary>
+        /// These numbers are the wire tags in stored data, so renumbering or reusing one breaks
+        /// reading anything already serialized. They sit on the fields, which protobuf-net can
+        /// set; the properties have no setter.
+        /// </summary>
+        [ProtoMember(1)]
         private readonly string inhaber;
+        [ProtoMember(2)]
         private readonly string bankName;
+        [ProtoMember(3)]
         private readonly string blz;
+        [ProtoMember(4)]
         private readonly string ktoNr;
+        [ProtoMember(5)]
         private readonly string zweck;
+        [ProtoMember(6)]
         private readonly string bic;
+        [ProtoMember(7)]
         private readonly string iban;
     }
 

@@ -424,7 +424,7 @@ public record Bu
                $"{Abr.ToString().PadLeft(2, '0')}";
     }
 
-    public (KtoViewRowCacheObject Cache, decimal Saldo)? ToKtoObj(Kto kto)
+    public (KtoViewRowCacheObject Row, decimal Betrag)? ToKtoObj(Kto kto)
     {
         var ktoUpdate = Update.Find(x => x.Nr == kto.Nummer);
         // A result is only produced for accounts that have an update row in this entry.

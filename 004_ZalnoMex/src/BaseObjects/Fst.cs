@@ -96,6 +96,13 @@ public sealed record Fst
     public bool UseEbSammel { get; init; }
     public bool SammlerAufloesen { get; init; }
     public byte UstvaZeitraum { get; init; }
+    // switched by StammdatenService.SetFstFlag; not stored in the client file
+    public bool VkrBeleg { get; init; }
+    public bool Umlagesaetze { get; init; }
+    public bool KontoAkt { get; init; }
+    public bool BewirtungUeber70 { get; init; }
+    public bool ShowKst { get; init; }
+    public bool ShowTransferFields { get; init; }
     public Adresse MandantenAdresse { get; init; }
     public Adresse BeraterAdresse { get; init; }
     public Adresse FirmenAdresse { get; init; }

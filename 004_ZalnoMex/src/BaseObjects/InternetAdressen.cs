@@ -2,7 +2,7 @@ using ProtoBuf;
 
 namespace ZalnoMex.BaseObjects
 {
-    [ProtoContract]
+    [ProtoContract(SkipConstructor = true)]
     public record InternetAdressen
     {
         /// <summary>

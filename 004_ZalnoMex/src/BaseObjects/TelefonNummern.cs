@@ -7,7 +7,7 @@ namespace ZalnoMex.BaseObjects;
 /// <summary>
 /// Stored documents holding fields this type lacks still load instead of failing.
 /// </summary>
-[ProtoContract, BsonIgnoreExtraElements]
+[ProtoContract(SkipConstructor = true), BsonIgnoreExtraElements]
 public record TelefonNummern
 {
     /// <summary>

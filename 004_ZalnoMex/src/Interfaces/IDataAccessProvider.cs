@@ -7,15 +7,19 @@ public interface IDataAccessProvider
     , IKontenProvider
     , IFstProvider
     , IParamProvider{
+}
+
+// net48 has no default interface methods, so GetSavedata is an extension of the interface.
+public static class DataAccessProviderExtensions {
     /// <summary>
-    /// Default interface method: any provider gets the save package by awaiting bookings, Fst,
-    /// accounts and parameters one after another, not in parallel.
+    /// Any provider gets the save package by awaiting bookings, Fst, accounts and parameters one
+    /// after another, not in parallel.
     /// </summary>
-    public async Task<SavedataDto> GetSavedata() {
-        IEnumerable<Bu> bu = await GetBuchungen();
-        Fst fst= await GetFst();
-        IEnumerable<Kto> kto = await GetKonten();
-        Param param= await GetParam();
+    public static async Task<SavedataDto> GetSavedata(this IDataAccessProvider p) {
+        IEnumerable<Bu> bu = await p.GetBuchungen();
+        Fst fst= await p.GetFst();
+        IEnumerable<Kto> kto = await p.GetKonten();
+        Param param= await p.GetParam();
 
         return new SavedataDto(bu,fst,kto,param);
     }

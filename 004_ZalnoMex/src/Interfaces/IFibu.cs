@@ -16,10 +16,9 @@ public interface IFibu
     Task<string> GetUstId(Bu bu);
     void RemovePruefCd(ICustomPath mandpath);
     /// <summary>
-    /// Returns the opening value, the additions and the current balance for one asset on an
-    /// account.
+    /// Returns the balance, the opening value and the depreciation for one asset on an account.
     /// </summary>
-    Task<Result<(decimal beginn, decimal zgg, decimal stand)>> GetAnlageSalden(long ktoNr, int anlageNr);
+    Task<Result<(decimal saldo, decimal eb, decimal afa)>> GetAnlageSalden(long ktoNr, int anlageNr);
     Task DeleteBwa(int abr, LocalDate abrAn, LocalDate abrEnde, long tempWj);
 }
 public interface IFibuDataService

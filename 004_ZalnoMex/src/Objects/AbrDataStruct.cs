@@ -17,6 +17,13 @@ public struct AbrDataStruct
     SammelS    = sammelS;
   }
 
+  /// <summary>
+  /// Only the Avz sides, (Haben, Soll) as AbrSaldoLookup passes them; all other fields 0.
+  /// </summary>
+  public AbrDataStruct(decimal avzH, decimal avzS) : this(avzH, avzS, 0m, 0m, 0m, 0m, 0m, 0m)
+  {
+  }
+
   public static AbrDataStruct Empty => new(0m, 0m, 0m, 0m, 0m, 0m, 0m, 0m);
 
   public decimal AvzH { get; }

@@ -4,7 +4,7 @@ using ProtoBuf;
 
 namespace ZalnoMex.Objects
 {
-    [ProtoContract]
+    [ProtoContract(SkipConstructor = true)]
     public class KstV
     {
         /// <summary>

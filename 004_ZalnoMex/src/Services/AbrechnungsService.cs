@@ -1,6 +1,11 @@
 using ZalnoMex.Interfaces;
 using Utilities.Extension;
 using Utilities.Interfaces;
+using ZalnoMex.BaseObjects;
+using NodaTime;
+using Utilities;
+using Utilities.Results;
+using static MoreLinq.Extensions.ToDictionaryExtension;
 
 namespace ZalnoMex.Services;
 public class AbrechnungsService : IAbrechnungsService

@@ -409,7 +409,7 @@ public class BuchungService : IBuchungService
         if (!aktKto.Success)
             return false;
 
-        if (aktKto.Value.Stk == 0)
+        if (aktKto.Value.Ustk == 0)
         {
             if (aktKto.Value.Types.HasFlag(KtoType.UstPflichtig))
                 return true;

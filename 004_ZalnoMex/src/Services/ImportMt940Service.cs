@@ -8,6 +8,7 @@ using Utilities.Enums;
 using Utilities.Extension;
 using Utilities.Results;
 using static MoreLinq.Extensions.SegmentExtension;
+using static MoreLinq.Extensions.TakeLastExtension;
 
 namespace ZalnoMex.Services;
 
@@ -58,7 +59,7 @@ public class ImportMt940Service : IImportMt940Service
                 .GroupBy(y => y.Split(':')[1])
                 .ToDictionary( 
                     y => y.Key,
-                    y => y.Select(z => string.Join(':',z.Split(':').Skip(2).ToArray())).ToList())
+                    y => y.Select(z => string.Join(":",z.Split(':').Skip(2).ToArray())).ToList())
             ).ToList().Select(x => HandleEntry(fst, x)).ToList().Sequence();
 
         if (!results.Success) return Result.Fail(results.Error);
@@ -139,7 +140,7 @@ public class ImportMt940Service : IImportMt940Service
         {
             // Zip pairs each :61: with the :86: at the same position and drops any extra entries
             // of the longer list, so a missing :86: shifts or loses bookings.
-            foreach (var (first, second) in entry["61"].Zip(entry["86"]))
+            foreach (var (first, second) in entry["61"].Zip(entry["86"], (a, b) => (a, b)))
             {
                 BuArgs args = new() { DtaKto = kontoNr, DtaTxt = dtaTxt, Beleg = beleg, Flags = BuTypes.ImportMt940 };
 
@@ -163,7 +164,7 @@ public class ImportMt940Service : IImportMt940Service
                 char delimiter = second[3]; //3rd position denotes delimiter
                 // The first piece (the GVC code) is skipped; ToDictionary throws if a subfield
                 // number appears twice in one :86:.
-                var keyValuePairs = second.Split(delimiter, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries) //split on delimiter
+                var keyValuePairs = second.Split(delimiter).Select(x => x.Trim()).Where(x => x != "") //split on delimiter
                     .Skip(1) //Skip 1st entry
                     .ToDictionary(x => x.SubstringSafe(0,2).ToInt32(), x => x.SubstringSafe(2));
 
@@ -455,7 +456,7 @@ public class ImportMt940Service : IImportMt940Service
 
     private int FindBelegNr(string kuerzel, BuArgs bu)
     {
-        foreach (var split in (bu.DtaTxt?.ToUpper() ?? "").Split(kuerzel).Skip(1))
+        foreach (var split in (bu.DtaTxt?.ToUpper() ?? "").Split(new[] { kuerzel }, StringSplitOptions.None).Skip(1))
         {
             if (split.Length > 0 && char.IsDigit(split[0]))
             {

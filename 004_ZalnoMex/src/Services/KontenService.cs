@@ -10,6 +10,7 @@ using Serilog;
 using Utilities;
 using System.Linq;
 using Utilities.Extension;
+using MoreLinq;
 
 namespace ZalnoMex.Services
 {

@@ -36,7 +36,7 @@ public class MandantPathService : IMandantPathService
     {
         // A bare extension such as "zip" gets its dot here, so both "zip" and ".zip" give the same
         // file name.
-        if (!ext.StartsWith('.'))
+        if (!ext.StartsWith("."))
             ext = '.' + ext;
         // Only the last two digits of the year and the date go into the name: nr "7", wj 2024, 5
         // March 2025 gives "up724-250305.zip". Without dt the current local time is used, so calls

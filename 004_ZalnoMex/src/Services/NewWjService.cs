@@ -10,7 +10,6 @@ using ZalnoMex.ValueObjects;
 using Serilog;
 using Utilities;
 using Utilities.Enums;
-using ZalnoMex.Config;
 
 namespace ZalnoMex.Services
 {

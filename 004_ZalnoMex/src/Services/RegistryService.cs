@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Serilog;
 using Flurl.Http;
-using static ZalnoMex.BaseObjects.ClassExtensions;
 using MoreLinq;
 
 namespace ZalnoMex.Services

@@ -11,7 +11,6 @@ using Utilities.Enums;
 using Utilities.Extension;
 using Utilities.Results;
 using static Utilities.Enums.Settings;
-using static Utilities.Enums.Validity;
 using static Utilities.Validation;
 
 namespace ZalnoMex.Services

@@ -1,5 +1,7 @@
 using ZalnoMex.Interfaces;
 using Utilities.Enums;
+using ZalnoMex.BaseObjects;
+using Utilities.Results;
 
 namespace ZalnoMex.Validation;
 

@@ -1,4 +1,3 @@
-using ZalnoMex.ValidatorsAndMore;
 using ProtoBuf;
 using Utilities;
 using Utilities.Extension;

@@ -8,7 +8,6 @@ using MoreLinq.Extensions;
 using ProtoBuf;
 using Utilities;
 using Utilities.Extension;
-using Utilities.Migration.Creation;
 
 namespace ZalnoMex.BaseObjects.Dtos
 {

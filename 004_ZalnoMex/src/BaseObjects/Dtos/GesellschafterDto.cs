@@ -23,7 +23,7 @@ public sealed class GesellschafterDto
     {
         // Each shareholder becomes one (address DTO, share) tuple in the shareholder list's
         // enumeration order, and that order is what Equals compares later.
-        Gesell = gesellschafter.Select(x => (new AdresseDto(x.Kontakt), x.Anteil)).ToList();
+        Gesell = gesellschafter.Select(x => (new AdresseDto(x.Person), x.Anteil)).ToList();
     }
 
 

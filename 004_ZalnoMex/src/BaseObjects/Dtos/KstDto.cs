@@ -1,4 +1,5 @@
 using Utilities.Extension;
+using ZalnoMex.Objects;
 
 namespace ZalnoMex.BaseObjects.Dtos;
 

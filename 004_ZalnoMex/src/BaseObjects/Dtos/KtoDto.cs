@@ -1,6 +1,9 @@
 using ZalnoMex.Interfaces;
 using Utilities.Enums;
 using Utilities.Extension;
+using NodaTime;
+using Utilities;
+using MongoDB.Bson.Serialization.IdGenerators;
 
 namespace ZalnoMex.BaseObjects.Dtos;
 

@@ -1,0 +1,9 @@
+using ZalnoMex.BaseObjects;
+
+namespace ZalnoMex.Interfaces;
+
+public interface IParamProvider
+{
+    Task<Param> GetParam();
+    Task SetParam(Param param);
+}
