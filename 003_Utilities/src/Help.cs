@@ -2,6 +2,7 @@ using System.Globalization;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using CsvHelper;
 using CsvHelper.Configuration;
 using NodaTime;
@@ -15,7 +16,7 @@ namespace Utilities;
 /// <summary>
 /// Helpers shared by the parts of the program.
 /// </summary>
-public static class Help
+public static partial class Help
 {
     /// <summary>
     /// Account numbers scale with the digits of the chart: 5 digits (the smallest) gives 1, 6 gives
@@ -194,5 +195,58 @@ public static class Help
             default:
                 throw new ArgumentException("Ausdruck benennt kein Feld.", nameof(exp));
         }
+    }
+
+    /// <summary>
+    /// Text of an RTF letter template with its placeholders made whole again: word processors
+    /// split e.g. "[Kto.Name1]" with control words and formatting groups, which are taken out
+    /// between the brackets.
+    /// </summary>
+    public static async Task<string> GetAndFixRtfVorlage(ICustomPath vorlage)
+    {
+        var text = await vorlage.ReadAllTextAsync().ConfigureAwait(false);
+        return Regex.Replace(text, @"\[[^\[\]]*\]", m =>
+        {
+            var inner = Regex.Replace(m.Value, @"\\[a-z]+-?\d* ?|[\r\n]", "");
+            return inner.Count(c => c == '{') == inner.Count(c => c == '}') ? inner.Replace("{", "").Replace("}", "") : inner;
+        });
+    }
+
+    /// <summary>
+    /// Removes the RTF line (paragraph) holding tag, its closing \par included; text without the
+    /// tag stays as it is.
+    /// </summary>
+    public static string DeleteLineRtf(string text, string tag)
+    {
+        var i = text.IndexOf(tag, StringComparison.Ordinal);
+        if (i < 0)
+            return text;
+        var pars = Regex.Matches(text, @"\\par(?![a-z])").Cast<Match>().ToList();
+        var before = pars.LastOrDefault(m => m.Index < i);
+        var after = pars.FirstOrDefault(m => m.Index > i);
+        var start = before is null ? i : before.Index + before.Length;
+        var end = after is null ? i + tag.Length : after.Index + after.Length;
+        return text.Remove(start, end - start);
+    }
+
+    /// <summary>
+    /// "[Sys.Datum]" becomes today's date, "[Sys.Datum+N]" the date N days ahead.
+    /// </summary>
+    public static string RtfReplaceSysDat(string text)
+    {
+        var heute = DateTime.Today;
+        text = text.Replace("[Sys.Datum]", heute.ToString("dd.MM.yyyy", Konstanten.CultureInfo));
+        return Regex.Replace(text, @"\[Sys\.Datum\+(\d+)\]",
+            m => heute.AddDays(m.Groups[1].Value.ToInt32()).ToString("dd.MM.yyyy", Konstanten.CultureInfo));
+    }
+
+    /// <summary>
+    /// Default interest on the amount at zinssatz percent a year from datum until today (365-day
+    /// year), rounded to cents; nothing for a date not yet past.
+    /// </summary>
+    public static decimal GetZinsen(decimal betrag, decimal zinssatz, LocalDate datum)
+    {
+        var tage = Period.Between(datum, LocalDate.FromDateTime(DateTime.Today), PeriodUnits.Days).Days;
+        return tage <= 0 ? 0M : Math.Round(betrag * zinssatz / 100M * tage / 365M, 2);
     }
 }

@@ -1,4 +1,7 @@
 using Utilities.Extension;
+using ZalnoMex.BaseObjects;
+using Utilities;
+using Utilities.Results;
 
 namespace ZalnoMex.Auswertung;
 

@@ -222,7 +222,7 @@ namespace ZalnoMex.Auswertung
             byte stk = b.EffectiveStk;
             if (stk != 0)
             {
-                vstProz = Ust.Get(fst.Ktr, fst.Stellen, b.Date, stk, false).Value.vstProz.Geld0Prz();
+                vstProz = Ust.Get(fst.Ktr, fst.Stellen, b.Date, stk, false).Value.ustP.Geld0Prz();
             }
 
             // Tax debit, tax credit and tax key are joined into one field without separators. The

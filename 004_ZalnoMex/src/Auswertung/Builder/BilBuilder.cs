@@ -6,9 +6,7 @@ using ZalnoMex.Auswertung.Static;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Objects;
 using Utilities.Extension;
-using Utilities.Css;
 using Utilities.Enums;
-using Utilities.Enums.Extension;
 using static Utilities.Extension.Extensions;
 
 namespace ZalnoMex.Auswertung.Builder

@@ -1,4 +1,4 @@
-using Utilities.Extension.Extensions;
+using static Utilities.Extension.Extensions;
 using Utilities.Extension;
 
 

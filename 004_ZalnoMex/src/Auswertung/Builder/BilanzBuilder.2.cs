@@ -11,7 +11,6 @@ using NodaTime;
 using Utilities;
 using Utilities.Extension;
 using Utilities.Results;
-using static ZalnoMex.Auswertung.Loader.KontenLoader;
 using static Utilities.Help;
 using static Utilities.Results.Result;
 
@@ -210,7 +209,7 @@ public partial class BilanzBuilder
 			// For SB the note on the first shareholder is read by line. Lines 1 to 3 give name,
 			// tax number and FaNr. Short notes are padded at the front, so a one-line note ends up
 			// in the FaNr slot.
-			var info = fst.Gesellschafter[0].adresse.Notiz.Split('\n').ToList();
+			var info = fst.Gesellschafter[0].Person.Notiz.Split('\n').ToList();
 			while (info.Count < 4) info.Insert(0, "");
 
 			var newName = info[1];

@@ -3,34 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using DatevBil.BaseObjects;
-using DatevBil.Datenaustausch.Bilanz;
-using DatevBil.Datenaustausch.Bilanz.Zahlen;
-using DatevBil.Datenaustausch.NuGet.Bilanz.Zahlen;
-using DatevBil.Datenaustausch.XBRL;
-using Microsoft.Extensions.Logging;
-using Serilog;
 using Utilities.Extension;
-using DatevBil.Exceptions;
-using DatevBil.Interfaces;
-using LorleVan.ApiLib.NuGet.Model.Enables;
 using ZalnoMex.BaseObjects;
-using ZalnoMex.Extension;
 using ZalnoMex.Interfaces;
-using MongoDB.Bson;
 using ZalnoMex.Objects;
 using Utilities;
 using Utilities.Results;
-using PdfSharpCore.Pdf.IO;
-using MigraDocCore.DocumentObjectModel;
-using ZalnoMex.Converters.PDF;
-using PdfSharpCore.Utils;
-using MigraDocCore.Rendering;
-using MigraDocCore.DocumentObjectModel.Tables;
-using Font = System.Drawing.Font;
-using Colors = MigraDocCore.DocumentObjectModel.Colors;
-using System.Drawing.Printing;
-using ZalnoMex.Log;
 using MoreLinq;
 
 
@@ -139,10 +117,12 @@ namespace ZalnoMex.Auswertung.Builder
             // totals from the summed map.
             protocol = GetProtocolBil(list, newlist); // Mit Summen
 
-            list = PropagateSumsToRoot(list);
+            // The sums are already in list's shared entries; a second PropagateSumsToRoot would add
+            // them again.
+            list = newlist;
             // Drops zero amounts so they are not written, except entries flagged Hnc, which stay
             // even when zero.
-            list = new Dictionary<string, BilanzBuilderXmlEntry>(list.Where(x => x.Value.V != decimal.Zero || x.Value.Hnc));
+            list = list.Where(x => x.Value.V != decimal.Zero || x.Value.Hnc).ToDictionary(x => x.Key, x => x.Value);
             string xml0 = await ConvertMapToXml(list, fst.GetWjI()).ConfigureAwait(false);
             xml0 += "\n";
             string context = fst.GetWjI();

@@ -6,15 +6,10 @@ using System.Threading.Tasks;
 using ZalnoMex;
 using ZalnoMex.Auswertung.Static;
 using ZalnoMex.BaseObjects;
-using ZalnoMex.BaseObjects.Options;
 using ZalnoMex.Objects;
-using ZalnoMex.Repo;
 using MoreLinq;
-using Utilities.Auswertung;
 using Utilities.Extension;
-using Utilities.Fs;
 using Utilities.Results;
-using Utilities.Sf;
 
 namespace ZalnoMex.Auswertung.Builder;
 
@@ -168,6 +163,39 @@ public partial class BilanzBuilder {
 	private (long, string, string, string) GetGuvPosten(IEnumerable<(long, string, string, string)> xmlPosten, long guvPostenNr) => xmlPosten.FirstOrDefault(x => x.Item1 == guvPostenNr);
 
 	/// <summary>
+	/// Income statement for the E-Bilanz: the balance of each P&amp;L account goes, credit positive,
+	/// to the taxonomy item of its GuV position (GuvXmlPosten18); the sums are carried up to the
+	/// root and written like the balance sheet. Returns the XML, the readable protocol and the
+	/// account list (Kontennachweis), which also names accounts whose position has no item.
+	/// </summary>
+	private async Task<Result<(string, string, string)>> GetGuvXml(Fst fst) {
+		var mapResult = CreateMapAllGuv(GuvXmlPosten.GuvXmlPosten18);
+		if (!mapResult.Success) return Result.Fail<string>(mapResult.Error);
+		var map = mapResult.Value;
+		var kn = new StringBuilder();
+		foreach (var konto in _konten.Where(x => x.Guv > 0)) {
+			var saldo = _salden.GetSaldo(konto);
+			if (saldo == 0) continue;
+			var (nummer, _, _, nr) = GetGuvPosten(GuvXmlPosten.GuvXmlPosten18, konto.Guv);
+			var line = (konto.Nummer.ToString().ORight(5) + " " + konto.Text).OLeft(50) + saldo.Negate().Geld(14);
+			if (nummer == 0 || !map.ContainsKey(nr)) {
+				kn.Append($"{line} GuV-Posten {konto.Guv} ohne E-Bilanz-Posten\n");
+				continue;
+			}
+
+			map[nr].V -= saldo;
+			map[nr].Nummer = map[nr].Gnr = konto.Guv;
+			kn.Append($"{line} {nummer}\n");
+		}
+
+		var protocol = GetProtocolGuV(map);
+		map = PropagateSumsToRoot(map);
+		map = map.Where(x => x.Value.V != decimal.Zero || x.Value.Hnc).ToDictionary(x => x.Key, x => x.Value);
+		var xml = await ConvertMapToXml(map, fst.GetWjD()).ConfigureAwait(false);
+		return Result.Ok((xml, protocol, kn.ToString()));
+	}
+
+	/// <summary>
 	/// Emits one transfer element per map entry, filtered by mode: 1 keeps only "bs.ass" keys, 2
 	/// only "bs.eqLiab" keys, 3 only "is.netIncome" keys; the three outputs are concatenated in
 	/// that order.
@@ -263,93 +291,5 @@ public partial class BilanzBuilder {
 		}
 
 		return xml.ToString();
-	}
-
-	/// <summary>
-	/// Collects balance-sheet items from accounts carrying fixed assets, adds fixed-asset amounts
-	/// for the current year and, when mitFpl is set, prior-year amounts, applies adjustments, and
-	/// returns the XML together with the text protocol.
-	/// </summary>
-	private async Task<Result<(string, string)>> GetStu(Fst fst, bool mitFpl) {
-		var q = from konto in _konten
-			where konto.Nummer >= VonBilanz && konto.Nummer <= BisBilanz && konto.Anlagen.Count > 0
-			select konto;
-		var dic = new Dictionary<string, BilanzBuilderXmlEntry>();
-		foreach (var konto in q) {
-			var dR = await KontoRepo.GetInstance(RepoParam).DicPosten(konto.Nummer);
-			if (dR.IsBad()) return dR.Convert2<(string, string)>();
-			var dic1 = dR.Unwrap().Item1;
-			var bil = dR.Unwrap().Item2;
-			foreach (var (p, _) in dic1) {
-				// Only items in the account's balance-sheet set are taken; single-segment keys
-				// still get an entry but no amount.
-				if (!bil.Contains(p)) continue;
-				if (!dic.ContainsKey(p)) {
-					dic[p] = new BilanzBuilderXmlEntry();
-				}
-
-				var st = p.Split('.');
-				if (st.Length <= 1) continue;
-				dic[p].V += dic1[p];
-			}
-		}
-
-		foreach (var b in _konten) {
-			if (b.Nummer < 1000) continue;
-			decimal s;
-			var z = b.Skr;
-			var fR = await AbrRepo.GetInstance(RepoParam).Find(x => x.Code == $"FST{z}").AsListAsync();
-			if (fR.IsBad()) return fR.Convert2<(string, string)>();
-			var ablList = fR.Succ().OrderBy(x => x.Reihenfolge).ToList();
-			foreach (var abl in ablList) {
-				var gjPath = (abl.GetFieldValue("TupelGj") as string)?.Split(",");
-				var vjPath = (abl.GetFieldValue("TupelVj") as string)?.Split(",");
-				if (gjPath == null) return new Result<(string, string)>().AddError("ABL-Gj nicht in Ordnung.");
-				if (vjPath == null) return new Result<(string, string)>().AddError("ABL-Vj nicht in Ordnung.");
-				var konto = NumHelper.HbstNumToInt(abl.GetFieldValue("Kto") as string);
-				AnlRepo anlR;
-				if (abl.Saldo != 0) {
-					anlR = AnlRepo.GetInstance(RepoParam);
-					var aR = await anlR.Find(z, konto, "").AsEnumerableAsync();
-					if (aR.IsBad()) return aR.Convert2<(string, string)>();
-					var an = aR.Succ().FirstOrDefault();
-					if (an == null) return new Result<(string, string)>().AddError($"Anlage nicht gefunden: {z};{konto}");
-					s = (decimal)(abl.GetFieldValue("BetragGj") as double? ?? 0);
-					// Fixed-asset amounts may only land on items already created above; otherwise
-					// the whole run fails.
-					if (!dic.ContainsKey(gjPath[0])) return new Result<(string, string)>().AddError($"BSt nicht gefunden: {gjPath[0]}, {konto}");
-					dic[gjPath[0]].V += s;
-				}
-
-				if (mitFpl && abl.EndeFplVj != 0) {
-					anlR = AnlRepo.GetInstance(RepoParam);
-					var aR = await anlR.Find(z, konto, "").AsEnumerableAsync();
-					if (aR.IsBad()) return aR.Convert2<(string, string)>();
-					var an = aR.Succ().FirstOrDefault();
-					if (an == null) return new Result<(string, string)>().AddError($"Anlage nicht gefunden: {z};{konto}");
-					s = (decimal)abl.EndeFplVj;
-					if (!dic.ContainsKey(vjPath[0])) return new Result<(string, string)>().AddError($"BSt nicht gefunden (2): {vjPath[0]}, {konto}");
-					dic[vjPath[0]].V += s;
-				}
-			}
-		}
-
-		if (fst is { BilBereinigungen.Count: > 0 }) {
-			foreach (var (kto, fstPos) in fst.BilBereinigungen) {
-				// Adjustments for items not present are ignored.
-				if (!dic.ContainsKey(kto)) continue;
-				dic[kto].V += fstPos.Betrag;
-				// Sonderkonto, das nichts mit der BSt-Position zu tun hat, die 'echten' Konten werden in der BSt_Position aus dem MF geladen
-				if (kto == "bs.eqLiab.equity.revenueRes.special.amount") dic[kto].V = fstPos.Betrag;
-			}
-		}
-
-		var baseGuV = await BaseGuvRepo.GetInstance(RepoParam).Get();
-		if (baseGuV.IsBad()) return baseGuV.Convert<(string, string)>();
-		var s1 = await ConvertStuMapToXml(dic, ContextRef, 1);
-		var s2 = await ConvertStuMapToXml(dic, ContextRef, 2);
-		var s3 = await ConvertStuMapToXml(dic, ContextRef, 3);
-		var protocol = GetProtocolGuV(dic);
-		return new Result<(string, string)>().Succ((s1 + s2 + s3, protocol));
 	}
 }

@@ -10,7 +10,7 @@ namespace ZalnoMex.Auswertung.Builder;
 
 public partial class BilanzBuilder
 {
-    public async Task<(string XmlData, string Auswertungdata)> BuildBaseData()
+    public async Task<(string XmlData, string Auswertungdata)> GetAv(Fst fst)
     {
         var von = 100L;
         var bis = 699L;
@@ -21,7 +21,7 @@ public partial class BilanzBuilder
 
         // For this chart variant every bound is scaled down by ten. C# has no octal literals, so
         // 0010 and 0499 are simply 10 and 499.
-        if (FibuState.Ktr == 3)
+        if (fst.Ktr == 3)
         {
             von     = 0010;
             bis     = 0499;
@@ -45,7 +45,7 @@ public partial class BilanzBuilder
             {
                 // Each group gets its own fresh Anlage built from the record, so no instance is
                 // shared between the totals. GetAfa is evaluated once per group for the fiscal
-                // year FibuState.WjAnfang to WjEnde.
+                // year fst.WjAnfang to WjEnde.
                 Anlage aAnlage = new()
                 {
                     Kosten = anlage.Kosten,
@@ -53,7 +53,7 @@ public partial class BilanzBuilder
                     Zugang = anlage.Zugang,
                     Abgang = anlage.Abgang,
                     SafaLfd =anlage.SafaLfd,
-                    Afa = anlage.GetAfa(FibuState.WjAnfang,FibuState.WjEnde)
+                    Afa = anlage.GetAfa(fst.WjAnfang,fst.WjEnde)
                 };
 
                 allgemeineAnlage += aAnlage;
@@ -67,7 +67,7 @@ public partial class BilanzBuilder
                         Zugang = anlage.Zugang,
                         Abgang = anlage.Abgang,
                         SafaLfd = anlage.SafaLfd,
-                        Afa = anlage.GetAfa(FibuState.WjAnfang, FibuState.WjEnde)
+                        Afa = anlage.GetAfa(fst.WjAnfang, fst.WjEnde)
                     };
                     intangibleAnlage += iAnlage;
                 }
@@ -80,7 +80,7 @@ public partial class BilanzBuilder
                         Zugang = anlage.Zugang,
                         Abgang = anlage.Abgang,
                         SafaLfd = anlage.SafaLfd,
-                        Afa = anlage.GetAfa(FibuState.WjAnfang, FibuState.WjEnde)
+                        Afa = anlage.GetAfa(fst.WjAnfang, fst.WjEnde)
                     };
                     tangibleAnlage += tAnlage;
                 }              
@@ -362,7 +362,7 @@ public partial class BilanzBuilder
                 if (intangibleAnlage.Abgang > 0)
                 {
                     auswertung.Append("\n                                    ");
-                    intangibleAnlage.Abgang *= -1;
+                    intangibleAnlage = intangibleAnlage with { Abgang = -intangibleAnlage.Abgang };
                     auswertung.Append(' ');
                     auswertung.Append(intangibleAnlage.Abgang.Geld0().SubstringSafe(0, 11));
                 }
@@ -370,7 +370,7 @@ public partial class BilanzBuilder
             else
             {
                 if (intangibleAnlage.Abgang != 0)
-                    intangibleAnlage.Abgang *= -1;
+                    intangibleAnlage = intangibleAnlage with { Abgang = -intangibleAnlage.Abgang };
                 auswertung.Append(' ');
                 auswertung.Append(intangibleAnlage.Abgang.Geld0().SubstringSafe(0, 11));
             }
@@ -392,7 +392,7 @@ public partial class BilanzBuilder
             if (tangibleAnlage.Abgang > 0)
             {
                  auswertung.Append("\n                                    ");
-                tangibleAnlage.Abgang *= -1;
+                tangibleAnlage = tangibleAnlage with { Abgang = -tangibleAnlage.Abgang };
                 auswertung.Append(' ');
                 auswertung.Append(tangibleAnlage.Abgang.Geld0().SubstringSafe(0, 11));
             }
@@ -400,7 +400,7 @@ public partial class BilanzBuilder
         else
         {
             if (tangibleAnlage.Abgang != 0)
-                tangibleAnlage.Abgang *= -1;
+                tangibleAnlage = tangibleAnlage with { Abgang = -tangibleAnlage.Abgang };
             auswertung.Append(' ');
             auswertung.Append(tangibleAnlage.Abgang.Geld0().SubstringSafe(0, 11));
         }

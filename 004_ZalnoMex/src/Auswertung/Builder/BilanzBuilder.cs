@@ -172,7 +172,13 @@ namespace ZalnoMex.Auswertung.Builder
             // The header text starts the builder. Everything later is appended after it in
             // document order.
             var sb = new StringBuilder(fileresult.Value);
-            sb.Append(await GetNutzdatenAnfangXml(fst).ConfigureAwait(false));
+            var nutzdaten = await GetNutzdatenAnfangXml(fst).ConfigureAwait(false);
+            if (!nutzdaten.Success)
+            {
+                return Result.Fail<string>(nutzdaten.Error);
+            }
+
+            sb.Append(nutzdaten.Value);
 
             var bresult = await GetBilanzXml(fst).ConfigureAwait(false);
             if (!bresult.Success)
@@ -286,7 +292,7 @@ namespace ZalnoMex.Auswertung.Builder
             // is added under the same condition further down.
             if (_hbst)
             {
-                var stuResult = await GetStu(fst, mitFpl).ConfigureAwait(false);
+                var stuResult = await GetUeberleitungsrechnung(fst, mitFpl).ConfigureAwait(false);
                 if (!stuResult.Success)
                 {
                     return Result.Fail<string>(stuResult.Error);

@@ -1,11 +1,10 @@
 using System.Text;
 using ZalnoMex.Auswertung.Static;
 using ZalnoMex.BaseObjects;
-using ZalnoMex.InputOutput;
 using ZalnoMex.Objects;
 using Utilities.Enums;
 using Utilities.Extension;
-using Utilities.Extension.Extensions;
+using static Utilities.Extension.Extensions;
 using Utilities.Results;
 
 namespace ZalnoMex.Auswertung.Builder;
@@ -55,7 +54,7 @@ public partial class BilanzBuilder
                 // hold every key before this loop runs.
                 map[k].V += bil < AktPassGrenze ? data.Umsatz : -data.Umsatz;
                 debug.Append("      ");
-                debug.Append($"{name} ({data.Umsatz.Geld0(falscheSeite: false)})");
+                debug.Append($"{name} ({data.Umsatz.Geld0(false)})");
                 debug.Append('\n');
             }
             else if (konto.HasFlag(KtoType.GuVFl))
@@ -118,7 +117,7 @@ public partial class BilanzBuilder
         // Negating korrektur gives the profit change; for example, turnovers of 100 and -30 make
         // korrektur 70 and the value emitted -70.
         korrektur *= -1m;
-        var gewinnStr = korrektur.Geld0(falscheSeite: false);
+        var gewinnStr = korrektur.Geld0(false);
         // The German-formatted amount has its thousands dots removed and its decimal comma turned
         // into a point, so "1.234,50" becomes "1234.50" for the XBRL decimal.
         gewinnStr = gewinnStr.Replace(".", "");

@@ -2,7 +2,7 @@ using ZalnoMex.BaseObjects;
 using Newtonsoft.Json;
 using Utilities.Enums;
 using Utilities.Extension;
-using Utilities.Extension.Extensions;
+using static Utilities.Extension.Extensions;
 using Utilities.Results;
 
 namespace ZalnoMex.Auswertung.Builder;

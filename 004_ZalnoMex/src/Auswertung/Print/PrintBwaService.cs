@@ -187,7 +187,7 @@ public class PrintBwaService
         row[7].Borders.Left.Width = 1;
         row[8].AddParagraph("in %");
 
-        Color clr = Color.FromRgb(204, 229, 255);
+        Color clr = new Color(204, 229, 255);
         decimal r1, r2, r3, r4,gesleistV,gesleistV0,kumgesleistV,kumgesleistV0,umsatzkosten,umsatzkosten0,umsatzkostenk,umsatzkostenk0,summ,alteSumm,kumSumm,kumAlteSumm,bodekV,bodekV0,bodekVk,bodekVk0,
             betrErg,betrErg0,betrErgk,betrErgk0,GesEinnahme,GesEinnahme0,GesEinnahmek,GesEinnahmek0;
 
@@ -679,6 +679,10 @@ public class PrintBwaService
     /// </summary>
     private void GetBwaTable(Fst fst,Table tab, IReadOnlyList<BwaPosten> posten, IReadOnlyList<BwaPosten> kumPosten,bool steuern)
     {
+        // A share of a base that is zero (no revenue, costs or goods) stays empty, as in the
+        // previous-year table.
+        string Anteil(decimal wert, decimal basis) => basis == 0 ? "" : (wert / basis).Geld();
+
         var row = tab.AddRow();
         row.Borders.Left.Width = 0;
         row.Borders.Right.Width = 0;
@@ -696,7 +700,7 @@ public class PrintBwaService
         row[6].AddParagraph("% Ges.-Leistung");
         row[7].AddParagraph("% Ges.-Kosten");
 
-        Color clr = Color.FromRgb(204, 229, 255);
+        Color clr = new Color(204, 229, 255);
 
         decimal r1;
         decimal r2;
@@ -771,11 +775,11 @@ public class PrintBwaService
                 row[1].AddParagraph(gesleistV.Geld0());
                 // The shares are printed as fractions and not multiplied by 100. For example, 250
                 // / 1000 prints as 0.25.
-                row[2].AddParagraph((gesleistV / teil1).Geld());
-                row[3].AddParagraph((gesleistV / teil3).Geld());
+                row[2].AddParagraph(Anteil(gesleistV, teil1));
+                row[3].AddParagraph(Anteil(gesleistV, teil3));
                 row[5].AddParagraph(kumgesleistV.Geld0());
-                row[6].AddParagraph((kumgesleistV / teil2).Geld());
-                row[7].AddParagraph((kumgesleistV / teil4).Geld());
+                row[6].AddParagraph(Anteil(kumgesleistV, teil2));
+                row[7].AddParagraph(Anteil(kumgesleistV, teil4));
 
                 row = tab.AddRow();
                 row.Shading.Color = clr;
@@ -788,9 +792,9 @@ public class PrintBwaService
                 // wareneinsatz must be set here, at index 5, before it is used in the Aufschlag
                 // cells at index 10.
                 wareneinsatz = summ;
-                row[2].AddParagraph((summ / teil1).Geld());
-                row[3].AddParagraph((summ / teil3).Geld());
-                row[4].AddParagraph((summ / wareneinsatz).Geld());
+                row[2].AddParagraph(Anteil(summ, teil1));
+                row[3].AddParagraph(Anteil(summ, teil3));
+                row[4].AddParagraph(Anteil(summ, wareneinsatz));
 
                 gesleistV += summ;
 
@@ -799,9 +803,9 @@ public class PrintBwaService
 
                 row[5].AddParagraph(Math.Abs(kumSumm).Geld0());
                 decimal kumWareneinsatz = kumSumm;
-                row[6].AddParagraph((kumSumm / teil2).Geld());
-                row[7].AddParagraph((kumSumm / teil4).Geld());
-                row[8].AddParagraph((kumSumm / kumWareneinsatz).Geld());
+                row[6].AddParagraph(Anteil(kumSumm, teil2));
+                row[7].AddParagraph(Anteil(kumSumm, teil4));
+                row[8].AddParagraph(Anteil(kumSumm, kumWareneinsatz));
 
                 kumgesleistV += kumSumm;
                 row = tab.AddRow();
@@ -817,37 +821,37 @@ public class PrintBwaService
                 row = tab.AddRow();
                 row[0].AddParagraph("Rohertag");
                 row[1].AddParagraph(gesleistV.Geld0());
-                row[2].AddParagraph((gesleistV / teil1).Geld());
-                row[3].AddParagraph((gesleistV / teil3).Geld());
+                row[2].AddParagraph(Anteil(gesleistV, teil1));
+                row[3].AddParagraph(Anteil(gesleistV, teil3));
                 // Aufschlag is Umsatz / Wareneinsatz - 1. umsatz was captured at index 0. For
                 // example, 1500 / 1000 - 1 = 0.5.
-                row[4].AddParagraph((umsatz / wareneinsatz - 1).Geld());
+                row[4].AddParagraph(Anteil(umsatz - wareneinsatz, wareneinsatz));
                 row[5].AddParagraph(kumgesleistV.Geld0());
-                row[6].AddParagraph((kumgesleistV / teil2).Geld());
-                row[7].AddParagraph((kumgesleistV / teil4).Geld());
-                row[8].AddParagraph((kumUmsatz / wareneinsatz - 1).Geld());
+                row[6].AddParagraph(Anteil(kumgesleistV, teil2));
+                row[7].AddParagraph(Anteil(kumgesleistV, teil4));
+                row[8].AddParagraph(Anteil(kumUmsatz - wareneinsatz, wareneinsatz));
                 row = tab.AddRow();
                 row.Shading.Color = clr;
                 row = tab.AddRow();
                 row[0].AddParagraph(posten[2].Bezeichnung);
                 row[1].AddParagraph(umsatzkosten.Geld0());
-                row[2].AddParagraph((umsatzkosten / teil1).Geld());
-                row[3].AddParagraph((umsatzkosten / teil3).Geld());
+                row[2].AddParagraph(Anteil(umsatzkosten, teil1));
+                row[3].AddParagraph(Anteil(umsatzkosten, teil3));
                 row[5].AddParagraph(umsatzkostenk.Geld0());
-                row[6].AddParagraph((umsatzkostenk / teil2).Geld());
-                row[7].AddParagraph((umsatzkostenk / teil4).Geld());
+                row[6].AddParagraph(Anteil(umsatzkostenk, teil2));
+                row[7].AddParagraph(Anteil(umsatzkostenk, teil4));
                 row = tab.AddRow();
                 row.Shading.Color = clr;
                 row = tab.AddRow();
                 row[0].AddParagraph("Betriebl. Rohertrag");
                 bodekV = gesleistV + umsatzkosten;
                 row[1].AddParagraph(bodekV.Geld0());
-                row[2].AddParagraph((bodekV / teil1).Geld());
-                row[3].AddParagraph((bodekV / teil3).Geld());
+                row[2].AddParagraph(Anteil(bodekV, teil1));
+                row[3].AddParagraph(Anteil(bodekV, teil3));
                 bodekVk = kumgesleistV + umsatzkostenk;
                 row[5].AddParagraph(bodekVk.Geld0());
-                row[6].AddParagraph((bodekVk / teil2).Geld());
-                row[7].AddParagraph((bodekVk / teil4).Geld());
+                row[6].AddParagraph(Anteil(bodekVk, teil2));
+                row[7].AddParagraph(Anteil(bodekVk, teil4));
                 row = tab.AddRow();
                 row.Shading.Color = clr;
                 row = tab.AddRow();
@@ -861,12 +865,12 @@ public class PrintBwaService
                 row.Shading.Color = clr;
                 row[0].AddParagraph("Werbe-/Reisekosten");
                 row[1].AddParagraph((posten[i].JvzDec + posten[i + 1].JvzDec).Geld0());
-                row[2].AddParagraph(((posten[i].JvzDec + posten[i + 1].JvzDec) / teil1).Geld());
-                row[3].AddParagraph(((posten[i].JvzDec + posten[i + 1].JvzDec) / teil3).Geld());
+                row[2].AddParagraph(Anteil(posten[i].JvzDec + posten[i + 1].JvzDec, teil1));
+                row[3].AddParagraph(Anteil(posten[i].JvzDec + posten[i + 1].JvzDec, teil3));
 
                 row[5].AddParagraph((kumPosten[i].JvzDec + kumPosten[i + 1].JvzDec).Geld0());
-                row[6].AddParagraph(((kumPosten[i].JvzDec + kumPosten[i + 1].JvzDec) / teil2).Geld());
-                row[7].AddParagraph(((kumPosten[i].JvzDec + kumPosten[i + 1].JvzDec) / teil4).Geld());
+                row[6].AddParagraph(Anteil(kumPosten[i].JvzDec + kumPosten[i + 1].JvzDec, teil2));
+                row[7].AddParagraph(Anteil(kumPosten[i].JvzDec + kumPosten[i + 1].JvzDec, teil4));
             }
             else if (i == 25) // Gesamtkosten
             {
@@ -878,12 +882,12 @@ public class PrintBwaService
                 umsatzkosten = Math.Abs(umsatzkosten);
  
                 row[1].AddParagraph(umsatzkosten.Geld0());
-                row[2].AddParagraph((umsatzkosten / teil1).Geld());
-                row[3].AddParagraph((umsatzkosten / teil3).Geld());
+                row[2].AddParagraph(Anteil(umsatzkosten, teil1));
+                row[3].AddParagraph(Anteil(umsatzkosten, teil3));
                 umsatzkostenk = Math.Abs(umsatzkostenk);
                 row[5].AddParagraph(umsatzkostenk.Geld0());
-                row[6].AddParagraph((umsatzkostenk / teil2).Geld());
-                row[7].AddParagraph((umsatzkostenk / teil4).Geld());
+                row[6].AddParagraph(Anteil(umsatzkostenk, teil2));
+                row[7].AddParagraph(Anteil(umsatzkostenk, teil4));
                 row = tab.AddRow();
                 row.Shading.Color = clr;
                 row = tab.AddRow();
@@ -891,15 +895,15 @@ public class PrintBwaService
                 row[0].AddParagraph("Betriebsergebnis");
                 betrErg = bodekV - umsatzkosten;
                 row[1].AddParagraph(betrErg.Geld0());
-                row[2].AddParagraph((betrErg / teil1).Geld());
-                row[3].AddParagraph((betrErg / teil3).Geld());
+                row[2].AddParagraph(Anteil(betrErg, teil1));
+                row[3].AddParagraph(Anteil(betrErg, teil3));
 
                 // Clears the total so that it picks up lines 26 to 29 for Vorläufiges Ergebnis.
                 umsatzkosten = 0;
                 betrErgk = bodekVk - umsatzkostenk;
                 row[5].AddParagraph(betrErgk.Geld0());
-                row[6].AddParagraph((betrErgk / teil2).Geld());
-                row[7].AddParagraph((betrErgk / teil4).Geld());
+                row[6].AddParagraph(Anteil(betrErgk, teil2));
+                row[7].AddParagraph(Anteil(betrErgk, teil4));
 
                 umsatzkostenk = 0;
                 row = tab.AddRow();
@@ -913,12 +917,12 @@ public class PrintBwaService
 
                 row[0].AddParagraph(posten[i].Bezeichnung);
                 row[1].AddParagraph(r1.Geld0());
-                row[2].AddParagraph((r1 / teil1).Geld());
-                row[3].AddParagraph((r1 / teil3).Geld());
+                row[2].AddParagraph(Anteil(r1, teil1));
+                row[3].AddParagraph(Anteil(r1, teil3));
 
                 row[5].AddParagraph(r2.Geld0());
-                row[6].AddParagraph((r2 / teil2).Geld());
-                row[7].AddParagraph((r2 / teil4).Geld());
+                row[6].AddParagraph(Anteil(r2, teil2));
+                row[7].AddParagraph(Anteil(r2, teil4));
             }
             else if (i == posten.Count - 1)
             {
@@ -927,11 +931,11 @@ public class PrintBwaService
                 row = tab.AddRow();
                 row[0].AddParagraph(posten[28].Bezeichnung);
                 row[1].AddParagraph(GesEinnahme.Geld0());
-                row[2].AddParagraph((GesEinnahme / teil1).Geld());
-                row[3].AddParagraph((GesEinnahme / teil3).Geld());
+                row[2].AddParagraph(Anteil(GesEinnahme, teil1));
+                row[3].AddParagraph(Anteil(GesEinnahme, teil3));
                 row[5].AddParagraph(GesEinnahmek.Geld0());
-                row[6].AddParagraph((GesEinnahmek / teil2).Geld());
-                row[7].AddParagraph((GesEinnahmek / teil4).Geld());
+                row[6].AddParagraph(Anteil(GesEinnahmek, teil2));
+                row[7].AddParagraph(Anteil(GesEinnahmek, teil4));
 
                 row = tab.AddRow();
                 row.Shading.Color = clr;
@@ -939,11 +943,11 @@ public class PrintBwaService
                 row.Borders.Bottom.Width = 1;
                 row[0].AddParagraph("Vorläufiges Ergebnis");
                 row[1].AddParagraph((betrErg + umsatzkosten).Geld0()); // Neutrale sonstige am Anfang und am Schluss
-                row[2].AddParagraph(((betrErg + umsatzkosten) / teil1).Geld());
-                row[3].AddParagraph(((betrErg + umsatzkosten) / teil3).Geld());
+                row[2].AddParagraph(Anteil(betrErg + umsatzkosten, teil1));
+                row[3].AddParagraph(Anteil(betrErg + umsatzkosten, teil3));
                 row[5].AddParagraph((betrErgk + umsatzkostenk).Geld0());
-                row[6].AddParagraph(((betrErgk + umsatzkostenk) / teil2).Geld());
-                row[7].AddParagraph(((betrErgk + umsatzkostenk) / teil4).Geld());
+                row[6].AddParagraph(Anteil(betrErgk + umsatzkostenk, teil2));
+                row[7].AddParagraph(Anteil(betrErgk + umsatzkostenk, teil4));
             }
             else if (i >= 28)
             {
@@ -991,11 +995,11 @@ public class PrintBwaService
                     
                 row[0].AddParagraph(txt);
                 row[1].AddParagraph(r1.Geld0());
-                row[2].AddParagraph((r1 / teil1).Geld());
-                row[3].AddParagraph((r1 / teil3).Geld());
+                row[2].AddParagraph(Anteil(r1, teil1));
+                row[3].AddParagraph(Anteil(r1, teil3));
                 row[5].AddParagraph(r2.Geld0());
-                row[6].AddParagraph((r2 / teil2).Geld());
-                row[7].AddParagraph((r2 / teil4).Geld());
+                row[6].AddParagraph(Anteil(r2, teil2));
+                row[7].AddParagraph(Anteil(r2, teil4));
 
                 if (i == 24)
                 {
@@ -1011,11 +1015,11 @@ public class PrintBwaService
                         txt = txt.SubstringSafe(txt.IndexOf("4(3): ") + 6, null);
                         row[0].AddParagraph(txt);
                         row[1].AddParagraph(r1.Geld0());
-                        row[2].AddParagraph((r1 / teil1).Geld());
-                        row[3].AddParagraph((r1/ teil3).Geld());
+                        row[2].AddParagraph(Anteil(r1, teil1));
+                        row[3].AddParagraph(Anteil(r1, teil3));
                         row[5].AddParagraph(r2.Geld0());
-                        row[6].AddParagraph((r2 / teil2).Geld());
-                        row[7].AddParagraph((r2 / teil4).Geld());
+                        row[6].AddParagraph(Anteil(r2, teil2));
+                        row[7].AddParagraph(Anteil(r2, teil4));
                     }
                 }
             }

@@ -1,10 +1,8 @@
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Auswertung.Static;
-using ZalnoMex.Extension;
 using MigraDocCore.DocumentObjectModel;
 using MigraDocCore.DocumentObjectModel.Tables;
-using MigraDoc.RtfRendering;
 using Utilities.Results;
 using Utilities.Extension;
 using Utilities.Interfaces;

@@ -4,6 +4,7 @@ using MigraDocCore.DocumentObjectModel.Tables;
 using Utilities;
 using Utilities.Extension;
 using Utilities.Results;
+using MoreLinq;
 
 namespace ZalnoMex.Auswertung.Print;
 

@@ -1,4 +1,3 @@
-using ZalnoMex.Auswertung.View;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;

@@ -9,7 +9,6 @@ using MigraDocCore.DocumentObjectModel;
 using MigraDocCore.DocumentObjectModel.Tables;
 using Utilities;
 using Utilities.Extension;
-using Utilities.Helper;
 using Utilities.Results;
 using Color = MigraDocCore.DocumentObjectModel.Color;
 using Document = MigraDocCore.DocumentObjectModel.Document;
@@ -23,7 +22,7 @@ namespace ZalnoMex.Auswertung.Print
     public class PrintSusaService
     {
         private const float FontSize = 8f;
-        private readonly Color _shadingColor = Color.FromArgb(60, 100, 100, 100);
+        private readonly Color _shadingColor = new Color(60, 100, 100, 100);
         private readonly IBuchungService _buchungService;
         private readonly IKontenService _kontenService;
         private readonly IStammdatenService _stammdatenService;
@@ -157,7 +156,7 @@ namespace ZalnoMex.Auswertung.Print
                     // counting stays valid.
                     while (text.GetTextLineHeight(new Font("Consolas", FontSize), Unit.FromCentimeter(4)
                         .Point) > 1)
-                        text = text.SubstringSafe(-1);
+                        text = text.SubstringSafe(0, -1);
                     text = text.Trim();
                     var saldo = salden.GetSaldoStruct(konto);
                     var abrSaldo = abrSalden.GetAbrSaldoStruct(konto, fst.AktAbrNr);

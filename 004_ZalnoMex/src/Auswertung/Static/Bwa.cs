@@ -11,7 +11,7 @@ namespace ZalnoMex.Auswertung.Static
         /// </summary>
         public static ValueList<BwaPosten> Load(Fst fst, NodaTime.LocalDate abrEnde, long tempWj)
         {
-            return fst.BwaData.Where(d => d.Wj == tempWj && d.AbrEnde >= abrEnde).MinBy(d => d.AbrEnde)?.Posten ??
+            return fst.BwaData.Where(d => d.Wj == tempWj && d.AbrEnde >= abrEnde).OrderBy(d => d.AbrEnde).FirstOrDefault()?.Posten ??
                    ValueList<BwaPosten>.Empty;
         }
     }
