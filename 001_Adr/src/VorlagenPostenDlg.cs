@@ -1,11 +1,9 @@
 using BaseForms;
-using BaseForms.Models;
 using BaseForms.Services;
 
 using AdrDb.Services;
 using AdrDb.Models;
 using ZalnoMex.Services;
-using ZalnoMex.Models;
 
 using Utilities.Extension;
 using Utilities.Interfaces;
@@ -211,6 +209,7 @@ namespace Adr
                 // The edited item replaces the entry in place; on cancel the list is left
                 // unchanged.
                 adrPrg.VorlagePosten[sel][r] = data.Data;
+                await _adrPrgService.Set(adrPrg);
                 await LoadData();
             }
         }
@@ -238,6 +237,7 @@ namespace Adr
             if (adrPrg.VorlagePosten[sel].Count >= r)
             {
                 adrPrg.VorlagePosten[sel].RemoveAt(r);
+                await _adrPrgService.Set(adrPrg);
                 await LoadData();
             }
         }

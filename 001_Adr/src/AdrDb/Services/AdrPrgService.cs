@@ -1,0 +1,51 @@
+using System.Collections.Concurrent;
+using Utilities.Interfaces;
+using Utilities.Results;
+
+namespace AdrDb.Services;
+
+public class AdrPrgService : IAdrPrgService
+{
+    /// <summary>
+    /// Settings read or set so far, by file. The service is created per form, and the forms share
+    /// one settings record, so that none writes back an older copy.
+    /// </summary>
+    private static readonly ConcurrentDictionary<string, AdrPrg> Aktuell = new();
+
+    private readonly IPathService _pathService;
+
+    public AdrPrgService(IPathService pathService)
+    {
+        _pathService = pathService;
+    }
+
+    public async Task<AdrPrg> Get()
+    {
+        var pfad = _pathService.AdrPrgDatPfad;
+        if (Aktuell.TryGetValue(pfad.Path, out var adrPrg))
+        {
+            return adrPrg;
+        }
+
+        // No file (or an empty one) yet: the standard settings.
+        adrPrg = pfad.FileExists() && pfad.FileLength() > 0 ? await pfad.ProtoLoadAsync<AdrPrg>() : Standard();
+        return Aktuell.GetOrAdd(pfad.Path, adrPrg);
+    }
+
+    public async Task<Result> Set(AdrPrg adrPrg)
+    {
+        var pfad = _pathService.AdrPrgDatPfad;
+        Aktuell[pfad.Path] = adrPrg;
+        return await pfad.ProtoSaveAsync(adrPrg);
+    }
+
+    private static AdrPrg Standard() => new()
+    {
+        Mode = AdrPrgMode.AdrView,
+        AdrColumns = ["kdnr", "listenname", "vorname", "nachname", "strasse", "plz", "ort", "telefon", "mail"],
+        LagerFilterColumns = ["ArtNr", "Bezeichnung"],
+        WindowState = FormWindowState.Normal,
+        Width = 1024,
+        Height = 768
+    };
+}
