@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using BaseForms.Services;
 using ZalnoMex.Interfaces;
 using Utilities;
+using Help = Utilities.Help;
 using Utilities.Extension;
 using Utilities.Interfaces;
 using Utilities.Results;

@@ -219,7 +219,7 @@ namespace CalriRo
 
         private async void ZuButton_Click(object sender, EventArgs e)
         {
-            _formOpener.ShowModalForm<PostenZuordnungDlg, PostenZuornungMode>(PostenZuornungMode.Post);
+            _formOpener.ShowModalForm<PostenZuordnungDlg, PostenZuornungMode>(PostenZuornungMode.GuVPosten);
             // Redraws the items after the assignment dialog closes, since assignments may have
             // changed.
             await InitPosten();

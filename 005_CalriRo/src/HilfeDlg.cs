@@ -1,6 +1,6 @@
 using BaseForms;
 using BaseForms.Services;
-using ZalnoMex.HilfeKatalog;
+using static ZalnoMex.HilfeKatalog;
 
 namespace CalriRo;
 

@@ -2,7 +2,6 @@
 
 using Utilities.Extension;
 using ZalnoMex.Auswertung.Print;
-using ZalnoMex.Auswertung.Show;
 using ZalnoMex.Interfaces;
 using Serilog;
 using BaseForms;

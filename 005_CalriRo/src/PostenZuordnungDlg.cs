@@ -140,7 +140,7 @@ public partial class PostenZuordnungDlg : Form, IFormInit<PostenZuornungMode>
             _ => Utilities.Results.Result.Fail<string>("Ungültiger Index")
         };
 
-        await result.IterAsync(
+        await result.BiBindAsync(
             async value =>
             {
                 await _kontenService.UpdateKonto(kto.Id, value);
@@ -155,7 +155,6 @@ public partial class PostenZuordnungDlg : Form, IFormInit<PostenZuornungMode>
             }, error =>
             {
                 MessageBox.Show(error, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return Task.CompletedTask;
             });
     }
 

@@ -3,7 +3,7 @@ using BaseForms.Services;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
-using ZalnoMex.Services.UstvaSendService;
+using static ZalnoMex.Services.UstvaSendService;
 using Utilities;
 using Utilities.Extension;
 using Utilities.Interfaces;
@@ -20,7 +20,7 @@ public class UstvaSend : MyForm, IFormInit<(Zeitraum zeitraum, bool mNachBuchung
     private readonly IUstvaSendService _ustvaSendService;
     private readonly IFinanzamtService _finanzamtService;
     private Param _param;
-    private Zeitraum _zeitraum = null!;
+    private Zeitraum _zeitraum;
     private bool _mNachBuchungsdatum;
 
     private System.ComponentModel.IContainer? components = null;

@@ -11,6 +11,9 @@ using Utilities.Interfaces;
 using Utilities.Results;
 using Utilities.Services;
 
+// Windows Forms under Mono is not safe with forms on several threads at once: tests run one by one.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace CalriRo.Tests;
 
 /// <summary>

@@ -1,4 +1,5 @@
 using NodaTime;
+using Utilities.Results;
 
 namespace ZalnoMex.Interfaces;
 
@@ -22,4 +23,10 @@ public interface ILizenzService
     /// Fiscal years after the year of this date cannot be created with this version.
     /// </summary>
     LocalDate CalcTimeout();
+
+    /// <summary>
+    /// Registers the program with customer and registration number; only the licence server can
+    /// confirm it (RegDlg).
+    /// </summary>
+    Task<Result> Register(string kdNr, string regNr);
 }

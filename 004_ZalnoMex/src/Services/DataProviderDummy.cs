@@ -11,7 +11,7 @@ namespace ZalnoMex.Services
     /// dropped, so a later read never sees it. Callers get empty lists, zero counts, null lookups
     /// and Ok results.
     /// </summary>
-    public class DataProviderDummy : IDataAccessProvider
+    public class DataProviderDummy : IDataAccessProvider, IAdressenProvider
     {
         #region IBuchungenProvider
         public Task<IReadOnlyList<Bu>> GetBuchungen(int? abr = null)

@@ -4,6 +4,7 @@ using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Utilities;
+using Help = Utilities.Help;
 
 namespace CalriRo.DataProvider
 {

@@ -7,6 +7,7 @@ using System;
 using System.IO.Abstractions;
 using System.Threading.Tasks;
 using Utilities;
+using Help = Utilities.Help;
 using Utilities.Interfaces;
 using Utilities.Results;
 

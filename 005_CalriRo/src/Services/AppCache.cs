@@ -10,7 +10,7 @@ namespace CalriRo.Services;
 /// <summary>
 /// Wraps one LazyCache instance so every caller of this object shares the same entries.
 /// </summary>
-public class AppCache : IAppCache
+public class AppCache : ZalnoMex.Interfaces.IAppCache
 {
     private readonly LazyCache.IAppCache _cache = new CachingService();
 

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using Utilities.Interfaces;
 using Utilities.Results;
 using static Utilities.Konstanten;
+using static MoreLinq.Extensions.SkipLastExtension;
 
 namespace CalriRo.Services
 {

@@ -3,6 +3,7 @@ using ZalnoMex.Interfaces;
 using MoreLinq;
 using Serilog;
 using Utilities;
+using Help = Utilities.Help;
 using Utilities.Extension;
 using Utilities.Interfaces;
 using Utilities.Results;

@@ -1,3 +1,4 @@
+using ZalnoMex;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.BaseObjects.Dtos;
 using ZalnoMex.Interfaces;

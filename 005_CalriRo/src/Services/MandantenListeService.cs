@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Utilities;
+using Help = Utilities.Help;
 using Utilities.Interfaces;
 
 namespace CalriRo.Services;
