@@ -1,8 +1,9 @@
 namespace AdrDb.Models;
 
 /// <summary>
-/// A line of an order or invoice template: an article with quantity and price. The protobuf member
-/// numbers are the file format (AdrPrg.VorlagePosten) and must not be renumbered.
+/// A line of an order or invoice template: an article with quantity, price and VAT key. The
+/// protobuf member numbers are the file format (AdrPrg.VorlagePosten, auftraege.dat) and must not
+/// be renumbered.
 /// </summary>
 [ProtoContract]
 public sealed record Posten
@@ -25,4 +26,15 @@ public sealed record Posten
     [ProtoMember(2)] public string Text { get; set; } = "";
     [ProtoMember(3)] public decimal Menge { get; set; }
     [ProtoMember(4)] public decimal Preis { get; set; }
+
+    /// <summary>
+    /// VAT key of the line (ZalnoMex.Ust table: 3 = 19 %, 2 = 7 %, 0 = none). Always written, so
+    /// that 0 reads back as 0; lines saved before the key existed read as 3.
+    /// </summary>
+    [ProtoMember(5, IsRequired = true)] public byte Stk { get; set; } = 3;
+
+    /// <summary>
+    /// Net amount of the line, rounded to cents.
+    /// </summary>
+    public decimal Betrag => Math.Round(Menge * Preis, 2, MidpointRounding.AwayFromZero);
 }
