@@ -158,7 +158,7 @@ public static class Konstanten
         { '&', "&amp;" }, { '"', "&quot;" }, { '\'', "&apos;" }, { '<', "&lt;" }, { '>', "&gt;" }
     };
 
-    public static readonly Url EricAdresse = new("https://vendor.example/eric");
+    public static Url EricAdresse => new("https://vendor.example/eric"); // a new Url each time: Flurl appends to a Url in place
     
     /// <summary>
     /// Midnight of MinDate, kept in step with MinDate below.

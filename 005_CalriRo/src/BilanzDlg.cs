@@ -6,13 +6,13 @@ namespace CalriRo;
 using ZalnoMex.Auswertung.Builder;
 using BaseForms.Services;
 using BaseForms;
-using Extension;
+using Utilities.Extension;
 using ZalnoMex;
 using ZalnoMex.Auswertung.Abschluss;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
-using Enums;
+using Utilities.Enums;
 
 [SupportedOSPlatform("windows")]
 public partial class BilanzDlg : MyForm
@@ -53,7 +53,7 @@ public partial class BilanzDlg : MyForm
         var (vgz, _) = await _abschlussService.GetVgzAndSeitenzahlen();
 
         // Without prior years there is nothing to compare against, so the option is locked off.
-        if (await _stammdatenService.GetNVorjahre() <= 0)
+        if ((await _stammdatenService.GetNVorjahre()).Value <= 0)
         {
             vjCheckBox.Checked = false;
             vjCheckBox.Enabled = false;
@@ -209,8 +209,8 @@ public partial class BilanzDlg : MyForm
             }
             else
             {
-                var v = BilXmlPosten.BilXmlPostenVj.FirstOrDefault(x => x.posten == posten);
-                _posten.Add(posten, new KontoPosten(v.text, v.muster, v.mFinanz, saldo, [kto]));
+                var v = BilXmlPosten.BilXmlPostenVj.FirstOrDefault(x => x.BILXML_NO == posten);
+                _posten.Add(posten, new KontoPosten(v.C_NAME, v.NBILXMLPOSNO, v.POSTENTYP, saldo, [kto]));
             }
         }
 
@@ -241,12 +241,12 @@ public partial class BilanzDlg : MyForm
             ? 215110
             : (gewinn >= 0 ? 216410 : 216510);
 
-        var gp = BilXmlPosten.BilXmlPostenVj.FirstOrDefault(x => x.posten == gewinnPosten);
+        var gp = BilXmlPosten.BilXmlPostenVj.FirstOrDefault(x => x.BILXML_NO == gewinnPosten);
 
         // Stored negated so it sits on the liability side as a credit; FillGridView negates it
         // again, so a profit of 2000 shows as 2000. It is added after aktiv and passiv are summed,
         // so it never counts toward the profit itself.
-        _posten.Add(gewinnPosten, new KontoPosten(gp.text, gp.muster, gp.mFinanz, gewinn.Negate(), null));
+        _posten.Add(gewinnPosten, new KontoPosten(gp.C_NAME, gp.NBILXMLPOSNO, gp.POSTENTYP, gewinn.Negate(), null));
     }
 
     private void KontenNachwCheckBox_CheckedChanged(object sender, EventArgs e)

@@ -173,7 +173,7 @@ namespace CalriRo
 
         private void Print_Click(object sender, EventArgs e)
         {
-            _formOpener.ShowModalForm<KtoPrint>();
+            _formOpener.ShowModalForm<KtoRahmenPrintDlg>();
         }
 
         /// <summary>

@@ -63,7 +63,7 @@ public class Mt940BearbeitenDlg : MyForm, IFormWithReturnValue<Guid>
 
     private async Task UpdateGridView()
     {
-        var actual = await _buchungService.GetBuchungen().ConfigureAwait(false);
+        var actual = await _buchungService.GetBuchungen();
         UpdateGridView(actual);
     }
 
@@ -364,8 +364,9 @@ public class Mt940BearbeitenDlg : MyForm, IFormWithReturnValue<Guid>
 
     private void BankGridView_SelectionChanged(object sender, EventArgs e)
     {
-        // Follows the row of the first selected cell; Guid.Empty when nothing is selected.
-        _lastEdited = bankGridView.SelectedCells.Count > 0 ? Guid.Parse(bankGridView[8, bankGridView.SelectedCells[0].RowIndex].Value.ToString() ?? "") : Guid.Empty;
+        // Follows the row of the first selected cell; Guid.Empty when nothing is selected, or when
+        // the row is still being added (Mono selects it before its values are set).
+        _lastEdited = bankGridView.SelectedCells.Count > 0 && Guid.TryParse(bankGridView[8, bankGridView.SelectedCells[0].RowIndex].Value?.ToString(), out var id) ? id : Guid.Empty;
     }
 
     private void BankGridView_RowPrePaint(object sender, DataGridViewRowPrePaintEventArgs e)

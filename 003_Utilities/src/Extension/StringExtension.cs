@@ -149,8 +149,8 @@ public static partial class StringExtension
         using var bmp = new Bitmap(1, 1);
         using var g = Graphics.FromImage(bmp);
         using var font = new Font(fontName, size);
-        g.PageUnit = GraphicsUnit.Millimeter;
-        return (int)Math.Round(g.MeasureString(s ?? "", font).Width * 10);
+        // measured in pixels and converted: libgdiplus (Mono) ignores PageUnit in MeasureString
+        return (int)Math.Round(g.MeasureString(s ?? "", font).Width / g.DpiX * 254);
     }
 
     public static byte ToByte(this bool b) => b ? (byte)1 : (byte)0;

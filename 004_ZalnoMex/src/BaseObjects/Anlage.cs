@@ -40,12 +40,12 @@ public record Anlage {
     /// <summary>
     /// Text
     /// </summary>
-    public string Text { get; init; }
+    public string Text { get; set; }
 
     /// <summary>
     /// Anlagedatum
     /// </summary>
-    public LocalDate Datum { get; init; }
+    public LocalDate Datum { get; set; }
 
     /// <summary>
     /// Nummer der AfA-Methode
@@ -75,7 +75,7 @@ public record Anlage {
     /// <summary>
     /// Nutzungsdauer in Jahren
     /// </summary>
-    public int Nd { get; init; }
+    public int Nd { get; set; }
 
     /// <summary>
     /// Index im Parneter-Array
@@ -90,17 +90,17 @@ public record Anlage {
     /// <summary>
     /// Buchwert am Jahresanfang
     /// </summary>
-    public decimal BuchVj { get; init; }
+    public decimal BuchVj { get; set; }
 
     /// <summary>
     /// AfA des Jahres
     /// </summary>
-    public decimal Afa { get; init; }
+    public decimal Afa { get; set; }
 
     /// <summary>
     /// Buchwert am Jahresende
     /// </summary>
-    public decimal BwEnde { get; init; }
+    public decimal BwEnde { get; set; }
 
     /// <summary>
     /// Bisherige AfA
@@ -115,12 +115,12 @@ public record Anlage {
     /// <summary>
     /// Zugang im Jahr
     /// </summary>
-    public decimal Zugang { get; init; }
+    public decimal Zugang { get; set; }
 
     /// <summary>
     /// Abgang im Jahr
     /// </summary>
-    public decimal Abgang { get; init; }
+    public decimal Abgang { get; set; }
 
     /// <summary>
     /// AfA-Satz in Prozent
@@ -130,7 +130,7 @@ public record Anlage {
     /// <summary>
     /// Anshaffungs-/Herstellkosten
     /// </summary>
-    public decimal Ahk { get; init; }
+    public decimal Ahk { get; set; }
 
     /// <summary>
     /// Anschaffungs-/Herstellkosten

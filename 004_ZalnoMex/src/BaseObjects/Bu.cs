@@ -143,13 +143,13 @@ public record Bu
     public Guid OwnerId { get; init; }
     public Guid MandantId { get; init; }
     public int Abr { get; }
-    public int Kreis2 { get; }
+    public int Kreis2 { get; set; }
     public Gegenkonto GgKonto { get; init; }
     public long Konto { get; }
     public int Kst { get; }
     public long SkKonto { get; init; }
-    public int Kreis { get; }
-    public int Kz { get; init; }
+    public int Kreis { get; set; }
+    public int Kz { get; set; }
     public long DtaKto { get; }
     public long DtaGgk { get; }
     public string Iban { get; }
@@ -162,21 +162,21 @@ public record Bu
     /// <summary>
     /// Kann statt Automatik-USt-Konto belegt werden, für Ktr-Konvertierung
     /// </summary>
-    public string UstId { get; init; }
+    public string UstId { get; set; }
 
     public List<UpdateKonto> Update { get; }
     public string DtaTxt { get; }
-    public string Beleg2 { get; init; }
+    public string Beleg2 { get; set; }
     public string Beleg { get; init; }
     public string Comment { get; }
-    public string Kstv { get; private init; }
+    public string Kstv { get; set; }
     public byte AutoUstk { get; init; }
 
     public byte Stellen { get; }
 
     public LocalDate Date { get; }
     public LocalDate Faellig { get; init; }
-    public LocalDate RechDatum { get; }
+    public LocalDate RechDatum { get; set; }
     public BuchungsBetrag Betrag { get; }
 
     /// <summary>

@@ -15,6 +15,12 @@ public interface IStammdatenService
     Task<Result> SetUstvaZeitraum(byte modus);
     Task<Result> SetAdrMa(Adresse adr);
     Task SetInkrBeleg(bool inkrBel);
+    Task<Result> SetMahnTage(int faellig, Mahntage mahn, decimal mahnZinssatz, byte zinsAbMahnstufe);
+    Task SetUstIst(bool ustIst);
+    Task<Result> SetWjPeriode(NodaTime.LocalDate von, NodaTime.LocalDate bis);
+    Task<Result> SetStellen(byte stellen);
+    Task<Result> SetKtr(int ktr);
+    Task EnableKst(bool enabled);
     Task SaveBwa(List<BwaPosten> posten);
     Task<int> GetLastWj();
     Task<int> GetNWj();
