@@ -375,7 +375,7 @@ public record CustomPath : ICustomPath
 
     public ICustomPath CreateDir()
     {
-        if (!Directory.DirExists())
+        if (!Directory.IsEmpty() && !Directory.DirExists())
         {
             _fileSystem.Directory.CreateDirectory(Directory.Path);
         }

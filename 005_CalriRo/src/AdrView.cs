@@ -16,7 +16,6 @@ using Utilities.Enums;
 using Utilities.Extension;
 using Utilities.Interfaces;
 using Utilities.Results;
-using Extensions = Utilities.Extension.Extensions;
 
 namespace CalriRo;
 
@@ -37,6 +36,7 @@ public partial class AdrView : Form
   private List<string> _filterColumns;
   private List<string> _merkShowList;
   private bool _sortKdnrAsc;
+  private bool _gespeichert;
 
   private System.ComponentModel.IContainer components = null;
   private MyDataGridView gridView;
@@ -226,7 +226,8 @@ public partial class AdrView : Form
     switch (adrPrg.Mode)
     {
       case AdrPrgMode.AdrView:
-        var adr = erfassen ? new Adresse() : _curAdrArray.FirstOrDefault(x => x.Id == id);
+        // A new address gets its Id here, so that it can be found in the list after saving.
+        var adr = erfassen ? new Adresse { Id = Guid.NewGuid() } : _curAdrArray.FirstOrDefault(x => x.Id == id);
         if (adr == null)
         {
           MessageBox.Show("Adresse konnte nicht gefunden werden.");
@@ -718,8 +719,45 @@ public partial class AdrView : Form
     await UpdateColumnVisibility(true);
   }
 
+  private async void AdrView_Load(object sender, EventArgs e)
+  {
+    // A selected client has loaded the addresses with its data; started on its own (program 1) the
+    // address book loads them itself.
+    if (!await _mandantSelectionService.IsSelected())
+    {
+      await _localAdressenStore.Init();
+    }
+
+    // Size, position and window state as stored on closing; the list opens with the active
+    // addresses.
+    var adrPrg = await _adrPrgService.Get();
+    await _adrPrgService.Set(adrPrg with { Mode = AdrPrgMode.AdrView });
+    Size = new Size(adrPrg.Width, adrPrg.Height);
+    Location = new Point(adrPrg.PosX, adrPrg.PosY);
+    WindowState = adrPrg.WindowState;
+    UpdateSelectedFontSize();
+    suchLabel.Text = "";
+    await InitGridView();
+    // Fonts and layout for the font size and window size (as after switching the list).
+    await ResizeView();
+    if ((await _adressenService.GetAdressen()).Any(x => x.Marks.Any()))
+    {
+      merkmalfilterToolStripMenuItem.Visible = true;
+    }
+
+    Visible = true;
+  }
+
   private async void AdrView_FormClosing(object sender, FormClosingEventArgs e)
   {
+    // After its first await the handler runs on when the form is closed already and the program
+    // may end in the middle of the save: the closing waits, and the saved form closes again.
+    if (_gespeichert)
+    {
+      return;
+    }
+
+    e.Cancel = true;
     var adrPrg = await _adrPrgService.Get();
     adrPrg = adrPrg with { WindowState = WindowState };
     // Size and position are stored only in the normal window state, so a maximized window restores
@@ -733,9 +771,10 @@ public partial class AdrView : Form
 
     await _adrPrgService.Set(adrPrg);
 
-    if (!await Save())
+    if (await Save())
     {
-      e.Cancel = true;
+      _gespeichert = true;
+      Close();
     }
   }
 
@@ -1079,7 +1118,7 @@ public partial class AdrView : Form
     string[] content;
     try
     {
-      content = await File.ReadAllLinesAsync("C:\\lager", System.Text.Encoding.Default);
+      content = File.ReadAllLines("C:\\lager", System.Text.Encoding.Default);
     }
     catch (IOException)
     {

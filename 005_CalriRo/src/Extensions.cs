@@ -1,3 +1,5 @@
+using Utilities.Extension;
+
 namespace CalriRo;
 
 /// <summary>
@@ -19,4 +21,14 @@ public static class Extensions {
             c.Visible = true;
         }
     }
+
+    /// <summary>
+    /// The number typed into an entry field; 0 when it holds none.
+    /// </summary>
+    public static long Number(this TextBox t) => t.Text.ToInt64();
+
+    /// <summary>
+    /// The text without any of the given characters.
+    /// </summary>
+    public static string DeleteString(this string s, string zeichen) => new(s.Where(c => zeichen.IndexOf(c) < 0).ToArray());
 }

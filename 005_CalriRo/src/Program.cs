@@ -1,37 +1,31 @@
 using Adr;
 using AdrDb;
-using AdrDb.Adr.DbData;
 using AdrDb.Services;
 using BaseForms;
-using BaseForms.Extensions;
-using BaseForms.Interfaces;
 using BaseForms.Services;
 using ZalnoMex;
 using ZalnoMex.Auswertung.Abschluss;
 using ZalnoMex.Auswertung.Builder;
 using ZalnoMex.Auswertung.Print;
 using ZalnoMex.Auswertung.Services;
-using ZalnoMex.Data;
-using ZalnoMex.GlobalDefaults.CoreDefaults;
-using ZalnoMex.Helpers;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Services;
 using ZalnoMex.Validation;
 using CalriRo.DataProvider;
 using CalriRo.Main;
-using CalriRo.Main.Helpers;
 using CalriRo.Services;
 using MoreLinq;
 using NodaTime;
 using Serilog;
-using Serilog.Enrichers.Environment;
 using Serilog.Exceptions;
+using Serilog.Exceptions.Core;
+using Serilog.Exceptions.Destructurers;
 using Serilog.Sinks.SystemConsole.Themes;
 using SimpleInjector;
 using SimpleInjector.Diagnostics;
-using SimpleInjector.Integration.WindowsForms;
 using SimpleInjector.Lifestyles;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO.Abstractions;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -53,12 +47,17 @@ internal static class Program
 	[DllImport("kernel32.dll")]
 	static extern bool AttachConsole(int dwProcessId);
 
-	static readonly Container _container = new();
+	internal static readonly Container _container = new();
 
 	[STAThread]
 	private static void Main()
 	{
+		// The program reads and writes German numbers and dates ("9,75" in the menus, amounts).
+		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = Konstanten.CultureInfo;
+		Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = Konstanten.CultureInfo;
 		Setup.Register();
+		if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
+			PdfSharpCore.Fonts.GlobalFontSettings.FontResolver = new LinuxFontResolver();
 		// -1 attaches to the parent process's console, if there is one, so the console sink output
 		// becomes visible when started from a shell.
 		AttachConsole(-1);
@@ -72,6 +71,8 @@ internal static class Program
 		// static Log used by Main.
 		Log.Logger = GetLogger();
 		var pathService = _container.GetInstance<IPathService>();
+		// The first call asks the licence server about a stored registration (until then: demo).
+		Task.Run(() => _container.GetInstance<ILizenzService>().GetRegNr()).Wait();
 		WinTools.KeepRunning = true;
 
 #pragma warning disable CA1416
@@ -114,7 +115,7 @@ internal static class Program
 
 
 
-	private static void Bootstrap()
+	internal static void Bootstrap()
 	{
 		_container.Options.DefaultScopedLifestyle = new AsyncScopedLifestyle();
 		_container.RegisterSingleton<IPathService, PathService>();
@@ -128,8 +129,9 @@ internal static class Program
 		_container.RegisterSingleton<ILocalDbStore, LocalDbStore>();
 		_container.RegisterSingleton<ILocalAdressenStore, LocalAdressenStore>();
 		_container.RegisterSingleton<IMandantSelectionService, LocalMandantSelectionService>();
-		_container.RegisterSingleton<IDataAccessProvider, LocalDbProvider>();
-		_container.RegisterSingleton<IAdressenProvider, LocalDbProvider>();
+		var localDbProvider = Lifestyle.Singleton.CreateRegistration<LocalDbProvider>(_container);
+		_container.AddRegistration<IDataAccessProvider>(localDbProvider);
+		_container.AddRegistration<IAdressenProvider>(localDbProvider);
 		_container.RegisterSingleton<IFileSystem, FileSystem>();
 		_container.RegisterSingleton<IVersionService, VersionService>();
 		_container.RegisterSingleton<IFinanzamtService, FinanzamtService>();
@@ -246,7 +248,7 @@ internal static class Program
 		}
 	}
 
-	private static void MainLoop()
+	internal static void MainLoop()
 	{
 		var programm = 0;
 		var formOpener = _container.GetInstance<IFormOpener>();
@@ -326,13 +328,19 @@ internal static class Program
 		.MinimumLevel.Override("Microsoft", Serilog.Events.LogEventLevel.Information)
 		.MinimumLevel.Override("System", Serilog.Events.LogEventLevel.Warning)
 		.Enrich.WithMachineName()
-		.Enrich.WithExceptionDetails()
+		// Without the base ExceptionDestructurer: its list names exception types Mono lacks.
+		.Enrich.WithExceptionDetails(new DestructuringOptionsBuilder().WithDestructurers(new IExceptionDestructurer[]
+		{
+			new ArgumentExceptionDestructurer(), new ArgumentOutOfRangeExceptionDestructurer(), new AggregateExceptionDestructurer(),
+			new TaskCanceledExceptionDestructurer(), new OperationCanceledExceptionDestructurer(), new ReflectionTypeLoadExceptionDestructurer()
+		}))
 		.WriteTo.File(Path.Combine("log", "log.txt"), restrictedToMinimumLevel: Serilog.Events.LogEventLevel.Warning,
 			rollingInterval: RollingInterval.Month, rollOnFileSizeLimit: true, retainedFileCountLimit: 31,
 			outputTemplate: "{Timestamp:yyyy-MM-dd HH:mm:ss.fff zzz} [{Level:u3}] {Message:lj}{NewLine}{Exception}",
 			fileSizeLimitBytes: 1024 * 1024 * 1024)
 		.WriteTo.Console(restrictedToMinimumLevel: Serilog.Events.LogEventLevel.Verbose,
 			outputTemplate: "[{Timestamp:HH:mm:ss} {Level:u3}] {Message:lj}{NewLine}{Exception}")
+		.WriteTo.Sink(RtbLogProvider.Sink)
 		.CreateLogger();
 	}
 }

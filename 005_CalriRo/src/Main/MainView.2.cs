@@ -8,17 +8,9 @@ using System.Windows.Forms;
 using BaseForms;
 using ZalnoMex;
 using ZalnoMex.BaseObjects;
-using ZalnoMex.DatenbankZugriff;
-using ZalnoMex.Exports;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
 using ZalnoMex.ValueObjects;
-using CalriRo.Abschluss;
-using CalriRo.Archiv;
-using CalriRo.BaseObjects;
-using CalriRo.BuForm;
-using CalriRo.DatenbankZugriff;
-using CalriRo.Utilities;
 using NodaTime;
 using Serilog;
 using Utilities;
@@ -361,6 +353,25 @@ namespace CalriRo.Main
                 gridView.Refresh();
         }
 
+        /// <summary>
+        /// Summen- und Saldenliste: one row per account with postings, narrowed by the search box.
+        /// </summary>
+        private async Task UpdateSumList()
+        {
+            var salden = new SaldoLookup(await _kontenService.GetKonten(), await _buchungService.GetBuchungen());
+            var suche = new ParsedSearchString(filterTextbox.Text);
+            _sumListCache = salden.Where(x => salden.ContainsNummer(x.KontoNummer) && suche.Matches(x.KontoNummer.ToString(), x.KontoText))
+                .Select(x => new SumListCacheObject
+                {
+                    Konto = x.KontoNummer, Text = x.KontoText, Eb = x.Eb.FormatSollHaben(), Jvz = x.Jvz.FormatSollHaben(),
+                    Saldo = x.Saldo.FormatSollHaben()
+                })
+                .ToList();
+            gridView.RowCount = 0;
+            gridView.RowCount = _sumListCache.Count;
+            SetGridStyle();
+        }
+
         private void CreateGridViewColumns()
         {
             // Fewer than 11 columns is taken to mean the journal layout is not present. Columns
@@ -585,10 +596,10 @@ namespace CalriRo.Main
                                 skonto, BuchungsBetrag.From(ust), date, stk);
                             if (skontoRes.Success)
                             {
-                                var ktoSk = await _kontenService.GetKto(skontoRes.Value.sk_in_ustKto);
+                                var ktoSk = await _kontenService.GetKto(skontoRes.Value.skKonto);
                                 if (ktoSk != null && ktoSk.Ustk != 0)
                                 {
-                                    skontoUst = Ust.Get(fst.Ktr, fst.Stellen, date, ktoSk.Ustk).Value.Symbol;
+                                    skontoUst = Ust.Get(fst.Ktr, fst.Stellen, date, ktoSk.Ustk).Value.text;
                                 }
                             }
                         }
@@ -607,6 +618,11 @@ namespace CalriRo.Main
             }
 
             ktoTextLabel.Text = kontoText;
+        }
+
+        private async Task CalcUstText(bool fuerKonto)
+        {
+            ustTextLabel.Text = await _buchungValidationService.CalcUstText(fuerKonto, eingGgk.Number(), eingKto.Number(), eingUms.DecimalValue);
         }
 
         private void AdjustSkonto(bool ist)

@@ -13,30 +13,15 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using AdrDb;
-using AdrDb.Interfaces;
 using BaseForms;
-using BaseForms.Enums;
-using BaseForms.Help;
-using BaseForms.Interfaces;
 using LazyCache;
 using LazyCache.Providers;
 using ZalnoMex;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
-using ZalnoMex.Models;
 using ZalnoMex.Objects;
-using CalriRo.Ausgleich;
-using CalriRo.Bilanz;
-using CalriRo.Edifact;
-using CalriRo.EinzelKonten;
-using CalriRo.Ext;
-using CalriRo.GuV;
-using CalriRo.MfDraw;
-using CalriRo.OPos;
-using CalriRo.Settings;
-using CalriRo.Stammdaten;
-using CalriRo.Ust;
 using CalriRo.Services;
+using CalriRo.Commands;
 using MigraDocCore.DocumentObjectModel.Shapes;
 using MoreLinq;
 using NodaTime;
@@ -58,6 +43,12 @@ public partial class MainView : MyForm, IMessageFilter
         var name = gridView.Columns[index].Name;
         return IsColumnIndexInSollHaben(name);
     }
+
+    /// <summary>
+    /// The amount columns, with the journal's currency columns beside them (clicking those selects the amount).
+    /// </summary>
+    private static bool IsColumnIndexInSollHaben(string colName) => colName is "soll" or "sollCur" or "haben" or "habenCur";
+
     private async Task TriedToEdit(int rowIndex, int columnIndex)
     {
         // A repeated attempt counts only on the same cell within 15 seconds of the first try. Any
@@ -188,6 +179,48 @@ public partial class MainView : MyForm, IMessageFilter
             bu.SetFlag(BuTypes.WDK, hasFlag);
             await UpdateGridViewEntry(bu.Id);
         }
+    }
+
+    /// <summary>
+    /// "Buchung kopieren": the selected posting once more, right after it (undoable).
+    /// </summary>
+    private async Task DuplicateBuchung()
+    {
+        var temp = await GetSelectedBu();
+        if (temp.Count != 1) return;
+        var bu = temp[0];
+        var result = await _undoRedoService.Do(new DuplicateCommand(_buchungService, _buchungCreationService, bu.Id,
+            GetRowIndexById(bu.Id), AddGridViewEntry, gridView, bu));
+        if (!result.Success)
+        {
+            MessageBox.Show(result.Error.EMessage, "Fehler beim Kopieren", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            return;
+        }
+
+        await AktualisiereAbstimmsumme();
+        await Task.Run(Save);
+    }
+
+    /// <summary>
+    /// "Buchung einfügen" (Insert key): nothing in the program says what is to be inserted.
+    /// </summary>
+    private Task InsertBuchung() => Task.CompletedTask;
+
+    /// <summary>
+    /// Deletes the selected postings after asking (undoable).
+    /// </summary>
+    private async Task DelBu()
+    {
+        var temp = await GetSelectedBu();
+        if (temp.Count == 0) return;
+        if (MessageBox.Show(temp.Count == 1 ? "Buchung löschen?" : $"{temp.Count} Buchungen löschen?", "Buchung löschen",
+                MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+            return;
+        var result = await _undoRedoService.Do(new DeleteCommand(_buchungService, _buchungCreationService, temp));
+        if (!result.Success)
+            MessageBox.Show(result.Error.EMessage, "Fehler beim Löschen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+        await UpdateView();
+        await Task.Run(Save);
     }
 
     private void SelectBuchung(Guid buId, string columnName = "")

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Runtime.Versioning;
-using BaseForms.Enums;
-using BaseForms.Models;
+using BaseForms;
 using BaseForms.Services;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
@@ -15,7 +14,6 @@ using Utilities.Extension;
 using Utilities.Results;
 using Utilities.Services;
 using IContainer = SimpleInjector.Container;
-using Result = Utilities.Results.Result;
 using Token = BaseForms.ParsedSearchString.EvalToken;
 using static Utilities.Extension.DecimalExtensions;
 using static BaseForms.SetKtoTextDlg;
@@ -166,7 +164,7 @@ namespace CalriRo.Main
         private async void GridView_ColumnHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
         {
             string colName = gridView.Columns[e.ColumnIndex].Name;
-            await Sort(colName);
+            await SortDataGrid(colName);
         }
 
         /// <summary>
@@ -666,5 +664,60 @@ namespace CalriRo.Main
             _lostFocus = 0;
         }
 
+        /// <summary>
+        /// Tells ProcessCmdKey whether the caret of the cell being edited stands at the end of its
+        /// text (PreviewKeyDown comes before it).
+        /// </summary>
+        private void Control_KeyDown(object sender, PreviewKeyDownEventArgs e)
+        {
+            if (sender is TextBox textBox)
+                _endOfTextfield = textBox.SelectionStart + textBox.SelectionLength == textBox.TextLength;
+        }
+
+        private void Control_KeyPress(object sender, KeyPressEventArgs e)
+        {
+        }
+
+        private void TextBox_TextChanged(object sender, EventArgs e)
+        {
+        }
+
+        private void DatTextBox_TextChanged(object sender, EventArgs e)
+        {
+        }
+
+        private async void Del_Click(object sender, EventArgs e)
+        {
+            await DelBu();
+        }
+
+        private void GridViewContextMenu_Popup(object sender, EventArgs e)
+        {
+            _gridViewContextMenuVisible = true;
+        }
+
+        private void GridViewContextMenu_Collapse(object sender, ToolStripDropDownClosedEventArgs e)
+        {
+            _gridViewContextMenuVisible = false;
+        }
+
+        private void GridViewContextMenu_Disposed(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Journal filter of the search box: every word in one of the posting's fields, none with a
+        /// leading '-'.
+        /// </summary>
+        private bool FilterBuchung(Bu bu)
+        {
+            return new ParsedSearchString(filterTextbox.Text).Matches(bu.Comment, bu.Beleg, bu.Konto.ToString(),
+                bu.GgKonto.WithExplicitStk.ToString(), bu.Betrag.InForeign.Geld0(), bu.Date.ToDateWithoutYearString());
+        }
+
+        private void KonsoleToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ShowKonsole(this);
+        }
     }
 }

@@ -8,10 +8,8 @@ using BaseForms;
 using BaseForms.Services;
 using ZalnoMex;
 using ZalnoMex.BaseObjects;
-using ZalnoMex.Data_Classes;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
-using CalriRo.Forms;
 using MoreLinq;
 using NodaTime;
 using Serilog;
@@ -343,7 +341,8 @@ namespace CalriRo.Main
                             return;
                         }
                     }
-                    else if (eingText.SelectedText.Length == eingText.Text.Length)
+                    // With the caret (or the selection) at the end of the text, Enter books.
+                    if (eingText.SelectionStart + eingText.SelectionLength == eingText.TextLength)
                     {
                         try
                         {
@@ -662,7 +661,7 @@ namespace CalriRo.Main
             MessageBox.Show(
                 "Bitte legen Sie zuerst ein Anlagekonto an. " +
                 "(Z.B. eine entsprechende Buchung auf Konto " +
-                _kontenService.GetKtoNr(KtoFkt.AfaErtrag)?.ToString() + " erfassen)",
+                (await _kontenService.GetKtoNr(KtoFkt.AfaErtrag)).ToString() + " erfassen)",
                 "Kein Anlagekonto vorhanden",
                 MessageBoxButtons.OK,
                 MessageBoxIcon.Information

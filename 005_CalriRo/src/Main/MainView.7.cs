@@ -633,5 +633,422 @@ namespace CalriRo.Main
 		{
 			await Back();
 		}
+
+		/// <summary>
+		/// Back (Esc): from an account opened out of the sum list to the sum list, otherwise to the
+		/// journal.
+		/// </summary>
+		private async Task Back()
+		{
+			if (_backToSum)
+			{
+				_backToSum = false;
+				sumListButton.PerformClick();
+				return;
+			}
+
+			await SwitchToJournalMode();
+		}
+
+		private async void BuList_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			_selectedKto = buList.SelectedItem?.ToString() ?? "";
+			await RefreshAbr();
+			await UpdateView();
+		}
+
+		private async void KtoViewModeComboBox_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			await UpdateKtoView();
+		}
+
+		private async void FilterTextBox_TextChanged(object sender, EventArgs e)
+		{
+			await UpdateView();
+		}
+
+		/// <summary>
+		/// Flips between all periods and the current one (Fst.ShowAllAbr) and shows the journal
+		/// accordingly.
+		/// </summary>
+		private async Task ToggleShowAllAbr()
+		{
+			bool showAll = !(await _stammdatenService.GetFst()).ShowAllAbr;
+			await _stammdatenService.Set<bool>(f => f.ShowAllAbr, showAll);
+			alleAbrechnungenToolStripMenuItem.Checked = showAll;
+			nurAktuelleAbrechnungToolStripMenuItem.Checked = !showAll;
+			showAllButton.Image = showAll ? _showAllImgDis : _showOneImgDis;
+			await UpdateView(false);
+			gridView.ScrollToBottom();
+		}
+
+		private async void ShowAllButton_Click(object sender, EventArgs e)
+		{
+			await ToggleShowAllAbr();
+		}
+
+		private void ShowAllButton_MouseEnter(object sender, EventArgs e)
+		{
+			showAllButton.Image = alleAbrechnungenToolStripMenuItem.Checked ? _showAllImgHot : _showOneImgHot;
+		}
+
+		private void ShowAllButton_MouseLeave(object sender, EventArgs e)
+		{
+			showAllButton.Image = alleAbrechnungenToolStripMenuItem.Checked ? _showAllImgDis : _showOneImgDis;
+		}
+
+		/// <summary>
+		/// Summen- und Saldenliste on screen: the grid alone, the entry line and the account
+		/// navigation are hidden (MakeVis shows them again for the journal and account views).
+		/// </summary>
+		private async void SumListButton_Click(object sender, EventArgs e)
+		{
+			gridView.CancelEdit();
+			_mode = Mode.SumList;
+			journalModeButton.Checked = false;
+			kontoModeButton.Checked = false;
+			foreach (Control c in new Control[]
+			         {
+				         buList, ktoViewModeComboBox, ktoLeftButton, ktoRightButton, abrNrLabel, abrDatLabel, umsatzLabel, ggkLabel, blglabel,
+				         datLabel, ktoLabel, textLabel, eingUms, skontoBtn, curButton, eingGgk, ktopl, eingBlg, eingDat, datUp, datDown, eingKto,
+				         ktopl2, eingText, eingKst, eingSkonto, abstimmTextbox, abstimmSetzenButton, abstimmMinusLabel, abstimmVerbuchtTextBox,
+				         abstimmGleichLabel, abstimmResultatTextBox
+			         })
+				c.Visible = false;
+			ktoTextLabel.Text = "";
+			ustTextLabel.Text = "";
+			searchLabel.Visible = true;
+			filterTextbox.Visible = true;
+			gridView.Columns.Clear();
+			gridView.Columns.AddRange(_sumColumns.Select(x => (DataGridViewColumn)x.Clone()).ToArray());
+			await UpdateView(true);
+			ViewResized();
+			gridView.Focus();
+		}
+
+		private void CopyButton_Click(object sender, EventArgs e)
+		{
+			Copy_Click(sender, e);
+		}
+
+		private void DeleteButton_Click(object sender, EventArgs e)
+		{
+			Del_Click(sender, e);
+		}
+
+		private void WiederToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			Wieder_Click(sender, e);
+		}
+
+		private void BwaButton_Click(object sender, EventArgs e)
+		{
+			bWAToolStripMenuItem.PerformClick();
+		}
+
+		private void EinUebButton_Click(object sender, EventArgs e)
+		{
+			euerToolStripMenuItem.PerformClick();
+		}
+
+		private void GuvButton_Click(object sender, EventArgs e)
+		{
+			guVToolStripMenuItem.PerformClick();
+		}
+
+		private void BilanzButton_Click(object sender, EventArgs e)
+		{
+			bilanzToolStripMenuItem.PerformClick();
+		}
+
+		private void RechnerButton_Click(object sender, EventArgs e)
+		{
+			taschenrechnerToolStripMenuItem.PerformClick();
+		}
+
+		/// <summary>
+		/// BWA of the year as PDF (no options dialog exists: without tax lines and previous year).
+		/// </summary>
+		private async void BWAToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			var doc = await _printBwaService.Print(false, false);
+			await doc.RenderTo(_pathService.GetPrintPath("pdf"));
+		}
+
+		private void GuVToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			_formOpener.ShowModalForm<GuvGridDlg>();
+		}
+
+		private void BilanzToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			_formOpener.ShowModalForm<BilanzDlg>();
+		}
+
+		private void OPOSOffenePostenToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			_formOpener.ShowModalForm<OposPrintDlg>();
+		}
+
+		/// <summary>
+		/// Mahnungen: reminder letters for all debtors (one RTF file, opened by the service).
+		/// </summary>
+		private async void ToolStripMenuItem3_Click(object sender, EventArgs e)
+		{
+			long von = await _kontenService.GetKtoNr(KtoFkt.DebitorenBeginn);
+			long bis = await _kontenService.GetKtoNr(KtoFkt.DebitorenEnde);
+			if (!await _printMahnungenRtfService.Print(null, von, bis, _pathService.GetPrintPath("rtf"), false))
+			{
+				MessageBox.Show("Keine Mahnungen zu schreiben.", "Mahnungen", MessageBoxButtons.OK, MessageBoxIcon.Information);
+			}
+		}
+
+		/// <summary>
+		/// Grundbuch / Kasse of the current period as PDF: the account chosen above the grid, else
+		/// the cash account.
+		/// </summary>
+		private async void GrundbuchKasseToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			long konto = GetSelectedKto();
+			if (konto == 0)
+			{
+				konto = (await _kontenService.GetKonten()).FirstOrDefault(x => x.HasFlag(KtoType.Kasse))?.Nummer ?? 0;
+			}
+
+			var doc = await _printKasseService.Print(true, konto, 0, true, true);
+			if (!doc.Success)
+			{
+				MessageBox.Show(doc.Error, "Grundbuch / Kasse", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				return;
+			}
+
+			await doc.Value.RenderTo(_pathService.GetPrintPath("pdf"));
+		}
+
+		/// <summary>
+		/// Kontenstammdaten: the chart of accounts without choosing one.
+		/// </summary>
+		private async void ToolStripMenuItem2_Click(object sender, EventArgs e)
+		{
+			_formOpener.ShowModalFormWithReturnValue<KtoSelDlg, KtoSelDlg.KtoSelDlgArgs, long>(new KtoSelDlg.KtoSelDlgArgs(0, false));
+			gridView.Refresh();
+			await Task.Run(Save);
+		}
+
+		private void Ktopl_Click(object sender, EventArgs e)
+		{
+			var res = _formOpener.ShowModalFormWithReturnValue<KtoSelDlg, KtoSelDlg.KtoSelDlgArgs, long>(new KtoSelDlg.KtoSelDlgArgs(0, true));
+			if (res.DialogResult == DialogResult.OK)
+			{
+				eingGgk.Text = res.Data.ToString();
+			}
+
+			eingGgk.Focus();
+		}
+
+		private void Ktopl2_Click(object sender, EventArgs e)
+		{
+			var res = _formOpener.ShowModalFormWithReturnValue<KtoSelDlg, KtoSelDlg.KtoSelDlgArgs, long>(new KtoSelDlg.KtoSelDlgArgs(0, true));
+			if (res.DialogResult == DialogResult.OK)
+			{
+				eingKto.Text = res.Data.ToString();
+			}
+
+			eingKto.Focus();
+		}
+
+		/// <summary>
+		/// Opens the next fiscal year; the view then shows the year that is selected.
+		/// </summary>
+		private async void NeuesWJ_Click(object sender, EventArgs e)
+		{
+			Fst fst = await _stammdatenService.GetFst();
+			if (MessageBox.Show($"Wirtschaftsjahr {fst.Wj + 1} anlegen?", "Neues WJ", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			{
+				return;
+			}
+
+			await Save();
+			try
+			{
+				Result result = await _newWjService.NewWj();
+				if (!result.Success)
+				{
+					MessageBox.Show(result.Error, "Neues WJ", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+			}
+			catch (Exception ex)
+			{
+				_logger.Error(ex, "");
+				MessageBox.Show("Das neue Wirtschaftsjahr konnte nicht angelegt werden.\n\n" + ex.Message, "Neues WJ", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+
+			await UpdateTitle();
+			await UpdateView(false);
+			await Task.Run(Save);
+		}
+
+		private async void BankbelegeMT940EinlesenToolStripMenuItem1_Click(object sender, EventArgs e)
+		{
+			OpenFileDialog dlg = new OpenFileDialog { Filter = "MT940|*.sta;*.mt940;*.txt|Alle Dateien|*.*", Title = "Bankbelege (MT940) einlesen" };
+			if (dlg.ShowDialog() != DialogResult.OK)
+			{
+				return;
+			}
+
+			var file = _pathService.Create(dlg.FileName);
+			Result result = await _importMt940Service.Import(await file.ReadAllLinesAsync(file.DetectFileEncoding()), new List<Bu>(), false);
+			if (!result.Success)
+			{
+				MessageBox.Show(result.Error, "Fehler beim Einlesen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+
+			await UpdateView(false);
+			await Task.Run(Save);
+		}
+
+		private async Task ImportCsv(ImportCsvService.ImportType type)
+		{
+			OpenFileDialog dlg = new OpenFileDialog { Filter = "CSV|*.csv", Title = "CSV-Datei einlesen" };
+			if (dlg.ShowDialog() != DialogResult.OK)
+			{
+				return;
+			}
+
+			Result<int> result = await _importCsvService.Import(type, _pathService.Create(dlg.FileName));
+			if (result.Success)
+			{
+				MessageBox.Show($"{result.Value} Buchungen eingelesen.", "Import", MessageBoxButtons.OK, MessageBoxIcon.Information);
+			}
+			else
+			{
+				MessageBox.Show(result.Error, "Fehler beim Import", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+
+			await UpdateView(false);
+			await Task.Run(Save);
+		}
+
+		private async void BankbelegeMT940BearbeitenToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			var res = _formOpener.ShowModalFormWithReturnValue<Mt940BearbeitenDlg, Guid>();
+			await UpdateView(false);
+			if (res.Data != Guid.Empty)
+			{
+				SelectBuchung(res.Data);
+			}
+
+			await Task.Run(Save);
+		}
+
+		/// <summary>
+		/// Deletes the current period with its postings (the last period only, as the service
+		/// checks).
+		/// </summary>
+		private async void LoeschenToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			Fst fst = await _stammdatenService.GetFst();
+			if (MessageBox.Show($"Abrechnung {fst.AktAbrNr} mit ihren Buchungen löschen?", "Abrechnung löschen", MessageBoxButtons.YesNo,
+				    MessageBoxIcon.Question) != DialogResult.Yes)
+			{
+				return;
+			}
+
+			Result<bool> result = await _abrechnungsService.DeleteAbr(true, false, bus => _buchungService.RemoveBuch(bus));
+			if (!result.Success)
+			{
+				MessageBox.Show(result.Error, "Abrechnung löschen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+
+			await RefreshAbr();
+			await UpdateView(false);
+			await Task.Run(Save);
+		}
+
+		/// <summary>
+		/// End date of the current period: not before its newest posting, not after the fiscal year.
+		/// </summary>
+		private async void ZeitreumSetzenToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			Fst fst = await _stammdatenService.GetFst();
+			NodaTime.LocalDate neueste = (await _buchungService.GetBuchungen(fst.AktAbrNr)).Select(x => x.Date).DefaultIfEmpty(fst.GetAktAbrVon()).Max();
+			var res = _formOpener.ShowModalFormWithReturnValue<AbrZeit, (NodaTime.LocalDate min, NodaTime.LocalDate max, NodaTime.LocalDate), NodaTime.LocalDate>(
+				(neueste, fst.WjEnde, fst.GetAktAbrBis()));
+			if (res.DialogResult != DialogResult.OK)
+			{
+				return;
+			}
+
+			Result result = await _abrechnungsService.SetAbrBis(fst.AktAbrNr, res.Data);
+			if (!result.Success)
+			{
+				MessageBox.Show(result.Error, "Zeitraum setzen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+
+			await RefreshAbr();
+			await Task.Run(Save);
+		}
+
+		/// <summary>
+		/// The period labels of the journal: the date sets the period's end, the number opens another
+		/// period (in the account view they show the balance).
+		/// </summary>
+		private void AbrDat_Click(object sender, EventArgs e)
+		{
+			if (_mode == Mode.Journal)
+			{
+				zeitreumSetzenToolStripMenuItem.PerformClick();
+			}
+		}
+
+		private void AbrNr_Click(object sender, EventArgs e)
+		{
+			if (_mode == Mode.Journal)
+			{
+				oeffnenToolStripMenuItem.PerformClick();
+			}
+		}
+
+		/// <summary>
+		/// Ends the program without saving what was not saved yet.
+		/// </summary>
+		private void ProgrammAbbrechenToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			if (MessageBox.Show("Programm ohne Speichern beenden?", "Programm abbrechen", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+			{
+				_preventSave = true;
+				_timer.Stop();
+				Close();
+			}
+		}
+
+		private async void PruefenToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			MessageBox.Show(await _updateService.CheckVersion(), "Update");
+		}
+
+		private void HerunterladenToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			_formOpener.ShowModalForm<DownloadUpdateDlg, Control>(this);
+		}
+
+		private void TestToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			Test();
+		}
+
+		private void UeberToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			var dlg = new AboutDlg();
+			dlg.ShowDialog();
+		}
+
+		private void Menu_Click(object sender, EventArgs e)
+		{
+		}
+
+		private void Buttons_Click(object sender, EventArgs e)
+		{
+		}
 	}
 }

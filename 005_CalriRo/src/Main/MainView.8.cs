@@ -2,14 +2,8 @@ using AdrDb;
 using BaseForms;
 using ZalnoMex;
 using ZalnoMex.BaseObjects;
-using ZalnoMex.Compare;
-using ZalnoMex.DbObjects;
 using ZalnoMex.ValueObjects;
 using CalriRo.Commands;
-using CalriRo.Printing;
-using CalriRo.Properties;
-using CalriRo.Tools;
-using CalriRo.ValueObjects;
 using MoreLinq.Extensions;
 using NodaTime;
 using NodaTime.Text;
@@ -18,7 +12,6 @@ using Utilities;
 using Utilities.Enums;
 using Utilities.Extension;
 using Utilities.Interfaces;
-using Utilities.Numbers.Numerators;
 using Utilities.Results;
 using Control = System.Windows.Forms.Control;
 using Font = System.Drawing.Font;
@@ -232,7 +225,7 @@ public partial class MainView : MyForm, IMessageFilter
         await Task.Run(Save);
     }
 
-    private async void CtrEingKto_KeyDown(object? sender, KeyEventArgs e)
+    private async void EingKto_KeyDown(object? sender, KeyEventArgs e)
     {
         // Limits the account field to 8 characters by dropping further letter or digit keys;
         // navigation and editing keys still pass.
@@ -260,7 +253,7 @@ public partial class MainView : MyForm, IMessageFilter
         }
     }
 
-    private async void CtrEingUms_KeyDown(object? sender, KeyEventArgs e)
+    private async void EingUms_KeyDown(object? sender, KeyEventArgs e)
     {
         // Minus or plus on a non-zero amount appends a '-' and finishes the amount field at once;
         // the key then continues into the switch below.
@@ -304,7 +297,7 @@ public partial class MainView : MyForm, IMessageFilter
         }
     }
 
-    private async void CtrEingGgk_KeyDown(object? sender, KeyEventArgs e)
+    private async void EingGgk_KeyDown(object? sender, KeyEventArgs e)
     {
         // Limits the contra account field to 8 characters.
         if (eingGgk.Text.Length >= 8

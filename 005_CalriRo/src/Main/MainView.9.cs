@@ -1,24 +1,18 @@
 using BaseForms;
-using BaseForms.Models;
 using BaseForms.Services;
 using LazyCache;
 using ZalnoMex;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.ValueObjects;
-using CalriRo.Utility;
-using CalriRo.Utility.interfaces;
-using CalriRo.Utility.ValueObjects;
 using MoreLinq;
 using NodaTime;
-using OposWahl;
 using Serilog;
 using System.Runtime.Versioning;
 using Utilities;
 using Utilities.Enums;
 using Utilities.Extension;
 using Utilities.Results;
-using Utilities.ValueObjects;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement.Window;
 using static Utilities.Konstanten;
 
@@ -34,7 +28,7 @@ public partial class MainView : MyForm, IMessageFilter
     /// Handles open-item entry for an account. Only proceeds when belegStr is "$". Several chosen
     /// items are booked as one batch; a single chosen item fills the amount and receipt fields.
     /// </summary>
-    private async Task OnOposErfassung(long konto, string belegStr)
+    private async Task OnOposStr(long konto, string belegStr)
     {
         // An account number that does not resolve to an account falls back to 0, so the lookup and
         // the dialog start without a preset account.
@@ -120,8 +114,8 @@ public partial class MainView : MyForm, IMessageFilter
         if (lastValidBu != null && lastValidBu.Date < datum)
             lastBelegStr = ((lastBelegStr.ToInt64() + 1).ToString());
 
-        var dlg = this._formOpener.ShowModalFormWithReturnValue<OposWahl.OposWahl, OposWahl.OposWahl.OposWahlArgs, OposWahl.OposWahl.OposWahlDlgReturnValues>
-            (new OposWahl.OposWahl.OposWahlArgs(konto, belegStr, datum, buchKonto, oposText, lastBelegStr));
+        var dlg = this._formOpener.ShowModalFormWithReturnValue<OposWahl, OposWahl.OposWahlArgs, OposWahl.OposWahlDlgReturnValues>
+            (new OposWahl.OposWahlArgs(konto, belegStr, datum, buchKonto, oposText, lastBelegStr));
 
         Fst fst = await this._stammdatenService.GetFst();
 
@@ -191,5 +185,15 @@ public partial class MainView : MyForm, IMessageFilter
             eingBlg.Text = oposBeleg;
             eingUms.Focus();
         }
+    }
+
+    /// <summary>
+    /// What is still open of one receipt on the account (its open-item postings summed as OposWahl
+    /// sums them).
+    /// </summary>
+    private async Task<decimal> GetOposStrBetrag(SaldoLookup saldoLookup, long konto, string beleg)
+    {
+        var opos = await _kontenService.GetKontoOposList(await _buchungService.GetBuchungen(), konto, saldoLookup);
+        return opos.Where(x => x.Beleg == beleg).Sum(x => x.GetUpdateSaldo(konto));
     }
 }

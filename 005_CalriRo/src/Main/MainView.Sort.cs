@@ -13,7 +13,11 @@ public partial class MainView
     {
         Journal = 0,
         Konto = 1,
-        SumList = 2
+        SumList = 2,
+        // views without a single selected account (GetSelectedKto, FocusCellById); none opens them yet
+        MonthlySum = 3,
+        Ust = 4,
+        Ggk = 5
     }
 
     /// <summary>
@@ -97,11 +101,11 @@ public partial class MainView
                 case "soll":
                 case "haben":
 
-                    comparison = (v1, v2) => modifier * v1.Prozent.CompareTo(v2.Prozent);
+                    comparison = (v1, v2) => modifier * v1.Betrag.InForeign.CompareTo(v2.Betrag.InForeign);
                     break;
                 case "ggkto":
 
-                    comparison = (v1, v2) => modifier * v1.Split.CompareTo(v2.Split);
+                    comparison = (v1, v2) => modifier * v1.GgKonto.WithExplicitStk.CompareTo(v2.GgKonto.WithExplicitStk);
                     break;
                 case "beleg":
 
@@ -109,15 +113,15 @@ public partial class MainView
                     break;
                 case "datum":
 
-                    comparison = (v1, v2) => modifier * v1.Datum.CompareTo(v2.Datum);
+                    comparison = (v1, v2) => modifier * v1.Date.CompareTo(v2.Date);
                     break;
                 case "konto":
 
-                    comparison = (v1, v2) => modifier * v1.Gkto.CompareTo(v2.Gkto);
+                    comparison = (v1, v2) => modifier * v1.Konto.CompareTo(v2.Konto);
                     break;
                 case "text":
 
-                    comparison = (v1, v2) => modifier * String.CompareOrdinal(v1.Text, v2.Text);
+                    comparison = (v1, v2) => modifier * String.CompareOrdinal(v1.Comment, v2.Comment);
                     break;
                 // Number order ignores the chosen direction. It always sorts by period, then by
                 // number ascending, and clears every glyph.
@@ -137,7 +141,7 @@ public partial class MainView
                     break;
                 default:
 
-                    comparison = (v1, v2) => modifier * v1.Betrag.CompareTo(v2.Betrag);
+                    comparison = (v1, v2) => modifier * v1.Betrag.InForeign.CompareTo(v2.Betrag.InForeign);
                     break;
             }
 
@@ -178,11 +182,11 @@ public partial class MainView
                     case "haben":
                         compare = (v1, v2) => modifier * v1.Haben.CompareTo(v2.Haben);
                         break;
-                    case "stk":
-                        compare = (v1, v2) => modifier * v1.Prozent.CompareTo(v2.Prozent);
+                    case "st":
+                        compare = (v1, v2) => modifier * String.Compare(v1.Stk, v2.Stk, StringComparison.Ordinal);
                         break;
                     default:
-                        compare = (v1, v2) => modifier * v1.Saldo.CompareTo(v2.Saldo);
+                        compare = (v1, v2) => modifier * v1.Soll.CompareTo(v2.Soll);
                         break;
                 }
 

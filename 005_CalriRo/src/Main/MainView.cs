@@ -1,22 +1,14 @@
 using AdrDb;
 using ZalnoMex;
 using ZalnoMex.BaseObjects;
-using ZalnoMex.CsvFiles;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
 using ZalnoMex.Services;
+using ZalnoMex.Auswertung.Print;
 using ZalnoMex.Validation;
-using CalriRo.Auswertung;
 using BaseForms;
 using BaseForms.Services;
-using CalriRo.Buchung;
-using CalriRo.Fibu;
 using CalriRo.Main;
-using CalriRo.Main.Services;
-using CalriRo.Res;
-using CalriRo.Stamm;
-using BaseForms.Setup;
-using CalriRo.Setup;
 using System.IO.Abstractions;
 using NodaTime;
 using NodaTime.Text;
@@ -37,15 +29,12 @@ using Utilities;
 using Utilities.Enums;
 using Utilities.Extension;
 using Utilities.Interfaces;
-using Utilities.Models;
-using Utilities.Objects;
 using Utilities.Results;
 using Button = System.Windows.Forms.Button;
 using ComboBox = System.Windows.Forms.ComboBox;
 using Control = System.Windows.Forms.Control;
 using Label = System.Windows.Forms.Label;
 using TextBox = System.Windows.Forms.TextBox;
-using Utilities.Messaging;
 using Utilities.Services;
 
 namespace CalriRo.Main;
@@ -70,7 +59,7 @@ public partial class MainView : MyForm, IMessageFilter
     private string? _selectedKto;
     private bool _backToSum;
     private string? _beleg2;
-    private (bool, int, int) _cellSelected;
+    private (bool Selected, int Row, int Column) _cellSelected;
     private bool _change;
     private bool _endOfTextfield;
     private LocalDate _faelligkeit;
@@ -104,6 +93,11 @@ public partial class MainView : MyForm, IMessageFilter
     private readonly IBuchungenImportService _buchungImportService;
     private readonly IBuchungCreationService _buchungCreationService;
     private readonly IDataAccessProvider _dataAccessProvider;
+    private readonly PrintBwaService _printBwaService;
+    private readonly PrintKasseService _printKasseService;
+    private readonly PrintMahnungenRtfService _printMahnungenRtfService;
+    private readonly SemaphoreSlim _updateViewSemaphore = new(1, 1);
+    private readonly object[] _buListJournalItems;
     private int _journalSelectionColumn;
     private Guid _journalSelectionId;
     private int _journalSelectionOffset;
@@ -127,7 +121,7 @@ public partial class MainView : MyForm, IMessageFilter
     private bool _preventSave;
     private List<Bu>? _journalRowCache;
     private List<KtoViewRowCacheObject>? _kontoRowCache;
-    private (DateTime, int, int, int) _triedToEdit;
+    private (DateTime N, int Tries, int I, int C) _triedToEdit;
     private bool _updateRow;
     private string? _editingStartValue;
     private List<SumListCacheObject>? _sumListCache;
@@ -289,6 +283,191 @@ public partial class MainView : MyForm, IMessageFilter
     private ToolStripMenuItem toolStripMenuItem7;
     private ToolStripMenuItem toolStripMenuItem8;
     private ToolStripMenuItem toolStripMenuItem9;
+
+    public MainView(ILogger logger, IUpdateService updateService, INewWjService newWjService, IFormOpener formOpener,
+        IBuchungService buchungService, IKostenstellenService kostenstellenService, IMandantSelectionService mandantSelectionService,
+        IAbrechnungsService abrechnungsService, IStammdatenService stammdatenService, IWechselkursService wechselkursService,
+        IKontenService kontenService, IFibu fibu, ImportCsvService importCsvService, IImportMt940Service importMt940Service,
+        IMiscService miscService, IBuchungValidationService buchungValidationService, IParamService paramService,
+        IFibuDataService fibuDataService, IMandantPathService mandantPathService, IAbstimmService abstimmService,
+        IPathService pathService, ExportRenvatecService exportRenvatecService, IBuchungenImportService buchungImportService,
+        IBuchungCreationService buchungCreationService, IDataAccessProvider dataAccessProvider,
+        PrintBwaService printBwaService, PrintKasseService printKasseService, PrintMahnungenRtfService printMahnungenRtfService)
+    {
+        _logger = logger;
+        _updateService = updateService;
+        _newWjService = newWjService;
+        _formOpener = formOpener;
+        _buchungService = buchungService;
+        _kostenstellenService = kostenstellenService;
+        _mandantSelectionService = mandantSelectionService;
+        _abrechnungsService = abrechnungsService;
+        _stammdatenService = stammdatenService;
+        _wechselkursService = wechselkursService;
+        _kontenService = kontenService;
+        _fibu = fibu;
+        _importCsvService = importCsvService;
+        _importMt940Service = importMt940Service;
+        _miscService = miscService;
+        _buchungValidationService = buchungValidationService;
+        _paramService = paramService;
+        _fibuDataService = fibuDataService;
+        _mandantPathService = mandantPathService;
+        _mandPathService = mandantPathService;
+        _abstimmService = abstimmService;
+        _pathService = pathService;
+        _exportRenvatecService = exportRenvatecService;
+        _buchungImportService = buchungImportService;
+        _buchungCreationService = buchungCreationService;
+        _dataAccessProvider = dataAccessProvider;
+        _printBwaService = printBwaService;
+        _printKasseService = printKasseService;
+        _printMahnungenRtfService = printMahnungenRtfService;
+        InitializeComponent();
+        _undoRedoService = new Utilities.Services.UndoRedoService();
+        // Saves now and then besides the save after each change; started once the view is loaded.
+        _timer = new System.Timers.Timer(60_000);
+        _timer.Elapsed += TimerElapsed;
+        // The toolbar images are not in the repository: blank placeholders.
+        _showAllImgDis = new Bitmap(32, 32);
+        _showOneImgDis = new Bitmap(32, 32);
+        _showOneImgHot = new Bitmap(32, 32);
+        _showAllImgHot = new Bitmap(32, 32);
+        // The journal's entries of the list above the grid are the ones the designer gives it.
+        _buListJournalItems = buList.Items.Cast<object>().ToArray();
+        _journalColumns =
+        [
+            Spalte("soll", "Soll"), Spalte("sollCur", ""), Spalte("haben", "Haben"), Spalte("habenCur", ""), Spalte("ggkto", "GgKto"),
+            Spalte("beleg", "Beleg"), Spalte("datum", "Datum"), Spalte("konto", "Konto"), Spalte("text", "Text"), Spalte("nr", "Nr"),
+            Spalte("id", "", false), Spalte("abr", "", false)
+        ];
+        _ktoColumns =
+        [
+            Spalte("datum", "Datum"), Spalte("nr", "Nr"), Spalte("ggkto", "GgKto"), Spalte("text", "Text"), Spalte("beleg", "Beleg"),
+            Spalte("st", "St"), Spalte("soll", "Soll"), Spalte("haben", "Haben")
+        ];
+        _sumColumns = [Spalte("konto", "Konto"), Spalte("Bezeichnung", "Bezeichnung"), Spalte("EB", "EB"), Spalte("JVZ", "JVZ"), Spalte("Saldo", "Saldo")];
+
+        // The grid sorts in code (SortDataGrid), so the columns take the sort glyph without sorting themselves.
+        static DataGridViewColumn Spalte(string name, string header, bool visible = true) =>
+            new DataGridViewTextBoxColumn { Name = name, HeaderText = header, Visible = visible, SortMode = DataGridViewColumnSortMode.Programmatic };
+    }
+
+    private async void MainView_Load(object sender, EventArgs e)
+    {
+        await UpdateTitle();
+        await UpdateCurIcon();
+        UpdateSelectedFontSize();
+        RefreshAbstimm();
+        var fst = await _stammdatenService.GetFst();
+        alleAbrechnungenToolStripMenuItem.Checked = fst.ShowAllAbr;
+        nurAktuelleAbrechnungToolStripMenuItem.Checked = !fst.ShowAllAbr;
+        // SwitchToJournalMode builds the journal only when it comes from another view.
+        _mode = Mode.SumList;
+        await SwitchToJournalMode();
+        await Clear();
+        ustTextLabel.Text = "";
+
+        // Back from the address book: the view as it was left (AdrToolStripMenuItem_Click).
+        FibuState state = Utilities.Help.FibuState;
+        Utilities.Help.FibuState = null;
+        if (state != null)
+        {
+            if (state.Mode == (int)Mode.Konto)
+            {
+                await SwitchToKtoMode(state.SelKto);
+            }
+
+            gridView.SetFirstDisplayedScrollingRowIndex(state.FirstDisplayedInd);
+            if (state.SelRowInd != null && state.SelColInd != null)
+            {
+                gridView.FocusCell(state.SelColInd.Value, state.SelRowInd.Value);
+            }
+        }
+
+        _timer.Start();
+    }
+
+    private void MainView_Shown(object sender, EventArgs e)
+    {
+        eingUms.Focus();
+    }
+
+    /// <summary>
+    /// The data is saved and backed up before the view goes (waited for here, since the form is
+    /// gone once this returns; off the UI thread as AddBuchung saves).
+    /// </summary>
+    private void MainView_FormClosing(object sender, FormClosingEventArgs e)
+    {
+        _timer.Stop();
+        Task.Run(async () =>
+        {
+            await Save();
+            await Backup();
+        }).Wait();
+    }
+
+    private async void MainView_KeyDown(object sender, KeyEventArgs e)
+    {
+        switch (e.KeyData)
+        {
+            case Keys.Escape:
+                e.Handled = true;
+                await Back();
+                break;
+            // "Drucken (Strg + D)"
+            case Keys.Control | Keys.D:
+                e.Handled = true;
+                printButton.PerformClick();
+                break;
+            case Keys.Control | Keys.Z:
+                e.Handled = true;
+                await Undo();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Minimizing loses the grid's position: it is kept and put back when the window comes back.
+    /// </summary>
+    private void MainView_Resize(object sender, EventArgs e)
+    {
+        if (WindowState == FormWindowState.Minimized)
+        {
+            _minimizedTopIndex = gridView.FirstDisplayedScrollingRowIndex;
+            _minimizedSlectedRow = gridView.CurrentCell?.RowIndex ?? -1;
+            _minimizedSelectedColumn = gridView.CurrentCell?.ColumnIndex ?? -1;
+        }
+        else
+        {
+            ViewResized();
+            if (_lastWindowState == FormWindowState.Minimized)
+            {
+                gridView.SetFirstDisplayedScrollingRowIndex(_minimizedTopIndex);
+                if (_minimizedSlectedRow >= 0)
+                {
+                    gridView.FocusCell(_minimizedSelectedColumn, _minimizedSlectedRow);
+                }
+            }
+        }
+
+        _lastWindowState = WindowState;
+    }
+
+    private void MainView_Enter(object sender, EventArgs e)
+    {
+    }
+
+    private void MainView_MouseClick(object sender, MouseEventArgs e)
+    {
+    }
+
+    private void EingUms_Click(object sender, EventArgs e)
+    {
+        // The amount is typed at its end (Left is swallowed), so a click puts the caret there.
+        eingUms.SelectionStart = eingUms.TextLength;
+        eingUms.SelectionLength = 0;
+    }
 
     [DllImport("User32.dll")]
     private static extern IntPtr GetDC(IntPtr hWnd);
@@ -671,5 +850,24 @@ public partial class MainView : MyForm, IMessageFilter
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// Closes the amount field like the other fields: the counter-account is carried over from the
+    /// previous posting. An amount of 0 is let through, the next fields use it for open items and
+    /// for switching to an account.
+    /// </summary>
+    private async Task AbschlussBetrag()
+    {
+        await Schleppen(InputFields.Gegenkonto);
+        SetFocusOnNext();
+    }
+
+    /// <summary>
+    /// The text is the last field of the entry line: closing it books the entry.
+    /// </summary>
+    private async Task AbschlussComment()
+    {
+        await AddBuchung();
     }
 }
