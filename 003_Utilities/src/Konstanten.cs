@@ -158,7 +158,11 @@ public static class Konstanten
         { '&', "&amp;" }, { '"', "&quot;" }, { '\'', "&apos;" }, { '<', "&lt;" }, { '>', "&gt;" }
     };
 
-    public static Url EricAdresse => new("https://vendor.example/eric"); // a new Url each time: Flurl appends to a Url in place
+    public static Url EricAdresse => new(Server("CALRIRO_ERIC_URL", "https://vendor.example/eric")); // a new Url each time: Flurl appends to a Url in place
+    /// <summary>
+    /// A server's address, or the stand-in named by the environment variable (tests, runs off-line).
+    /// </summary>
+    public static string Server(string variable, string url) => Environment.GetEnvironmentVariable(variable) is { Length: > 0 } s ? s : url;
     
     /// <summary>
     /// Midnight of MinDate, kept in step with MinDate below.

@@ -246,12 +246,12 @@ public class BuchungDlgTests
     }
 
     /// <summary>
-    /// "Hilfe" > "Registrieren": without numbers nothing is asked; the licence server (not
-    /// reachable here) refuses, and the program stays the demo version. "Update" > "Herunterladen"
-    /// tells when the update server cannot be reached.
+    /// "Hilfe" > "Registrieren": without numbers nothing is asked; the licence server (its
+    /// stand-in) refuses, and the program stays the demo version. "Update" > "Herunterladen"
+    /// fetches the setup from the update server (its stand-in) into the client folder.
     /// </summary>
     [Fact]
-    public async Task RegDlg_RefusedRegistration_LeavesTheDemo_AndAFailedDownloadIsTold()
+    public async Task RegDlg_RefusedRegistration_LeavesTheDemo_AndTheDownloadedUpdateIsTold()
     {
         var status = "";
         var meldungen = new List<string>();
@@ -273,10 +273,11 @@ public class BuchungDlgTests
 
         Assert.Equal(DialogResult.Cancel, Modal(meldungen, () => client.Get<IFormOpener>().ShowModalForm<RegDlg>()));
         using var owner = new Form();
-        Assert.Equal(DialogResult.Cancel, Modal(meldungen, () => client.Get<IFormOpener>().ShowModalForm<DownloadUpdateDlg, Control>(owner)));
+        Assert.Equal(DialogResult.OK, Modal(meldungen, () => client.Get<IFormOpener>().ShowModalForm<DownloadUpdateDlg, Control>(owner)));
 
         Assert.Equal("Das Programm läuft als Demoversion.", status);
-        Assert.Equal(new[] { "Fehlende Angabe", "Registrierung nicht bestätigt", "Fehler beim Herunterladen" }, meldungen);
+        Assert.Equal(new[] { "Fehlende Angabe", "Registrierung nicht bestätigt", "Update" }, meldungen);
+        Assert.Single(client.Get<IPathService>().MandantenPfad.GetFiles("*Setup.exe"));
         Assert.True(client.Get<ILizenzService>().IsDemoVersion());
         Assert.False(client.Get<IPathService>().BasePfad.Append("lizenz.dat").FileExists());
     }

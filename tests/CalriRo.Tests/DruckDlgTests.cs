@@ -73,7 +73,7 @@ public class DruckDlgTests
     /// with OK and their "caption: text" returned. Once fertig holds, the open dialogs are closed,
     /// the last opened first; a dialog may also close itself.
     /// </summary>
-    private static List<string> Oeffnen<TForm>(TestClient client, Action<Form> aktion, Func<List<string>, bool>? fertig = null) where TForm : Form
+    internal static List<string> Oeffnen<TForm>(TestClient client, Action<Form> aktion, Func<List<string>, bool>? fertig = null) where TForm : Form
     {
         var meldungen = new List<string>();
         var dialoge = new List<Form>();
@@ -325,7 +325,7 @@ public class DruckDlgTests
         Assert.Equal(["ZM: Im gewählten Zeitraum gibt es keine Umsätze mit USt-IdNr."], meldungen);
 
         // sending the year: the demo version may not transmit, except for the test tax number;
-        // the relay is not reachable here
+        // the relay (its stand-in) refuses a certificate it cannot open
         var zertifikat = await client.Get<IPathService>().BasePfad.Append("zert.pfx").WriteAllTextAsync("zertifikat");
         void Senden(Form f)
         {
@@ -343,7 +343,7 @@ public class DruckDlgTests
         meldungen = Oeffnen<ZmDlg>(client, Senden, m => m.Count == 2);
         Assert.StartsWith("Versand über Server: ", meldungen[0]);
         Assert.StartsWith("Fehler bei der Übertragung: ", meldungen[1]);
-        Assert.Equal("https://vendor.example/eric", Konstanten.EricAdresse.ToString()); // a send leaves the relay's address as it was
+        Assert.Equal(Konstanten.Server("CALRIRO_ERIC_URL", "https://vendor.example/eric"), Konstanten.EricAdresse.ToString()); // a send leaves the relay's address as it was
         Assert.False((await client.Get<IMandantPathService>().GetMandPfad()).Append("ericprint.pdf").FileExists());
         Assert.Equal(zertifikat.Path, (await client.Get<IParamService>().Get()).EigeneSignaturPfad);
     }

@@ -83,7 +83,7 @@ public class LizenzService : ILizenzService
 
         try
         {
-            var url = new Url(Konstanten.WebUrl).AppendPathSegment("lizenz")
+            var url = new Url(Konstanten.Server("CALRIRO_LIZENZ_URL", Konstanten.WebUrl)).AppendPathSegment("lizenz")
                 .SetQueryParams(new { kdnr = kdNr, regnr = regNr, jahr = Jahresversion() });
             var answer = await _webClientService.DownloadStringAsync(url.ToUri());
             if (answer.Trim() == "ok")

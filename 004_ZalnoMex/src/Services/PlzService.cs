@@ -50,7 +50,7 @@ namespace ZalnoMex.Services
             try
             {
                 if (!file.FileExists())
-                    await this._webClientService.DownloadFileAsync(new Uri("https://www.suche-postleitzahl.org/download_files/public/zuordnung_plz_ort.csv"),
+                    await this._webClientService.DownloadFileAsync(new Uri(Konstanten.Server("CALRIRO_PLZ_URL", "https://www.suche-postleitzahl.org/download_files/public/zuordnung_plz_ort.csv")),
                                                   file);
             }
             catch

@@ -27,7 +27,7 @@ public class UpdateService : IUpdateService
     public async Task<int> GetNewestVersion()
     {
         var version = "";
-        var url = "https://calriro.example/version";
+        var url = Konstanten.Server("CALRIRO_UPDATE_URL", "https://calriro.example") + "/version";
         try
         {
             version = await _webClientService.DownloadStringAsync(new Uri(url));
@@ -46,7 +46,7 @@ public class UpdateService : IUpdateService
 
         try
         {
-            await _webClientService.DownloadFileAsync(new Uri("https://calriro.example/" + filename),
+            await _webClientService.DownloadFileAsync(new Uri(Konstanten.Server("CALRIRO_UPDATE_URL", "https://calriro.example") + "/" + filename),
                 _pathService.MandantenPfad.Append(filename), prog);
         }
         catch (Exception e)

@@ -112,7 +112,7 @@ public class WechselkursService : IWechselkursService
 
       // startPeriod begins ten days early so a first-of-month falling on a weekend or holiday
       // still has an earlier observation.
-      var response = await $"https://sdw-wsrest.ecb.europa.eu/service/data/EXR/D.{to}.{from}.SP00.A"
+      var response = await $"{Konstanten.Server("CALRIRO_ECB_URL", "https://sdw-wsrest.ecb.europa.eu")}/service/data/EXR/D.{to}.{from}.SP00.A"
         .WithHeader("Accept", "application/json")
         .SetQueryParams(new { detail = "dataonly", endPeriod = toDate.ToString("yyyy-MM", Konstanten.CultureInfo) + (toDate.Day >= 2 ? "-02" : "-01"), startPeriod = fromDate.PlusDays(-10).ToString("yyyy-MM-dd", Konstanten.CultureInfo) }, NullValueHandling.Ignore)
         .GetAsync()
@@ -162,7 +162,7 @@ public class WechselkursService : IWechselkursService
       if(to == "€")
         to = "EUR";
       IFlurlResponse response;
-        response = await $"https://sdw-wsrest.ecb.europa.eu/service/data/EXR/D.{to}.{from}.SP00.A"
+        response = await $"{Konstanten.Server("CALRIRO_ECB_URL", "https://sdw-wsrest.ecb.europa.eu")}/service/data/EXR/D.{to}.{from}.SP00.A"
           .WithHeader("Accept", "application/json")
           .SetQueryParams(new { lastNObservations = "100", detail = "dataonly", startPeriod = dt.ToString("yyyy-MM", Konstanten.CultureInfo) + (dt.Day >= 2 ? "-02" : "-01") }, NullValueHandling.Ignore)
           .GetAsync()
