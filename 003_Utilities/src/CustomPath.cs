@@ -446,6 +446,7 @@ public record CustomPath : ICustomPath
     {
         if (IsFile())
         {
+            CreateDir();
             await Task.Run(() => _fileSystem.File.WriteAllText(Path, content, enc ?? System.Text.Encoding.Default)).ConfigureAwait(false);
         }
 
@@ -456,8 +457,8 @@ public record CustomPath : ICustomPath
     public ICustomPath StartProcess(string? exe = null)
     {
         // Mono on Linux can't shell-open a document (it tries to run the file itself), so there the
-        // desktop's opener xdg-open starts it.
-        exe ??= System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows) ? null : "xdg-open";
+        // desktop's opener xdg-open starts it, also in place of a Windows program (notepad.exe).
+        exe = System.Runtime.InteropServices.RuntimeInformation.IsOSPlatform(System.Runtime.InteropServices.OSPlatform.Windows) ? exe : "xdg-open";
         if (IsFile() && FileExists())
         {
             // Shell execution opens the file with the program associated with its type.
