@@ -115,6 +115,44 @@ public class ServerTests
     }
 
     /// <summary>
+    /// "ZM und 1/11" > "ZM" > "Senden" as a test case: the relay takes the EU customer's line and
+    /// answers with its protocol, kept as ericprint.pdf.
+    /// </summary>
+    [Fact]
+    public async Task ZmSend_AsTestCase_KeepsTheRelaysProtocol()
+    {
+        var client = await TestClient.CreateAsync("s6", 2021, c =>
+        {
+            c.Register<IFinanzamtService, FinanzamtService>();
+            c.Register<IElsterService, ElsterService>();
+            c.Register<IEricSendService, EricSendService>();
+            c.Register<IFibu, Fibu>();
+            var reg = Lifestyle.Transient.CreateRegistration(typeof(ZmDlg), c);
+            reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "FormOpener disposes");
+            c.AddRegistration(typeof(ZmDlg), reg);
+        }, (10001, 8125, 1000m, Maerz, "Lieferung Wien"));
+        var konten = client.Get<IKontenService>();
+        await konten.SetKontoAdresse((await konten.GetKto(10001))!, new Adresse { KdNr = "10001", Name = "Bau Nord", UstId = "ATU12345678" });
+        var stamm = client.Get<IStammdatenService>();
+        var fst = await stamm.GetFst();
+        await stamm.UpdateFst(fst with { MandantenAdresse = fst.MandantenAdresse with { StNr = Konstanten.TestStnr } });
+        var zertifikat = Zertifikat(client.Get<IPathService>().BasePfad.Path, "4711");
+
+        var meldungen = DruckDlgTests.Oeffnen<ZmDlg>(client, f =>
+        {
+            ((RadioButton)f.Controls.Find("jahrRadioButton", true)[0]).Checked = true;
+            f.Controls.Find("zertifikatPfadTextBox", true)[0].Text = zertifikat;
+            f.Controls.Find("zertifikatPass", true)[0].Text = "4711";
+            ((CheckBox)f.Controls.Find("testCheckBox", true)[0]).Checked = true;
+            ((Button)f.Controls.Find("sendButton", true)[0]).PerformClick();
+        }, m => m.Count == 2);
+        Assert.StartsWith("Testlauf erfolgreich: ", meldungen[1]);
+        var pdf = System.Text.Encoding.GetEncoding(1252).GetString(await (await client.Get<IMandantPathService>().GetMandPfad()).Append("ericprint.pdf").ReadAllBytesAsync());
+        Assert.Contains(@"(Übertragungsprotokoll ZM \(Testfall\))", pdf);
+        Assert.Contains("U12345678", pdf);
+    }
+
+    /// <summary>
     /// A test certificate (.pfx) made with openssl, as the tax office's would be: key and
     /// certificate under the PIN.
     /// </summary>
