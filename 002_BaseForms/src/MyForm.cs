@@ -13,12 +13,12 @@ public class MyForm : Form
     public bool UseEsc { get; set; }
 
     /// <summary>
-    /// Escape pressed without modifiers closes the form. Returning true stops any further handling
-    /// of the key.
+    /// Escape pressed without modifiers closes the form unless UseEsc is off. Returning true stops
+    /// any further handling of the key.
     /// </summary>
     protected override bool ProcessDialogKey(Keys keyData)
     {
-        if ((ModifierKeys == Keys.None) && (keyData == Keys.Escape))
+        if (UseEsc && (ModifierKeys == Keys.None) && (keyData == Keys.Escape))
         {
             Close();
             return true;

@@ -43,7 +43,7 @@ public class KtoRahmenPrintDlg : MyForm
 
     private async void Button1_Click(object? sender, EventArgs e)
     {
-        var result = await _printKontenrahmenService.Print(radioButton8.Checked, radioButton9.Checked, false);
+        var result = await _printKontenrahmenService.Print(radioButton9.Checked, radioButton9.Checked, false);
 
         if (!result.Success)
         {

@@ -16,7 +16,7 @@ public enum InputFields
     GegenkontoNr,
     Konto,
     Kostenstelle,
-    Kst,
+    Kst = Kostenstelle,
     KtoOrGgk,
     Skonto,
     Soll,

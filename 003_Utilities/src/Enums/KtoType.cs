@@ -21,7 +21,6 @@ public enum KtoType : long
     // Chart letter B: bank account.
     Bank = 1L << 1,
     BANK = Bank,
-    Bankkonto = Bank,
 
     // Chart letter E: opening-balance account (takes only the opening basis).
     NurBasis = 1L << 2,
@@ -110,5 +109,8 @@ public enum KtoType : long
     Temp = 1L << 39,
     Ust94 = 1L << 40,
     Vorsteuer = 1L << 41,
-    Zsumme = 1L << 42
+    Zsumme = 1L << 42,
+    // Account sheet: shows the booking's own account as the counterpart of a debit (Bu.ToKtoObj);
+    // not the chart letter B, whose bank accounts show their counter-account like any other.
+    Bankkonto = 1L << 43
 }

@@ -159,9 +159,6 @@ public class AbrechnungsService : IAbrechnungsService
                               .ToDictionary()
         };
 
-        // lösche Buchungen
-        await removeBuch(buchIntern);
-
         if (fst.WdkBu)
         {
             return Result.Fail("Im Wiederkehrende-Buchungen-Modus ist die aktuelle Abr. nicht löschbar.");
@@ -171,6 +168,9 @@ public class AbrechnungsService : IAbrechnungsService
         {
             return Result.Fail("Wenn Sie die letzte Abrechnung löschen moechten, muss diese die aktuelle Abrechnung sein.");
         }
+
+        // lösche Buchungen
+        await removeBuch(buchIntern);
 
         // Only the last period can be removed, so stepping AktAbrNr back by one makes the new last
         // period the current one.

@@ -569,7 +569,8 @@ namespace CalriRo.Main
                 // count is set to 0, so its lookup does not rely on the grid rows.
                 gridView.RowCount = 0;
                 Bu bu = await GetBuByRowIndex(e.RowIndex);
-                if (bu is null)
+                // The sum list has no entries behind its rows: its account is read from the row.
+                if (bu is null && _mode != Mode.SumList)
                     return;
                 if (_mode == Mode.Journal)
                 {

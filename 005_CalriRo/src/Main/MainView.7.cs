@@ -218,9 +218,7 @@ namespace CalriRo.Main
 			abrNrLabel.Text = "Saldo:";
 			buList.DropDownStyle = ComboBoxStyle.DropDown;
 			buList.Items.Clear();
-			// ConfigureAwait(false) means the code after this await may run on a thread-pool
-			// thread, yet it still updates controls.
-			IReadOnlyList<Kto> konten = await _kontenService.GetKonten().ConfigureAwait(false);
+			IReadOnlyList<Kto> konten = await _kontenService.GetKonten();
 			buList.Items.AddRange(konten.Select(k => k.Nummer + " " + k.Text).Cast<object>().ToArray());
 			gridView.Columns.Clear();
 			ViewResized();
@@ -665,6 +663,15 @@ namespace CalriRo.Main
 		private async void FilterTextBox_TextChanged(object sender, EventArgs e)
 		{
 			await UpdateView();
+		}
+
+		/// <summary>
+		/// "Suchen/Filtern" (Ctrl+F): into the search box, whose text filters the view.
+		/// </summary>
+		private void SuchenFilternToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			filterTextbox.Focus();
+			filterTextbox.SelectAll();
 		}
 
 		/// <summary>

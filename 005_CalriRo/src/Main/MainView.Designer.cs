@@ -674,6 +674,7 @@ partial class MainView
         this.suchenFilternToolStripMenuItem.ShortcutKeys = ((System.Windows.Forms.Keys)((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.F)));
         this.suchenFilternToolStripMenuItem.Size = new System.Drawing.Size(204, 22);
         this.suchenFilternToolStripMenuItem.Text = "Suchen/Filtern";
+        this.suchenFilternToolStripMenuItem.Click += new System.EventHandler(this.SuchenFilternToolStripMenuItem_Click);
         // 
         // ansichtToolStripMenuItem
         // 
