@@ -40,6 +40,7 @@ namespace CalriRo
             this.wordButton.TabIndex = 0;
             this.wordButton.Text = "Word";
             this.wordButton.UseVisualStyleBackColor = true;
+            this.wordButton.Click += new System.EventHandler(this.WordButton_Click);
             // 
             // AnlageVerDruckDlg
             // 

@@ -3,6 +3,8 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using ZalnoMex.Interfaces;
 using Utilities.Extension;
+using Utilities.Interfaces;
+using ZalnoMex.Auswertung.Print;
 
 namespace CalriRo
 {
@@ -17,9 +19,14 @@ namespace CalriRo
         private bool _mNurKonto;
         private string _mKonto;
 
-        public AnlageVerDruckDlg(IParamService paramService)
+        private readonly PrintAnlagenService _printAnlagenService;
+        private readonly IPathService _pathService;
+
+        public AnlageVerDruckDlg(IParamService paramService, PrintAnlagenService printAnlagenService, IPathService pathService)
         {
             _paramService = paramService;
+            _printAnlagenService = printAnlagenService;
+            _pathService = pathService;
             InitializeComponent();
             _mKonto = "";
         }
@@ -67,6 +74,22 @@ namespace CalriRo
             }
 
             await _paramService.Set(p);
+        }
+
+        /// <summary>
+        /// "Word": the register under the stored options as RTF, opened.
+        /// </summary>
+        private async void WordButton_Click(object sender, EventArgs e)
+        {
+            var doc = await _printAnlagenService.Print(_mAusgabeAfa, _mAusgabeNr, _mLeerzeilen, _mKeineSeitenzahlen, _mNurKonto ? _mKonto.ToInt64() : 0);
+            if (!doc.Success)
+            {
+                MessageBox.Show(doc.Error, "Anlagen drucken", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+
+            await doc.Value.RenderTo(_pathService.GetPrintPath("rtf"));
+            Close();
         }
 
         /// <summary>

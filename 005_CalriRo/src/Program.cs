@@ -162,6 +162,7 @@ internal static class Program
 		_container.Register<PrintOposService>();
 		_container.Register<PrintMahnungenRtfService>();
 		_container.Register<PrintKontenDataService>();
+		_container.Register<PrintAnlagenService>();
 		_container.Register<PrintKontenService>();
 		_container.Register<PrintKasseService>();
 		_container.Register<PrintJournalService>();

@@ -45,10 +45,11 @@ public class AbrechnungJobsTests
             c.Register<PrintKasseService>();
             c.Register<PrintMahnungenRtfService>();
             c.Register<PrintKontenDataService>();
+            c.Register<PrintAnlagenService>();
             foreach (var form in new[]
                      {
                          typeof(MainView), typeof(SetKtoTextDlg), typeof(AbstimmDlg), typeof(AbrAbschl), typeof(AbrDlg), typeof(AbrZeit),
-                         typeof(KtoRahmenPrintDlg), typeof(PostenZuordnungDlg)
+                         typeof(KtoRahmenPrintDlg), typeof(PostenZuordnungDlg), typeof(AnlageVerDruckDlg)
                      })
             {
                 var reg = Lifestyle.Transient.CreateRegistration(form, c);
@@ -93,9 +94,9 @@ public class AbrechnungJobsTests
     /// synchronization context; aktion runs on it once it is up, message boxes are answered and
     /// their "caption: text" returned.
     /// </summary>
-    private static List<string> Oeffnen<TForm>(TestClient client, Action<Form> aktion) where TForm : Form =>
+    private static List<string> Oeffnen<TForm>(TestClient client, Action<Form> aktion, Func<List<string>, bool>? fertig = null) where TForm : Form =>
         (List<string>)typeof(DruckDlgTests).GetMethod("Oeffnen", BindingFlags.Static | BindingFlags.NonPublic)!.MakeGenericMethod(typeof(TForm))
-            .Invoke(null, [client, aktion, null])!;
+            .Invoke(null, [client, aktion, fertig])!;
 
     private static T Find<T>(Control form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
 
@@ -210,6 +211,7 @@ public class AbrechnungJobsTests
             // J23: Ctrl+Z takes the booking back
             Taste(view, Keys.Control | Keys.Z);
             await Bis(() => grid.RowCount == 2);
+            await Task.Delay(1000);
         });
 
         Assert.Empty(meldungen);
@@ -266,17 +268,21 @@ public class AbrechnungJobsTests
             Menue(view, "oeffnenToolStripMenuItem").PerformClick();
             await Bis(async () => (await Fst()).AktAbrNr == 1);
             Menue(view, "loeschenToolStripMenuItem").PerformClick();
-            await Task.Delay(500);
+            await Task.Delay(1500);
             zeilen.Add((await client.Get<IBuchungService>().GetBuchungen()).Count);
             periode = 1;
             Menue(view, "oeffnenToolStripMenuItem").PerformClick();
             await Bis(async () => (await Fst()).AktAbrNr == 2);
             Menue(view, "loeschenToolStripMenuItem").PerformClick();
             await Bis(async () => (await Fst()).GetLastAbrNr() == 1);
+            await Bis(() => grid.RowCount == 1);
+            await Task.Delay(1000);
 
             // J34: the end of the current period
             Menue(view, "zeitreumSetzenToolStripMenuItem").PerformClick();
             await Bis(async () => (await Fst()).GetAktAbrBis() == new LocalDate(2021, 3, 31));
+            // the handlers' view updates done before the view closes
+            await Task.Delay(1000);
         });
 
         Assert.Equal(["Abrechnung löschen", "Abrechnung löschen", "Abrechnung löschen"], meldungen);
@@ -371,5 +377,38 @@ public class AbrechnungJobsTests
 
         Assert.Equal(["Fehler: GuV-Posten größer als 22."], meldungen);
         Assert.Equal(5, (await client.Get<IKontenService>().GetKto(8400))!.Guv);
+    }
+
+    /// <summary>
+    /// J40: "Anlagen drucken" > "Word" writes the register as RTF, under the stored options (AfA
+    /// column, one account only); with no assets on that account it says so.
+    /// </summary>
+    [Fact]
+    public async Task AnlageVerDruckDlg_WritesTheRegister_OfTheChosenAccount()
+    {
+        var client = await NewClient("a6", (420, 1200, 1190m, Maerz, "Schreibtisch"), (480, 1200, 800m, Maerz, "Laptop"));
+        var konten = client.Get<IKontenService>();
+        foreach (var (nr, text, ahk) in new[] { (420L, "Schreibtisch", 1000m), (480L, "Laptop", 800m) })
+        {
+            var kto = (await konten.GetKto(nr))!;
+            await konten.UpdateKonto(kto.Id, kto.AddKontoAnlage(new Anlage(1) { Text = text, Datum = Maerz, Ahk = ahk, Zugang = ahk, Afa = 100m, BwEnde = ahk - 100m }));
+        }
+
+        var param = client.Get<IParamService>();
+        var p = await param.Get();
+        p.AusgabeAfa = true;
+        p.KtoVon = 480;
+        await param.Set(p);
+
+        Assert.Empty(Oeffnen<AnlageVerDruckDlg>(client, form => Click(form, "wordButton")));
+        var rtf = await client.Get<Utilities.Interfaces.IPathService>().GetPrintPath("rtf").ReadAllTextAsync();
+        Assert.Contains("Laptop", rtf);
+        Assert.Contains("700,00", rtf);
+        Assert.DoesNotContain("Schreibtisch", rtf);
+
+        p = await param.Get();
+        p.KtoVon = 1200;
+        await param.Set(p);
+        Assert.Equal(["Anlagen drucken: Keine Anlagen vorhanden."], Oeffnen<AnlageVerDruckDlg>(client, form => Click(form, "wordButton"), m => m.Count == 1));
     }
 }
