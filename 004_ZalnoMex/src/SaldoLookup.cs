@@ -37,10 +37,10 @@ namespace ZalnoMex
                            new Kto(new KtoArgs(b.Update[0].Nr, ""));
                 var haben = konto.GetValueOrDefault(b.Update[1].Nr) ??
                             new Kto(new KtoArgs(b.Update[1].Nr, ""));
-                // If either side is a profit-and-loss account, the whole booking goes into the
-                // first amount pair of SaldoStruct, otherwise into the second pair; which pair
-                // means opening balance or period movement is set by SaldoStruct.
-                var ergebnisKonto = soll.HasFlag(KtoType.PostenGuv) || haben.HasFlag(KtoType.PostenGuv);
+                // If either side is an opening-balance account (Saldenvorträge), the whole booking
+                // goes into the opening-balance pair of SaldoStruct (EB), otherwise into the year's
+                // movements (JVZ).
+                var ergebnisKonto = soll.HasFlag(KtoType.Eb) || haben.HasFlag(KtoType.Eb);
 
                 foreach (var upd in b.Update)
                 {

@@ -56,11 +56,12 @@ public class AuswertungTests
         var konten = await client.Get<IKontenService>().GetKonten();
         var buchungen = await client.Get<IBuchungService>().GetBuchungen();
 
-        // SuSa: the total line of the general ledger has equal debit and credit
+        // SuSa: the total line of the general ledger has no opening balances and equal debit and
+        // credit for the year
         var susa = await client.Get<PrintSusaService>().Print(true, true, true, false, false, false);
         Assert.True(susa.Success, susa.Error);
         var summe = susa.Value.csvList.First(x => x.StartsWith(";Summe;")).Split(';');
-        Assert.Equal(("1.594,50", "1.594,50"), (summe[2], summe[3]));
+        Assert.Equal(("", "", "1.594,50", "1.594,50"), (summe[2], summe[3], summe[6], summe[7]));
 
         // BWA: the lines it computed are kept with the client
         await client.Get<PrintBwaService>().Print(false, false);

@@ -176,8 +176,8 @@ public class DruckDlgTests
             Klick(f, "csvButton");
         });
         var csv = await Druck(client, "csv");
-        Assert.Contains("01200;Bank;1.190,00;238,00;1.190,00;238,00;;;952,00;;", csv);
-        Assert.Contains("10001;Bau Nord;1.000,00;;1.000,00;;;;1.000,00;;", csv);
+        Assert.Contains("01200;Bank;;;1.190,00;238,00;1.190,00;238,00;952,00;;", csv);
+        Assert.Contains("10001;Bau Nord;;;1.000,00;;1.000,00;;1.000,00;;", csv);
     }
 
     [Fact]

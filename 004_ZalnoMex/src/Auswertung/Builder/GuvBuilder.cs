@@ -215,8 +215,8 @@ public static class GuvBuilder
 
         // In p43 mode, other income is taken from income statement position 1140 and booked as
         // sub-item 315. Other expenses are taken from positions 2185 and 2186 and booked as
-        // sub-item 823. These rows are added even when their value is zero, but the zero filter
-        // below removes them again.
+        // sub-item 823, negated like the balances above. These rows are added even when their
+        // value is zero, but the zero filter below removes them again.
         if (p43)
         {
             // Guv is typed 315L so that the anonymous type matches the elements of posten, whose
@@ -225,12 +225,12 @@ public static class GuvBuilder
             posten.Add(new
             {
                 Guv = 315L,
-                Saldo = Euer.GetEuerPosWert(konten, salden, 1140).Value
+                Saldo = Euer.GetEuerPosWert(konten, salden, 1140).Value.Negate()
             });
             posten.Add(new
             {
                 Guv = 823L,
-                Saldo = Euer.GetEuerPosWert(konten, salden, 2185, 2186).Value
+                Saldo = Euer.GetEuerPosWert(konten, salden, 2185, 2186).Value.Negate()
             });
         }
 

@@ -93,8 +93,9 @@ public class PrintBwaService
             // 29.
             idx = (int)k.Bwa - 1;
             // Balances are subtracted, so each line shows the negated account balance. For
-            // example, a balance of -500 on a revenue account shows as +500.
-            posten[idx].JvzDec -= abrSl.GetSaldo(k);
+            // example, a balance of -500 on a revenue account shows as +500. The current list
+            // ("Abr.-Wert") holds the current period's balance, the cumulative one the year's.
+            posten[idx].JvzDec -= abrSlj.GetAbrSaldo(k, aktAbr, aktAbr);
             // MvzDec of the current list only covers the current period, from aktAbr to aktAbr.
             posten[idx].MvzDec -= abrSlj.GetAbrSaldo(k, aktAbr, aktAbr);
         }

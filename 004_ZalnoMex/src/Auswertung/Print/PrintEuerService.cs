@@ -49,8 +49,10 @@ public class PrintEuerService
 
 	public async Task<Result<Document>> PrintAv()
 	{
-		var doc = new Document { DefaultPageSetup = { Orientation = Orientation.Landscape}};
+		// Landscape on the section only: Document.DefaultPageSetup is shared by all documents.
+		var doc = new Document();
 		var sec = doc.AddSection();
+		sec.PageSetup.Orientation = Orientation.Landscape;
 
 		var f = await _stammdatenService.GetFst().ConfigureAwait(false);
 

@@ -45,12 +45,12 @@ public class PrintKasseService
         decimal von = default;
         if (aktAbr)
         {
-            // ReSharper disable once SimplifyLinqExpressionUseMethod
-            buchungen = buchungen.Where(x => x.Abr == fst.AktAbrNr).ToList();
-            // For the current period the opening balance is the sum of the balances built from
+            // For the current period the opening balance is the account's balance from the
             // postings of all earlier periods; otherwise it stays zero.
             von = new SaldoLookup(await _kontenService.GetKonten().ConfigureAwait(false), buchungen.Where(x => x.Abr < fst.AktAbrNr))
-                .Sum(x => x.Saldo);
+                .GetSaldo(kontoNummer);
+            // ReSharper disable once SimplifyLinqExpressionUseMethod
+            buchungen = buchungen.Where(x => x.Abr == fst.AktAbrNr).ToList();
         }
         else
         {

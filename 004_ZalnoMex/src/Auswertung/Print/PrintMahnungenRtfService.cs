@@ -167,14 +167,11 @@ public class PrintMahnungenRtfService
 
             text = text.Replace("[Mahn.count]", "");
 
-            var doc = new Document
-            {
-                DefaultPageSetup =
-                {
-                    LeftMargin = 1000
-                }
-            };
+            // The margin goes on the section: Document.DefaultPageSetup is one instance shared by
+            // all documents, so setting it there shifted every later print off the page.
+            var doc = new Document();
             var sec = doc.AddSection();
+            sec.PageSetup.LeftMargin = 1000;
             var tab = sec.AddTable();
             tab.Rows.LeftIndent = "1cm";
             tab.LeftPadding = 1;
