@@ -41,7 +41,7 @@ public class DruckDlgTests
         return client;
     }
 
-    private static void Register(Container c)
+    internal static void Register(Container c)
     {
         c.Register<IFinanzamtService, FinanzamtService>();
         c.Register<IElsterService, ElsterService>();
@@ -63,8 +63,8 @@ public class DruckDlgTests
         }
     }
 
-    private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
-    private static void Klick(Form form, string name) => Find<Button>(form, name).PerformClick();
+    internal static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
+    internal static void Klick(Form form, string name) => Find<Button>(form, name).PerformClick();
 
     /// <summary>
     /// Opens a dialog through the program's form opener on a WinForms synchronization context, as
@@ -73,7 +73,7 @@ public class DruckDlgTests
     /// with OK and their "caption: text" returned. Once fertig holds, the open dialogs are closed,
     /// the last opened first; a dialog may also close itself.
     /// </summary>
-    private static List<string> Oeffnen<TForm>(TestClient client, Action<Form> aktion, Func<List<string>, bool>? fertig = null) where TForm : Form
+    internal static List<string> Oeffnen<TForm>(TestClient client, Action<Form> aktion, Func<List<string>, bool>? fertig = null) where TForm : Form
     {
         var meldungen = new List<string>();
         var dialoge = new List<Form>();
@@ -133,7 +133,7 @@ public class DruckDlgTests
         public override SynchronizationContext CreateCopy() => this;
     }
 
-    private static Task<string> Druck(TestClient client, string ext) => client.Get<IPathService>().BasePfad.Append("Druck", "Druck." + ext).ReadAllTextAsync();
+    internal static Task<string> Druck(TestClient client, string ext) => client.Get<IPathService>().BasePfad.Append("Druck", "Druck." + ext).ReadAllTextAsync();
 
     private static Task NeueAbrechnung(TestClient client) =>
         client.Get<IAbrechnungsService>().NewAbr(false, client.Get<IBuchungenImportService>().AddBuchArray);

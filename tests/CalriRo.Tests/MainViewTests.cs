@@ -25,7 +25,7 @@ public class MainViewTests
     /// A client with the accounts 1200 and 8400 and period 1 up to the end of March, and MainView
     /// with the services it takes, registered as Program.Bootstrap registers them.
     /// </summary>
-    private static async Task<TestClient> NewClient(string nr)
+    internal static async Task<TestClient> NewClient(string nr)
     {
         var client = await TestClient.CreateAsync(nr, 2021, c =>
         {
@@ -81,7 +81,7 @@ public class MainViewTests
     /// messages running meanwhile. Message boxes are confirmed and their captions collected; other
     /// dialogs get the named button clicked.
     /// </summary>
-    private static List<string> MitMainView(TestClient client, string dialogButton, Func<MainView, Task> schritte)
+    internal static List<string> MitMainView(TestClient client, string dialogButton, Func<MainView, Task> schritte)
     {
         var meldungen = new List<string>();
         var alt = SynchronizationContext.Current;
