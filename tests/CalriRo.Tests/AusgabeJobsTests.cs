@@ -195,14 +195,24 @@ public class AusgabeJobsTests
     {
         var client = await NewClient("aj4");
         var rtf = DruckPfad(client, "rtf");
+        var ergebnis = "";
         Oeffnen<GuvGridDlg>(client, f =>
         {
             if (f is GuvGridDlg)
+            {
+                // the accounts behind the items, with the balances as booked (credit negative)
                 Find<RadioButton>(f, "eaRadioButton").Checked = true;
+                Klick(f, "button1");
+                ergebnis = Find<DataGridView>(f, "guvGridView").Rows.Cast<DataGridViewRow>()
+                    .Single(r => $"{r.Cells[2].Value}" == "Ergebnis").Cells[3].Value?.ToString() ?? "";
+            }
+
             Klick(f, "wordButton");
         }, _ => rtf.FileExists());
+        Assert.Equal("-1.832,50", ergebnis);
         var guv = await rtf.ReadAllTextAsync();
         // 1.900 revenue + 349 VAT received - 200 goods - 216,50 costs (150 + 66,50 input VAT)
+        Assert.Contains("KONTENNACHWEIS", guv);
         Assert.Contains("349,00", guv);
         Assert.Contains("-216,50", guv);
         Assert.Contains("1.832,50", guv);

@@ -275,9 +275,9 @@ public static class GuvBuilder
                     _guvUnterposten.GetValueOrDefault(x.Guv) ?? "")))
             .ToList();
         // In p43 mode, the per-account list also lists each account behind positions 1140 and
-        // 2185/2186 that has a non-zero balance. These use the account text as label, and their
-        // balance is negated, unlike the regular per-account rows. Such an account can therefore
-        // appear twice: once with its own Guv number and once under 315 or 823.
+        // 2185/2186 that has a non-zero balance. These use the account text as label and, like
+        // the regular per-account rows, the raw balance. Such an account can therefore appear
+        // twice: once with its own Guv number and once under 315 or 823.
         if (p43)
         {
             // This outer check skips the account scan when the position total is zero, even if
@@ -290,7 +290,7 @@ public static class GuvBuilder
                             new GuvKontenPosten(
                                 k.Nummer, new GuvUnterposten(
                                     315,
-                                    salden.GetSaldo(k).Negate(),
+                                    salden.GetSaldo(k),
                                     k.Text)))
                 );
 
@@ -301,7 +301,7 @@ public static class GuvBuilder
                             new GuvKontenPosten(
                                 k.Nummer, new GuvUnterposten(
                                     823,
-                                    salden.GetSaldo(k).Negate(),
+                                    salden.GetSaldo(k),
                                     k.Text)))
                 );
         }
