@@ -215,8 +215,8 @@ public static class GuvBuilder
 
         // In p43 mode, other income is taken from income statement position 1140 and booked as
         // sub-item 315. Other expenses are taken from positions 2185 and 2186 and booked as
-        // sub-item 823. These rows are added even when their value is zero, but the zero filter
-        // below removes them again.
+        // sub-item 823, negated like the balances above. These rows are added even when their
+        // value is zero, but the zero filter below removes them again.
         if (p43)
         {
             // Guv is typed 315L so that the anonymous type matches the elements of posten, whose
@@ -225,12 +225,12 @@ public static class GuvBuilder
             posten.Add(new
             {
                 Guv = 315L,
-                Saldo = Euer.GetEuerPosWert(konten, salden, 1140).Value
+                Saldo = Euer.GetEuerPosWert(konten, salden, 1140).Value.Negate()
             });
             posten.Add(new
             {
                 Guv = 823L,
-                Saldo = Euer.GetEuerPosWert(konten, salden, 2185, 2186).Value
+                Saldo = Euer.GetEuerPosWert(konten, salden, 2185, 2186).Value.Negate()
             });
         }
 
@@ -275,9 +275,9 @@ public static class GuvBuilder
                     _guvUnterposten.GetValueOrDefault(x.Guv) ?? "")))
             .ToList();
         // In p43 mode, the per-account list also lists each account behind positions 1140 and
-        // 2185/2186 that has a non-zero balance. These use the account text as label, and their
-        // balance is negated, unlike the regular per-account rows. Such an account can therefore
-        // appear twice: once with its own Guv number and once under 315 or 823.
+        // 2185/2186 that has a non-zero balance. These use the account text as label and, like
+        // the regular per-account rows, the raw balance. Such an account can therefore appear
+        // twice: once with its own Guv number and once under 315 or 823.
         if (p43)
         {
             // This outer check skips the account scan when the position total is zero, even if
@@ -290,7 +290,7 @@ public static class GuvBuilder
                             new GuvKontenPosten(
                                 k.Nummer, new GuvUnterposten(
                                     315,
-                                    salden.GetSaldo(k).Negate(),
+                                    salden.GetSaldo(k),
                                     k.Text)))
                 );
 
@@ -301,7 +301,7 @@ public static class GuvBuilder
                             new GuvKontenPosten(
                                 k.Nummer, new GuvUnterposten(
                                     823,
-                                    salden.GetSaldo(k).Negate(),
+                                    salden.GetSaldo(k),
                                     k.Text)))
                 );
         }
