@@ -288,6 +288,12 @@ public class Mt940BearbeitenDlg : MyForm, IFormWithReturnValue<Guid>
                 {
                     MessageBox.Show(res.Error, @"Fehler beim GGKonto", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
+                else
+                {
+                    // The replacement is a new booking (new Id): the row follows it.
+                    bankGridView[8, row].Value = res.Value.Id;
+                    oldBu = res.Value;
+                }
             }
             else
             {

@@ -496,7 +496,7 @@ public class BuchungCreationService : IBuchungCreationService
                 $"Flags (Wert {bu.BuTypes}) ungültig. (Sowohl impliziter Konto-Steuerschlüssel " +
                 "als auch Skonto-Steuerschlüssel)"),
             FailIf(invalidCombination, $"Flags (Wert {bu.BuTypes}) ungültig !"),
-            FailIf(!bu.HasFlag(BuTypes.Zahlung) && (bu.DtaKto != 0 || bu.DtaGgk != 0
+            FailIf(!bu.HasFlag(BuTypes.Sepa) && (bu.DtaKto != 0 || bu.DtaGgk != 0
                                                                    || !string.IsNullOrEmpty(bu.DtaTxt)),
                 "DTA-Flag nicht gesetzt, aber DTA-Konto/-Ggk oder -Text eingetragen."));
     }

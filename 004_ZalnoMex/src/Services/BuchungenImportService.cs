@@ -104,9 +104,11 @@ public class BuchungenImportService : Interfaces.IBuchungenImportService
         var abrs = buAr.Select(x => x.Abr).Where(x => x > 0);
         // With no positive Abr this yields 0, so no period is added.
         var maxAbrInList =  abrs.DefaultIfEmpty().Max();
-        while (maxAbrInList > fst.GetLastAbrNr())
+        // fst is read again after each new period, which stops the loop (and fills abrEnde below);
+        // a refused period stops it too.
+        while (maxAbrInList > fst.GetLastAbrNr() && (await _abrechnungsService.NewAbr(false, AddBuchArray)).Success)
         {
-           await  _abrechnungsService.NewAbr(false, AddBuchArray);   
+           fst = await _stammdatenService.GetFst();
         }
         
         var abrEnde = fst.AbrAr.ToDictionary(abr => abr.Nr, abr => abr.Bis);

@@ -48,9 +48,8 @@ namespace ZalnoMex.Services
             };
 
             var pfad = await _mandantPathService.GetMandPfad();
-            // Only the last three characters of the client path are shown; a path shorter than
-            // three characters throws here.
-            info.Add($":: Pfad:             {pfad[^3..]}");
+            // Only the last three parts of the client path are shown (a relative path has fewer).
+            info.Add($":: Pfad:             {pfad[^Math.Min(3, pfad.Parts.Count)..]}");
 
             // The date follows the current culture's short format while the time uses the fixed
             // project culture.

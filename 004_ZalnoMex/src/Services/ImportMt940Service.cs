@@ -257,10 +257,8 @@ public class ImportMt940Service : IImportMt940Service
         // Skonto detection runs after all contra accounts and receipts are set, because it needs
         // GgKonto, Konto and Beleg.
         await SetSkonti(fst, toAdd);
-        // Nothing is stored unless every booking passed the date checks.
-        await _buchungenImportService.AddBuchArray(toAdd, false);
-
-        return Result.Ok();
+        // Nothing is stored unless every booking passed the date checks (and the import's own).
+        return await _buchungenImportService.AddBuchArray(toAdd, false);
     }
 
     private async Task<Result<LocalDate>> GetDate(Fst fst, BuArgs b, bool ignoreErrors)

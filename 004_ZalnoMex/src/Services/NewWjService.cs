@@ -52,13 +52,14 @@ namespace ZalnoMex.Services
                 // before the new client exists, so a refusal leaves nothing to undo.
                 var result = CheckWjAnlegbar(newWj);
                 if (!result.Success) return Result.Fail(result.Error);
-                // The new year starts the day after the old one ends and runs one year. For an old
-                // year ending 31.12., it spans 01.01. to 01.01. of the following year.
+                // The new year starts the day after the old one ends and runs one year; its first
+                // period ends a year after the old first one, and it opens in that period.
                 Fst newFst = oldFst with
                 {
                     WjAnfang = oldFst.WjEnde.PlusDays(1),
-                    WjEnde = oldFst.WjEnde.PlusDays(1).PlusYears(1),
-                    AbrAr = new[] { new Abr(1, oldFst.AbrAr[1].Bis.PlusYears(1)) },
+                    WjEnde = oldFst.WjEnde.PlusDays(1).PlusYears(1).PlusDays(-1),
+                    AbrAr = new[] { new Abr(1, oldFst.AbrAr[0].Bis.PlusYears(1)) },
+                    AktAbrNr = 1,
                     Wj = oldFst.Wj + 1
                 };
                 // From here on the new year is the selected client, so the account and booking
@@ -163,13 +164,14 @@ namespace ZalnoMex.Services
                         .Bind(x => x.SetKtoZsummeFlag(tempKto.HasFlag(KtoType.Zsumme)))
                         .Bind(x => x.SetKtoKeinraffFlag(tempKto.HasFlag(KtoType.Keinraff)))
                         .Bind(x => new Kto(x) { Kst = tempKto.Kst });
-                    if(result!.Success) await this._kontenService.UpdateKonto(tempKto.Id, result.Value!);
+                    // replaces the account just added to the new year (tempKto is the old year's)
+                    if(result!.Success) await this._kontenService.UpdateKonto((await _kontenService.GetKto(tempKto.Nummer))!.Id, result.Value!);
                     else return Result.Fail(result.Error!);
                     // The address is copied per account only when no address database is in use.
                     if (!oldData.Fst.UseAdrDb)
                     {
                         var adr = oldData.Konten.FirstOrDefault(x => x.Nummer == tempKto.Nummer)?.Adr;
-                        if (adr != null) await _kontenService.SetKontoAdresse(tempKto, adr);
+                        if (adr != null) await _kontenService.SetKontoAdresse(await _kontenService.GetKto(tempKto.Nummer), adr);
                     }
                 }
             }

@@ -907,6 +907,32 @@ namespace CalriRo.Main
 			await Task.Run(Save);
 		}
 
+		/// <summary>
+		/// Takes the bookings of a client file (as "Mandant sichern" writes it) into this year.
+		/// </summary>
+		private async void BuchungenAusMandantenbelegToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			OpenFileDialog dlg = new OpenFileDialog { Filter = @"Mandantendatei|*.dat", Title = "Buchungen aus Mandantendatei" };
+			if (dlg.ShowDialog() != DialogResult.OK)
+			{
+				return;
+			}
+
+			try
+			{
+				var daten = await _pathService.Create(dlg.FileName).ProtoLoadAsync<SavedataDto>();
+				Result result = await _buchungImportService.AddBuchArray(daten.Buchungen.Select(x => x.ToArgs()).ToList());
+				MessageBox.Show(result.Success ? $"{daten.Buchungen.Count} Buchungen eingelesen." : result.Error, "Import");
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message, "Fehler beim Import", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+
+			await UpdateView(false);
+			await Task.Run(Save);
+		}
+
 		private async Task ImportCsv(ImportCsvService.ImportType type)
 		{
 			OpenFileDialog dlg = new OpenFileDialog { Filter = "CSV|*.csv", Title = "CSV-Datei einlesen" };

@@ -552,6 +552,7 @@ partial class MainView
         this.buchungenAusMandantenbelegToolStripMenuItem.Name = "buchungenAusMandantenbelegToolStripMenuItem";
         this.buchungenAusMandantenbelegToolStripMenuItem.Size = new System.Drawing.Size(262, 22);
         this.buchungenAusMandantenbelegToolStripMenuItem.Text = "Buchungen aus Mandantendatei";
+        this.buchungenAusMandantenbelegToolStripMenuItem.Click += new System.EventHandler(this.BuchungenAusMandantenbelegToolStripMenuItem_Click);
         // 
         // bankbelegeMT940EinlesenToolStripMenuItem
         // 

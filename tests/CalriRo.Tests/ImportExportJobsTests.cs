@@ -1,0 +1,91 @@
+using BaseForms.Services;
+using NodaTime;
+using SimpleInjector;
+using SimpleInjector.Diagnostics;
+using Utilities.Interfaces;
+using ZalnoMex.BaseObjects;
+using ZalnoMex.Interfaces;
+using ZalnoMex.Services;
+
+namespace CalriRo.Tests;
+
+/// <summary>
+/// The imports and exports of the menu "Mandant", the client file, the new fiscal year and the
+/// backup, through the services as MainView calls them.
+/// </summary>
+public class ImportExportJobsTests
+{
+    private static readonly LocalDate Jan = new(2021, 1, 5), Feb = new(2021, 2, 3);
+
+    /// <summary>
+    /// A client with bookings on the bank, revenue and rent accounts in two periods (January,
+    /// February).
+    /// </summary>
+    private static async Task<TestClient> NewClient(string nr, Action<Container>? register = null)
+    {
+        var client = await TestClient.CreateAsync(nr, 2021, register, (1200, 8400, 1190m, Jan, "Erlöse Januar"), (1200, 4210, -800m, Jan, "Miete Januar"));
+        Assert.True((await client.Get<IAbrechnungsService>().NewAbr(false, client.Get<IBuchungenImportService>().AddBuchArray)).Success);
+        Assert.True((await client.BookAsync(1200, 8400, 2380m, Feb, "Erlöse Februar", "5")).Success);
+        return client;
+    }
+
+    [Fact]
+    public async Task CsvExport_WritesTheBookingsAndTheAccounts()
+    {
+        var client = await NewClient("ie1", c => c.Register<ExportRenvatecService>());
+        var res = await client.Get<ExportRenvatecService>().ExportCsv();
+        Assert.True(res.Success, res.Error);
+        var text = string.Join("\n", res.Value);
+        Assert.Contains(":: Anzahl Buchungen: 3", text);
+        Assert.Contains("Erlöse Februar", text);
+    }
+
+    /// <summary>
+    /// "Bankbelege (MT940) einlesen" books the statement on the bank account (a date past the
+    /// current period refuses the whole file), and "Bankbelege bearbeiten" changes a contra account.
+    /// </summary>
+    [Fact]
+    public async Task Mt940Import_BooksTheStatement_AndTheEditDialogChangesAContraAccount()
+    {
+        var client = await NewClient("ie2", c =>
+        {
+            c.Register<IImportMt940Service, ImportMt940Service>();
+            var reg = Lifestyle.Transient.CreateRegistration(typeof(Mt940BearbeitenDlg), c);
+            reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "FormOpener disposes");
+            c.AddRegistration(typeof(Mt940BearbeitenDlg), reg);
+            c.RegisterInitializer<Mt940BearbeitenDlg>(form => form.Shown += (_, _) =>
+            {
+                // the contra account of the debit is typed over in the grid
+                var grid = (DataGridView)form.Controls.Find("bankGridView", true)[0];
+                var zeile = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[0].Value.ToString() == "250,00 H").Index;
+                grid.CurrentCell = grid[1, zeile];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "4210";
+                grid.EndEdit();
+                form.Close();
+            });
+        });
+        string[] auszug =
+        [
+            ":20:STARTUMSE", ":25:37040044/0532013000", ":28C:00012/001", ":60F:C210218EUR1850,60",
+            ":61:2102190219C1190,00NTRFNONREF", ":86:166?00GUTSCHRIFT?20RE 1022 Kunde Becker?21Lieferung Januar?31DE89370400440532013000?32Becker Handel GmbH",
+            ":61:2102230223D250,00NDDTNONREF", ":86:105?00LASTSCHRIFT?20Miete Lager Februar?31DE12500105170648489890?32Immobilien Koch",
+            ":62F:C210226EUR2790,60", "-"
+        ];
+        var import = client.Get<IImportMt940Service>();
+        var maerz = await import.Import([.. auszug.Select(x => x.Replace("2102230223D", "2103050305D"))], [], false);
+        Assert.Equal("Datum 05.03.2021 nicht im Abrechnungszeitraum. Datum geändert.", maerz.Error);
+        Assert.Equal(3, (await client.Get<IBuchungService>().GetBuchungen()).Count);
+
+        var res = await import.Import([.. auszug], [], false);
+        Assert.True(res.Success, res.Error);
+        var bu = await client.Get<IBuchungService>().GetBuchungen();
+        // the receipt comes from "RE 1022" in the purpose, else from the statement number
+        Assert.Equal(new[] { (1200L, 1595L, 1190m, new LocalDate(2021, 2, 19), "1022"), (1200L, 1595L, -250m, new LocalDate(2021, 2, 23), "00012") },
+            bu.Skip(3).Select(x => (x.Konto, x.GgKonto.WithoutExplicitStk, x.Betrag.InEur, x.Date, x.Beleg)));
+
+        var bearbeitet = client.Get<IFormOpener>().ShowModalFormWithReturnValue<Mt940BearbeitenDlg, Guid>();
+        var miete = Assert.Single(await client.Get<IBuchungService>().GetBuchungen(), x => x.Id == bearbeitet.Data);
+        Assert.Equal((4210L, -250m, "Miete Lager Februar", "00012"), (miete.GgKonto.WithoutExplicitStk, miete.Betrag.InEur, miete.DtaTxt, miete.Beleg));
+    }
+}
