@@ -3,6 +3,9 @@ using NodaTime;
 using SimpleInjector;
 using SimpleInjector.Diagnostics;
 using Utilities.Interfaces;
+using Utilities.Results;
+using ZalnoMex.Auswertung.Print;
+using ZalnoMex.BaseObjects.Dtos;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Services;
@@ -87,5 +90,87 @@ public class ImportExportJobsTests
         var bearbeitet = client.Get<IFormOpener>().ShowModalFormWithReturnValue<Mt940BearbeitenDlg, Guid>();
         var miete = Assert.Single(await client.Get<IBuchungService>().GetBuchungen(), x => x.Id == bearbeitet.Data);
         Assert.Equal((4210L, -250m, "Miete Lager Februar", "00012"), (miete.GgKonto.WithoutExplicitStk, miete.Betrag.InEur, miete.DtaTxt, miete.Beleg));
+    }
+
+    /// <summary>
+    /// "Mandant sichern" writes the client's data to a file; "Buchungen aus Mandantendatei" books
+    /// that file's bookings into another client's year, with the periods they need.
+    /// </summary>
+    [Fact]
+    public async Task ClientFile_IsSaved_AndItsBookingsAreTakenIntoAnotherYear()
+    {
+        var quelle = await NewClient("ie3");
+        var datei = quelle.Get<IPathService>().BasePfad.Append("sicherung", "ie32021.dat");
+        Assert.True((await datei.ProtoSaveAsync(await quelle.Get<IDataAccessProvider>().GetSavedata())).Success);
+
+        var ziel = await TestClient.CreateAsync("ie4", 2022);
+        var daten = await ziel.Get<IPathService>().Create(datei.Path).ProtoLoadAsync<SavedataDto>();
+        Assert.Equal(("ie3", 2021, 3), (daten.Fst.SelectedNr, daten.Fst.Wj, daten.Buchungen.Count));
+        Assert.True((await ziel.Get<IBuchungenImportService>().AddBuchArray(daten.Buchungen.Select(x => x.ToArgs()).ToList())).Success);
+        var bu = await ziel.Get<IBuchungService>().GetBuchungen();
+        Assert.Equal(new[] { (1, new LocalDate(2022, 1, 5), 4210L, -800m), (1, new LocalDate(2022, 1, 5), 8400L, 1190m), (2, new LocalDate(2022, 2, 3), 8400L, 2380m) },
+            bu.Select(x => ((int)x.Abr, x.Date, x.GgKonto.WithoutExplicitStk, x.Betrag.InEur)).OrderBy(x => x.Item1).ThenBy(x => x.Item3));
+        Assert.Equal(2, (await ziel.Get<IStammdatenService>().GetFst()).GetLastAbrNr());
+    }
+
+    /// <summary>
+    /// "Neues WJ..." opens the next year with the accounts and the opening balances of the old
+    /// one; the year after the licence's last year is refused.
+    /// </summary>
+    [Fact]
+    public async Task NewFiscalYear_TakesTheAccountsAndOpeningBalances_UpToTheLicencesLastYear()
+    {
+        var client = await NewClient("ie5", c => c.Register<INewWjService, NewWjService>());
+        var konten = client.Get<IKontenService>();
+        var miete = (await konten.GetKto(4210))!;
+        await konten.UpdateKonto(miete.Id, miete.SetKontoText("Miete Lager").Value);
+
+        Assert.True((await client.Get<INewWjService>().NewWj()).Success);
+        var fst = await client.Get<IStammdatenService>().GetFst();
+        Assert.Equal((2022, new LocalDate(2022, 1, 1), new LocalDate(2022, 12, 31), 1, new LocalDate(2022, 1, 31)),
+            (fst.Wj, fst.WjAnfang, fst.WjEnde, (int)fst.AktAbrNr, Assert.Single(fst.AbrAr).Bis));
+        Assert.Equal("Miete Lager", (await konten.GetKto(4210))!.Text);
+        // the bank's balance 1.190 - 800 + 2.380 opens the year against 9000
+        var eb = Assert.Single(await client.Get<IBuchungService>().GetBuchungen());
+        Assert.Equal((9000L, 1200L, -2770m, new LocalDate(2022, 1, 1)), (eb.Konto, eb.GgKonto.WithoutExplicitStk, eb.Betrag.InEur, eb.Date));
+        Assert.True(client.Get<IMandantPathService>().GetManFilePath("ie5", 2022).FileExists());
+
+        var res = await client.Get<INewWjService>().NewWj();
+        Assert.StartsWith("WJ 2023 mit dieser Programmversion noch nicht anlegbar", res.Error);
+        Assert.Equal(2022, (await client.Get<IStammdatenService>().GetFst()).Wj);
+    }
+
+    /// <summary>
+    /// A registered licence, to reach the audit data behind the demo check (the program's licence
+    /// server refuses every registration).
+    /// </summary>
+    private sealed class Registriert : ILizenzService
+    {
+        public bool IsDemoVersion() => false;
+        public Task<string> GetRegNr() => Task.FromResult("4711");
+        public int Jahresversion() => throw new NotSupportedException();
+        public Task<(bool allowed, string message)> IsTransmissionAllowed(int wj) => throw new NotSupportedException();
+        public LocalDate CalcTimeout() => throw new NotSupportedException();
+        public Task<Result> Register(string kdNr, string regNr) => throw new NotSupportedException();
+    }
+
+    /// <summary>
+    /// The GDPdU data set (refused in the demo version: DruckDlgTests) with a registered licence:
+    /// index, journal and trial balance of the year.
+    /// </summary>
+    [Fact]
+    public async Task AuditData_WithARegisteredLicence_HoldsTheYearsJournal()
+    {
+        var client = await NewClient("ie6", c =>
+        {
+            c.Register<PrintGdpduService>();
+            c.Options.AllowOverridingRegistrations = true;
+            c.RegisterSingleton<ILizenzService, Registriert>();
+        });
+        var res = await client.Get<PrintGdpduService>().Erstelle(2021, 2021, (_, _) => Task.FromResult(false));
+        Assert.True(res.Success, res.Error);
+        var dateien = res.Value.ToDictionary(x => x.Path, x => string.Join("\n", x.Content));
+        Assert.Contains("index.xml", dateien.Keys);
+        Assert.Contains("Erlöse Februar", dateien.Single(x => x.Key.EndsWith("JOURNAL21.CSV")).Value);
     }
 }
