@@ -1,9 +1,12 @@
+using System.Reflection;
 using BaseForms.Services;
+using CalriRo.Main;
 using NodaTime;
 using SimpleInjector;
 using SimpleInjector.Diagnostics;
 using Utilities.Interfaces;
 using Utilities.Results;
+using ZalnoMex;
 using ZalnoMex.Auswertung.Print;
 using ZalnoMex.BaseObjects.Dtos;
 using ZalnoMex.BaseObjects;
@@ -58,13 +61,26 @@ public class ImportExportJobsTests
             c.AddRegistration(typeof(Mt940BearbeitenDlg), reg);
             c.RegisterInitializer<Mt940BearbeitenDlg>(form => form.Shown += (_, _) =>
             {
-                // the contra account of the debit is typed over in the grid
+                // the debit's contra account, then its receipt, are typed over in the grid
                 var grid = (DataGridView)form.Controls.Find("bankGridView", true)[0];
                 var zeile = grid.Rows.Cast<DataGridViewRow>().Single(r => r.Cells[0].Value.ToString() == "250,00 H").Index;
-                grid.CurrentCell = grid[1, zeile];
-                grid.BeginEdit(true);
-                grid.EditingControl.Text = "4210";
-                grid.EndEdit();
+                foreach (var (spalte, text) in new[] { (1, "4210"), (2, "L-2") })
+                {
+                    var id = grid[8, zeile].Value;
+                    grid.CurrentCell = grid[spalte, zeile];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = text;
+                    grid.EndEdit();
+                    // the edit replaces the booking; the row takes the new one's Id, then the
+                    // handler puts the cell back
+                    for (int i = 0, danach = 0; i < 300 && danach < 20; i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(10);
+                        danach += Equals(grid[8, zeile].Value, id) ? 0 : 1;
+                    }
+                }
+
                 form.Close();
             });
         });
@@ -87,9 +103,9 @@ public class ImportExportJobsTests
         Assert.Equal(new[] { (1200L, 1595L, 1190m, new LocalDate(2021, 2, 19), "1022"), (1200L, 1595L, -250m, new LocalDate(2021, 2, 23), "00012") },
             bu.Skip(3).Select(x => (x.Konto, x.GgKonto.WithoutExplicitStk, x.Betrag.InEur, x.Date, x.Beleg)));
 
-        var bearbeitet = client.Get<IFormOpener>().ShowModalFormWithReturnValue<Mt940BearbeitenDlg, Guid>();
-        var miete = Assert.Single(await client.Get<IBuchungService>().GetBuchungen(), x => x.Id == bearbeitet.Data);
-        Assert.Equal((4210L, -250m, "Miete Lager Februar", "00012"), (miete.GgKonto.WithoutExplicitStk, miete.Betrag.InEur, miete.DtaTxt, miete.Beleg));
+        client.Get<IFormOpener>().ShowModalFormWithReturnValue<Mt940BearbeitenDlg, Guid>();
+        var miete = Assert.Single(await client.Get<IBuchungService>().GetBuchungen(), x => x.Betrag.InEur == -250m);
+        Assert.Equal((4210L, "Miete Lager Februar", "L-2"), (miete.GgKonto.WithoutExplicitStk, miete.DtaTxt, miete.Beleg));
     }
 
     /// <summary>
@@ -172,5 +188,47 @@ public class ImportExportJobsTests
         var dateien = res.Value.ToDictionary(x => x.Path, x => string.Join("\n", x.Content));
         Assert.Contains("index.xml", dateien.Keys);
         Assert.Contains("Erlöse Februar", dateien.Single(x => x.Key.EndsWith("JOURNAL21.CSV")).Value);
+    }
+
+    /// <summary>
+    /// The backup MainView makes when it closes (MainView_FormClosing): the data file and the CSV
+    /// export into the backup folder, of each the five newest kept; CSV files beside the client's
+    /// data (a DATEV export) stay.
+    /// </summary>
+    [Fact]
+    public async Task BackupOnClosing_KeepsTheFiveNewestCsvAndDataFiles_AndLeavesOtherCsvFiles()
+    {
+        var client = await NewClient("ie7", c =>
+        {
+            c.Register<INewWjService, NewWjService>();
+            c.RegisterSingleton<IUpdateService, UpdateService>();
+            c.Register<IFibu, Fibu>();
+            c.Register<IImportMt940Service, ImportMt940Service>();
+            c.Register<IWechselkursService, WechselkursService>();
+            c.Register<IAbstimmService, AbstimmService>();
+            c.Register<IVorlagenService, VorlagenService>();
+            c.Register<ExportRenvatecService>(Lifestyle.Transient);
+            c.Register<PrintBwaService>();
+            c.Register<PrintKasseService>();
+            c.Register<PrintMahnungenRtfService>();
+            var reg = Lifestyle.Transient.CreateRegistration(typeof(MainView), c);
+            reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test");
+            c.AddRegistration(typeof(MainView), reg);
+        });
+        var pfad = client.Get<IMandantPathService>();
+        var mandPfad = await pfad.GetMandPfad();
+        for (var tag = 1; tag <= 6; tag++)
+        {
+            await pfad.GetBackupFile("ie7", 2021, "csv", new DateTime(2021, 3, tag)).WriteAllTextAsync("");
+            await mandPfad.Append($"DTVF_Buchungsstapel_2021030{tag}.csv").WriteAllTextAsync("");
+        }
+
+        using var view = client.Get<MainView>();
+        await (Task)typeof(MainView).GetMethod("Backup", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(view, []);
+        var backups = pfad.GetBackupPfad("ie7").GetFiles().Select(x => x.Filename).OrderBy(x => x).ToList();
+        var heute = $"upie721-{DateTime.Now:yyMMdd}";
+        Assert.Equal(["upie721-210303.csv", "upie721-210304.csv", "upie721-210305.csv", "upie721-210306.csv", heute + ".csv", heute + ".dat"], backups);
+        Assert.Contains(":: Anzahl Buchungen: 3", await pfad.GetBackupPfad("ie7").Append(heute + ".csv").ReadAllTextAsync());
+        Assert.Equal(6, mandPfad.GetFiles("*.csv").Count());
     }
 }
