@@ -487,8 +487,9 @@ public partial class MainView : MyForm, IMessageFilter
                 "Exportieren Fehlgeschlagen. Vermutlich ist der angegebene Speicherort in Verwendung.");
         }
 
-        // Keeps the five newest .csv backups of the backup folder by the date in each file name and deletes the
-        // rest. With eight backups, the three oldest are removed. Fewer than six deletes nothing.
+        // Keeps the five newest .csv backups of the backup folder by the date taken from each file
+        // name and deletes the rest. With eight backups, the three oldest are removed. Fewer than
+        // six deletes nothing.
         file.Directory.GetFiles("*")
             .Where(x => x.Extension == ".csv")
             .Select(x => (x, Utilities.Help
