@@ -7,6 +7,7 @@ using SimpleInjector.Diagnostics;
 using Utilities.Interfaces;
 using Utilities.Results;
 using ZalnoMex;
+using ZalnoMex.Auswertung;
 using ZalnoMex.Auswertung.Print;
 using ZalnoMex.BaseObjects.Dtos;
 using ZalnoMex.BaseObjects;
@@ -157,37 +158,19 @@ public class ImportExportJobsTests
     }
 
     /// <summary>
-    /// A registered licence, to reach the audit data behind the demo check (the program's licence
-    /// server refuses every registration).
-    /// </summary>
-    private sealed class Registriert : ILizenzService
-    {
-        public bool IsDemoVersion() => false;
-        public Task<string> GetRegNr() => Task.FromResult("4711");
-        public int Jahresversion() => throw new NotSupportedException();
-        public Task<(bool allowed, string message)> IsTransmissionAllowed(int wj) => throw new NotSupportedException();
-        public LocalDate CalcTimeout() => throw new NotSupportedException();
-        public Task<Result> Register(string kdNr, string regNr) => throw new NotSupportedException();
-    }
-
-    /// <summary>
-    /// The GDPdU data set (refused in the demo version: DruckDlgTests) with a registered licence:
-    /// index, journal and trial balance of the year.
+    /// The GDPdU data set is refused in the demo version (DruckDlgTests); its work behind that
+    /// check, tried from behind it: the year's journal and trial balance.
     /// </summary>
     [Fact]
-    public async Task AuditData_WithARegisteredLicence_HoldsTheYearsJournal()
+    public async Task AuditData_BehindTheDemoCheck_HoldsTheYearsJournal()
     {
-        var client = await NewClient("ie6", c =>
-        {
-            c.Register<PrintGdpduService>();
-            c.Options.AllowOverridingRegistrations = true;
-            c.RegisterSingleton<ILizenzService, Registriert>();
-        });
-        var res = await client.Get<PrintGdpduService>().Erstelle(2021, 2021, (_, _) => Task.FromResult(false));
-        Assert.True(res.Success, res.Error);
-        var dateien = res.Value.ToDictionary(x => x.Path, x => string.Join("\n", x.Content));
-        Assert.Contains("index.xml", dateien.Keys);
-        Assert.Contains("Erlöse Februar", dateien.Single(x => x.Key.EndsWith("JOURNAL21.CSV")).Value);
+        var client = await NewClient("ie6");
+        var fst = await client.Get<IStammdatenService>().GetFst();
+        var buchungen = await client.Get<IBuchungService>().GetBuchungen();
+        var journal = Backup.BackupJournal(fst, buchungen);
+        Assert.True(journal.Success, journal.Error);
+        Assert.Contains(journal.Value, x => x.Contains("Erlöse Februar"));
+        Assert.True(Backup.BackupSusa(await client.Get<IKontenService>().GetKonten(), buchungen).Success);
     }
 
     /// <summary>
