@@ -19,7 +19,7 @@ namespace CalriRo.Tests;
 /// </summary>
 public class MainViewTests
 {
-    private static readonly MethodInfo OnKeyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)!;
+    internal static readonly MethodInfo OnKeyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)!;
 
     /// <summary>
     /// A client with the accounts 1200 and 8400 and period 1 up to the end of March, and MainView
@@ -81,7 +81,7 @@ public class MainViewTests
     /// messages running meanwhile. Message boxes are confirmed and their captions collected; other
     /// dialogs get the named button clicked.
     /// </summary>
-    private static List<string> MitMainView(TestClient client, string dialogButton, Func<MainView, Task> schritte)
+    internal static List<string> MitMainView(TestClient client, string dialogButton, Func<MainView, Task> schritte)
     {
         var meldungen = new List<string>();
         var alt = SynchronizationContext.Current;
@@ -137,12 +137,12 @@ public class MainViewTests
         return bedingung();
     }
 
-    private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
+    internal static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
 
     /// <summary>
     /// Types the text into the field (the caret then stands at its end) and presses Enter.
     /// </summary>
-    private static async Task Eingeben(Form view, string feld, string text)
+    internal static async Task Eingeben(Form view, string feld, string text)
     {
         var box = Find<TextBox>(view, feld);
         box.Focus();

@@ -33,5 +33,6 @@ public enum BuTypes
     SpecialForbidden = 1 << 23,
     SpecialLocked = 1 << 24,
     WDK = 1 << 25,
-    WkNachDifferenz = 1 << 26
+    // the recurring bookings BuchungService.GetWdkBu gives to insert: the ones marked WDK
+    WkNachDifferenz = WDK
 }

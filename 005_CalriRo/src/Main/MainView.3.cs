@@ -176,35 +176,46 @@ public partial class MainView : MyForm, IMessageFilter
         var hasFlag = temp.Count(x => x.HasFlag(BuTypes.WDK)) <= temp.Count - temp.Count(x => x.HasFlag(BuTypes.WDK));
         foreach (var bu in temp)
         {
-            bu.SetFlag(BuTypes.WDK, hasFlag);
+            await _buchungService.UpdateBuchung(bu.SetFlag(BuTypes.WDK, hasFlag));
             await UpdateGridViewEntry(bu.Id);
         }
     }
 
     /// <summary>
-    /// "Buchung kopieren": the selected posting once more, right after it (undoable).
+    /// The posting "Buchung kopieren" took, for "Buchung einfügen".
+    /// </summary>
+    private Bu? _kopierteBuchung;
+
+    /// <summary>
+    /// "Buchung kopieren": the selected posting is kept for "Buchung einfügen".
     /// </summary>
     private async Task DuplicateBuchung()
     {
         var temp = await GetSelectedBu();
         if (temp.Count != 1) return;
-        var bu = temp[0];
-        var result = await _undoRedoService.Do(new DuplicateCommand(_buchungService, _buchungCreationService, bu.Id,
-            GetRowIndexById(bu.Id), AddGridViewEntry, gridView, bu));
+        _kopierteBuchung = temp[0];
+    }
+
+    /// <summary>
+    /// "Buchung einfügen" (Insert key): the copied posting once more, right after the selected one
+    /// (undoable).
+    /// </summary>
+    private async Task InsertBuchung()
+    {
+        var temp = await GetSelectedBu();
+        if (_kopierteBuchung is null || temp.Count != 1) return;
+        var nach = temp[0];
+        var result = await _undoRedoService.Do(new DuplicateCommand(_buchungService, _buchungCreationService, nach.Id,
+            GetRowIndexById(nach.Id), AddGridViewEntry, gridView, _kopierteBuchung));
         if (!result.Success)
         {
-            MessageBox.Show(result.Error.EMessage, "Fehler beim Kopieren", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            MessageBox.Show(result.Error.EMessage, "Fehler beim Einfügen", MessageBoxButtons.OK, MessageBoxIcon.Error);
             return;
         }
 
         await AktualisiereAbstimmsumme();
         await Task.Run(Save);
     }
-
-    /// <summary>
-    /// "Buchung einfügen" (Insert key): nothing in the program says what is to be inserted.
-    /// </summary>
-    private Task InsertBuchung() => Task.CompletedTask;
 
     /// <summary>
     /// Deletes the selected postings after asking (undoable).

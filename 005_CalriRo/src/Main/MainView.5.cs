@@ -678,8 +678,19 @@ namespace CalriRo.Main
         {
         }
 
+        /// <summary>
+        /// An amount comes in from the right as on a till: each digit typed is a cent more, so
+        /// "1", "1", "9", "0", "0" give 119,00 (a minus anywhere makes it negative). The caret
+        /// stays at the end; an emptied field stays empty.
+        /// </summary>
         private void TextBox_TextChanged(object sender, EventArgs e)
         {
+            var box = (TextBox)sender;
+            var ziffern = new string(box.Text.Where(char.IsDigit).ToArray());
+            if (ziffern == "") return;
+            var text = (ziffern.ToDecimal() / 100 * (box.Text.Contains("-") ? -1 : 1)).Geld0();
+            if (text != box.Text) box.Text = text;
+            box.SelectionStart = box.TextLength;
         }
 
         private void DatTextBox_TextChanged(object sender, EventArgs e)

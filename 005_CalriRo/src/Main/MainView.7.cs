@@ -736,9 +736,43 @@ namespace CalriRo.Main
 			Del_Click(sender, e);
 		}
 
-		private void WiederToolStripMenuItem_Click(object sender, EventArgs e)
+		/// <summary>
+		/// "Buchung ändern": the selected booking in its details (as F8).
+		/// </summary>
+		private async void ChangeButton_Click(object sender, EventArgs e)
 		{
-			Wieder_Click(sender, e);
+			await OpenErwBuDet();
+		}
+
+		/// <summary>
+		/// "Wiederk. Buchungen einfügen": the bookings marked recurring in the period before (in the
+		/// first period: the same period of the year before) are booked once more, their dates moved
+		/// on into the current period.
+		/// </summary>
+		private async void WiederToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			var fst = await _stammdatenService.GetFst();
+			var von = fst.GetAktAbrVon();
+			var quelleVon = fst.AktAbrNr > 1 ? fst.GetAbrVon(fst.AktAbrNr - 1).Value : von.PlusYears(-1);
+			var monate = NodaTime.Period.Between(quelleVon, von, NodaTime.PeriodUnits.Months).Months;
+			var buchungen = (await _buchungService.GetWdkBu()).Select(bu =>
+			{
+				var args = bu.ToArgs();
+				args.Date = args.Date.PlusMonths(monate);
+				args.Abr = fst.AktAbrNr;
+				return args;
+			}).ToList();
+			if (buchungen.Count == 0)
+			{
+				MessageBox.Show("Keine wiederkehrenden Buchungen vorhanden.", "Wiederk. Buchungen einfügen", MessageBoxButtons.OK, MessageBoxIcon.Information);
+				return;
+			}
+
+			var result = await _buchungImportService.AddBuchArray(buchungen);
+			if (!result.Success)
+				MessageBox.Show(result.Error, "Wiederk. Buchungen einfügen", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			await UpdateView();
+			await Task.Run(Save);
 		}
 
 		private void BwaButton_Click(object sender, EventArgs e)

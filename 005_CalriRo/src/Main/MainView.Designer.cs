@@ -650,18 +650,21 @@ partial class MainView
         this.buchungKopierenToolStripMenuItem.Name = "buchungKopierenToolStripMenuItem";
         this.buchungKopierenToolStripMenuItem.Size = new System.Drawing.Size(204, 22);
         this.buchungKopierenToolStripMenuItem.Text = "Buchung kopieren";
+        this.buchungKopierenToolStripMenuItem.Click += new System.EventHandler(this.CopyButton_Click);
         // 
         // buchungÄndernToolStripMenuItem
         // 
         this.buchungÄndernToolStripMenuItem.Name = "buchungÄndernToolStripMenuItem";
         this.buchungÄndernToolStripMenuItem.Size = new System.Drawing.Size(204, 22);
         this.buchungÄndernToolStripMenuItem.Text = "Buchung ändern";
+        this.buchungÄndernToolStripMenuItem.Click += new System.EventHandler(this.ChangeButton_Click);
         // 
         // buchungLöschenToolStripMenuItem
         // 
         this.buchungLöschenToolStripMenuItem.Name = "buchungLöschenToolStripMenuItem";
         this.buchungLöschenToolStripMenuItem.Size = new System.Drawing.Size(204, 22);
         this.buchungLöschenToolStripMenuItem.Text = "Buchung löschen";
+        this.buchungLöschenToolStripMenuItem.Click += new System.EventHandler(this.DeleteButton_Click);
         // 
         // toolStripSeparator26
         // 
@@ -1116,6 +1119,7 @@ partial class MainView
         this.changeButton.OrigImage = null;
         this.changeButton.Size = new System.Drawing.Size(37, 37);
         this.changeButton.Text = "Buchung ändern";
+        this.changeButton.Click += new System.EventHandler(this.ChangeButton_Click);
         // 
         // deleteButton
         // 

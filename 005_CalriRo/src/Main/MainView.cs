@@ -324,6 +324,7 @@ public partial class MainView : MyForm, IMessageFilter
         _printKasseService = printKasseService;
         _printMahnungenRtfService = printMahnungenRtfService;
         InitializeComponent();
+        eingUms.TextChanged += TextBox_TextChanged;
         _undoRedoService = new Utilities.Services.UndoRedoService();
         // Saves now and then besides the save after each change; started once the view is loaded.
         _timer = new System.Timers.Timer(60_000);

@@ -210,6 +210,7 @@ namespace CalriRo.Main.Mandant
             skr03RadioButton.Checked = true;
             skr03RadioButton.Location = new Point(180, 49);
             skr03RadioButton.Name = "skr03RadioButton";
+            skr03RadioButton.Size = new Size(62, 17);
             skr03RadioButton.TabIndex = 3;
             skr03RadioButton.TabStop = true;
             skr03RadioButton.Text = "SKR03";

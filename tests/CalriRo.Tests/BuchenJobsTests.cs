@@ -1,0 +1,210 @@
+using System.Reflection;
+using BaseForms;
+using CalriRo.Main;
+using NodaTime;
+using SimpleInjector;
+using SimpleInjector.Diagnostics;
+using Utilities.Enums;
+using ZalnoMex;
+using ZalnoMex.Auswertung.Print;
+using ZalnoMex.BaseObjects;
+using ZalnoMex.Interfaces;
+using ZalnoMex.Services;
+
+namespace CalriRo.Tests;
+
+/// <summary>
+/// Booking entry and editing in MainView as a user works it: the amount typed key by key, the
+/// "Bearbeiten" menu, keys in the grid, the account list while typing, recurring bookings.
+/// </summary>
+public class BuchenJobsTests
+{
+    private static readonly MethodInfo OnKeyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic)!;
+    private static readonly LocalDate Jan15 = new(2021, 1, 15), Jan20 = new(2021, 1, 20);
+
+    /// <summary>
+    /// A client with the bookings, MainView and the dialogs it opens here, registered as
+    /// Program.Bootstrap registers them.
+    /// </summary>
+    private static Task<TestClient> NeuerMandant(string nr, params (long, long, decimal, LocalDate, string)[] buchungen) =>
+        TestClient.CreateAsync(nr, 2021, c =>
+        {
+            c.Register<INewWjService, NewWjService>();
+            c.RegisterSingleton<IUpdateService, UpdateService>();
+            c.Register<IFibu, Fibu>();
+            c.Register<IImportMt940Service, ImportMt940Service>();
+            c.Register<IWechselkursService, WechselkursService>();
+            c.Register<IAbstimmService, AbstimmService>();
+            c.Register<IVorlagenService, VorlagenService>();
+            c.Register<ExportRenvatecService>(Lifestyle.Transient);
+            c.Register<PrintBwaService>();
+            c.Register<PrintKasseService>();
+            c.Register<PrintMahnungenRtfService>();
+            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg) })
+            {
+                var reg = Lifestyle.Transient.CreateRegistration(form, c);
+                reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test and FormOpener");
+                c.AddRegistration(form, reg);
+            }
+        }, buchungen);
+
+    private static ToolStripItem Menue(Form view, string menue, string eintrag) =>
+        ((ToolStripMenuItem)MainViewTests.Find<MenuStrip>(view, "menu").Items[menue]).DropDownItems[eintrag];
+
+    private static async Task Bis(Func<bool> bedingung)
+    {
+        for (var i = 0; i < 50 && !bedingung(); i++)
+            await Task.Delay(100);
+    }
+
+    /// <summary>
+    /// Answers the dialog of type T once it is on screen.
+    /// </summary>
+    private static System.Windows.Forms.Timer Antworten<T>(Func<T, bool> antwort) where T : Form
+    {
+        var timer = new System.Windows.Forms.Timer { Interval = 20 };
+        timer.Tick += (_, _) =>
+        {
+            if (Application.OpenForms.OfType<T>().FirstOrDefault() is { } dlg && antwort(dlg))
+                timer.Stop();
+        };
+        timer.Start();
+        return timer;
+    }
+
+    private static async Task<List<Bu>> Buchungen(TestClient client) => (await client.Get<IBuchungService>().GetBuchungen()).ToList();
+
+    /// <summary>
+    /// The amount typed key by key comes in from the right (cents first); "Bearbeiten": a booking
+    /// copied and inserted (Insert key) after another, one changed in its details ("Buchung
+    /// ändern"), one deleted.
+    /// </summary>
+    [Fact]
+    public async Task Bearbeiten_CopyInsertChangeDelete_AfterTheAmountTypedKeyByKey()
+    {
+        var client = await NeuerMandant("bj1");
+        var zeilen = new List<int>();
+        List<Bu> eingefuegt = [];
+        using var aendern = Antworten<ErwBuDetailDlg>(dlg =>
+        {
+            MainViewTests.Find<TextBox>(dlg, "beleg2TextBox").Text = "RE-17";
+            MainViewTests.Find<Button>(dlg, "okButton").PerformClick();
+            return true;
+        });
+
+        var meldungen = MainViewTests.MitMainView(client, "-", async view =>
+        {
+            var betrag = MainViewTests.Find<TextBox>(view, "eingUms");
+            betrag.Focus();
+            foreach (var taste in "119,00")
+                betrag.SelectedText = taste.ToString();
+            Assert.Equal("119,00", betrag.Text);
+            MainViewTests.OnKeyDown.Invoke(betrag, [new KeyEventArgs(Keys.Enter)]);
+            await Task.Delay(300);
+            foreach (var (feld, text) in new[] { ("eingGgk", "8400"), ("eingBlg", "1"), ("eingDat", "01.01"), ("eingKto", "1200"), ("eingText", "Miete"),
+                         ("eingUms", "50,00"), ("eingGgk", "8400"), ("eingBlg", "2"), ("eingDat", "02.01"), ("eingKto", "1200"), ("eingText", "Porto") })
+                await MainViewTests.Eingeben(view, feld, text);
+            var grid = MainViewTests.Find<MyDataGridView>(view, "gridView");
+            zeilen.Add(grid.RowCount);
+
+            grid.SelectRow(0);
+            Menue(view, "bearbeitenToolStripMenuItem", "buchungKopierenToolStripMenuItem").PerformClick();
+            await Task.Delay(200);
+            grid.ClearSelection();
+            grid.SelectRow(1);
+            MainViewTests.OnKeyDown.Invoke(grid, [new KeyEventArgs(Keys.Insert)]);
+            await Bis(() => grid.RowCount == 3);
+            zeilen.Add(grid.RowCount);
+            eingefuegt = await Buchungen(client);
+
+            grid.ClearSelection();
+            grid.SelectRow(2);
+            Menue(view, "bearbeitenToolStripMenuItem", "buchungÄndernToolStripMenuItem").PerformClick();
+            await Bis(() => !aendern.Enabled);
+            await Task.Delay(300);
+
+            grid.ClearSelection();
+            grid.SelectRow(0);
+            Menue(view, "bearbeitenToolStripMenuItem", "buchungLöschenToolStripMenuItem").PerformClick();
+            await Bis(() => grid.RowCount == 2);
+            zeilen.Add(grid.RowCount);
+        });
+
+        Assert.Equal([2, 3, 2], zeilen);
+        Assert.Equal([("Miete", 119m), ("Porto", 50m), ("Miete", 119m)], eingefuegt.Select(x => (x.Comment, x.Betrag.InEur)));
+        var rest = await Buchungen(client);
+        Assert.Equal(["Porto", "Miete"], rest.Select(x => x.Comment).OrderByDescending(x => x));
+        Assert.Equal("RE-17", rest.Single(x => x.Comment == "Miete").Beleg2);
+        Assert.Equal(["Buchung löschen"], meldungen);
+    }
+
+    /// <summary>
+    /// A letter typed in "Konto" opens the account list filtered by it; the account taken lands in
+    /// the field.
+    /// </summary>
+    [Fact]
+    public async Task KontoFeld_ALetterOpensTheAccountList_TheTakenAccountLandsInTheField()
+    {
+        var client = await NeuerMandant("bj2", (1200, 8400, 119m, Jan15, "Erlöse"));
+        var gelistet = new List<string>();
+        using var auswahl = Antworten<KtoSelDlg>(dlg =>
+        {
+            var grid = MainViewTests.Find<DataGridView>(dlg, "dataGridView1");
+            if (grid.RowCount == 0)
+                return false;
+            gelistet.AddRange(Enumerable.Range(0, grid.RowCount).Select(i => grid[0, i].Value.ToString()));
+            grid.Rows[0].Selected = true;
+            MainViewTests.Find<Button>(dlg, "okButton").PerformClick();
+            return true;
+        });
+        var feld = "";
+
+        MainViewTests.MitMainView(client, "-", view =>
+        {
+            var kto = MainViewTests.Find<TextBox>(view, "eingKto");
+            kto.Focus();
+            OnKeyPress.Invoke(kto, [new KeyPressEventArgs('b')]);
+            feld = kto.Text;
+            return Task.CompletedTask;
+        });
+
+        Assert.Equal(["1200"], gelistet);
+        Assert.Equal("1200", feld);
+    }
+
+    /// <summary>
+    /// "w" on a booking marks it recurring; "Sonstiges" > "Wiederk. Buchungen einfügen" books it
+    /// once more in the next period, a month on. With none marked it says so.
+    /// </summary>
+    [Fact]
+    public async Task RecurringBookings_MarkedWithW_AreInsertedIntoTheNextPeriod()
+    {
+        var client = await NeuerMandant("bj3", (1200, 4210, -500m, Jan15, "Miete"), (1200, 8400, 119m, Jan20, "Erlöse"));
+        void Wdk(Form view) => Menue(view, "sonstigesToolStripMenuItem", "wiederToolStripMenuItem").PerformClick();
+
+        var meldungen = MainViewTests.MitMainView(client, "-", async view =>
+        {
+            Wdk(view);
+            await Task.Delay(300);
+            var grid = MainViewTests.Find<MyDataGridView>(view, "gridView");
+            grid.FocusCell("datum", 0);
+            OnKeyPress.Invoke(grid, [new KeyPressEventArgs('w')]);
+            await Task.Delay(300);
+        });
+        Assert.Equal(["Wiederk. Buchungen einfügen"], meldungen);
+        Assert.Equal([true, false], (await Buchungen(client)).Select(x => x.HasFlag(BuTypes.WDK)));
+
+        Assert.True((await client.Get<IAbrechnungsService>().NewAbr(false, client.Get<IBuchungenImportService>().AddBuchArray)).Success);
+        MainViewTests.MitMainView(client, "-", async view =>
+        {
+            Wdk(view);
+            for (var i = 0; i < 50 && (await Buchungen(client)).Count < 3; i++)
+                await Task.Delay(100);
+        });
+
+        var neu = (await Buchungen(client)).Last();
+        Assert.Equal(3, (await Buchungen(client)).Count);
+        Assert.Equal(("Miete", -500m, 1200L, 4210L, new LocalDate(2021, 2, 15), 2),
+            (neu.Comment, neu.Betrag.InEur, neu.Konto, neu.GgKonto.WithoutExplicitStk, neu.Date, neu.Abr));
+    }
+}
