@@ -142,7 +142,8 @@ public record CustomPath : ICustomPath
         return !left.Path.Equals(right);
     }
 
-    public ICustomPath this[Range range] { get { var (offset, length) = range.GetOffsetAndLength(Parts.Count); return _pathService.Create(Parts.Skip(offset).Take(length).ToArray()); } }
+    // the characters of the path in the range (ExportRenvatecService shows the last three)
+    public ICustomPath this[Range range] => _pathService.Create(PathWithoutSlash[range]);
 
     public ICustomPath Append(params string[] path)
     {

@@ -207,4 +207,25 @@ public class BuchenJobsTests
         Assert.Equal(("Miete", -500m, 1200L, 4210L, new LocalDate(2021, 2, 15), 2),
             (neu.Comment, neu.Betrag.InEur, neu.Konto, neu.GgKonto.WithoutExplicitStk, neu.Date, neu.Abr));
     }
+
+    /// <summary>
+    /// "Mandant" > "Schließen...": the view saves the client and writes its backups (the bookings
+    /// as CSV and the data file) as it closes.
+    /// </summary>
+    [Fact]
+    public async Task Schliessen_SavesTheClientAndWritesItsBackups()
+    {
+        var client = await NeuerMandant("bj4", (1200, 8400, 119m, Jan15, "Erlöse"));
+
+        var meldungen = MainViewTests.MitMainView(client, "-", view =>
+        {
+            Menue(view, "halloToolStripMenuItem", "schließenToolStripMenuItem").PerformClick();
+            return Task.CompletedTask;
+        });
+
+        Assert.Empty(meldungen);
+        var backups = client.Get<IMandantPathService>().GetBackupPfad("bj4").GetFiles("*");
+        Assert.Equal([".csv", ".dat"], backups.Select(x => x.Extension).OrderBy(x => x));
+        Assert.Contains(await backups.Single(x => x.Extension == ".csv").ReadAllLinesAsync(), x => x.Contains("Erlöse"));
+    }
 }

@@ -666,12 +666,18 @@ namespace CalriRo.Main
 
         /// <summary>
         /// Tells ProcessCmdKey whether the caret of the cell being edited stands at the end of its
-        /// text (PreviewKeyDown comes before it).
+        /// text (PreviewKeyDown comes before it). Enter, which ProcessCmdKey then swallows, takes
+        /// the edited value.
         /// </summary>
         private void Control_KeyDown(object sender, PreviewKeyDownEventArgs e)
         {
             if (sender is TextBox textBox)
                 _endOfTextfield = textBox.SelectionStart + textBox.SelectionLength == textBox.TextLength;
+            if (e.KeyCode == Keys.Enter)
+            {
+                _updateRow = true;
+                gridView.EndEdit();
+            }
         }
 
         private void Control_KeyPress(object sender, KeyPressEventArgs e)

@@ -137,7 +137,7 @@ namespace CalriRo.Main
             // A currency icon appears only for amounts not in EUR.
             e.Value = columnName switch
             {
-                "soll" => rowCache.Betrag.InForeign >= 0 ? rowCache.Betrag.Geld0() : "",
+                "soll" => rowCache.Betrag.InForeign >= 0 ? rowCache.Betrag.InForeign.Geld0() : "",
                 "sollCur" => rowCache.Betrag.InForeign >= 0 && rowCache.Betrag.Waehrung != "EUR"
                     ? Waehrungen.GetWaehrungsIcon(rowCache.Betrag.Waehrung)
                     : "",
