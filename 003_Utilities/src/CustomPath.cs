@@ -142,8 +142,9 @@ public record CustomPath : ICustomPath
         return !left.Path.Equals(right);
     }
 
-    // the characters of the path in the range (ExportRenvatecService shows the last three)
-    public ICustomPath this[Range range] => _pathService.Create(PathWithoutSlash[range]);
+    // the parts in the range; a path of fewer parts gives all of them (a client folder below the
+    // working directory has two, ExportRenvatecService shows the last three)
+    public ICustomPath this[Range range] { get { var (von, bis) = (range.Start.GetOffset(Parts.Count), range.End.GetOffset(Parts.Count)); return _pathService.Create(Parts.Skip(von).Take(bis - Math.Max(von, 0)).ToArray()); } }
 
     public ICustomPath Append(params string[] path)
     {

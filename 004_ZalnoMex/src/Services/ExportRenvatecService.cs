@@ -48,8 +48,8 @@ namespace ZalnoMex.Services
             };
 
             var pfad = await _mandantPathService.GetMandPfad();
-            // Only the last three characters of the client path are shown; a path shorter than
-            // three characters throws here.
+            // Only the last three parts of the client path are shown; a shorter path is shown
+            // whole.
             info.Add($":: Pfad:             {pfad[^3..]}");
 
             // The date follows the current culture's short format while the time uses the fixed
