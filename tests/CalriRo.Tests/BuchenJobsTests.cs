@@ -40,7 +40,7 @@ public class BuchenJobsTests
             c.Register<PrintBwaService>();
             c.Register<PrintKasseService>();
             c.Register<PrintMahnungenRtfService>();
-            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg) })
+            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg), typeof(OposWahl) })
             {
                 var reg = Lifestyle.Transient.CreateRegistration(form, c);
                 reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test and FormOpener");
@@ -227,5 +227,86 @@ public class BuchenJobsTests
         var backups = client.Get<IMandantPathService>().GetBackupPfad("bj4").GetFiles("*");
         Assert.Equal([".csv", ".dat"], backups.Select(x => x.Extension).OrderBy(x => x));
         Assert.Contains(await backups.Single(x => x.Extension == ".csv").ReadAllLinesAsync(), x => x.Contains("Erlöse"));
+    }
+
+    /// <summary>
+    /// A digit typed on an amount in the grid starts the edit with it as cents, the next ones come
+    /// in from the right and Enter books the change; a date that is none is refused.
+    /// </summary>
+    [Fact]
+    public async Task Grid_AnAmountTypedInTheCell_ReplacesTheBooking_AndABadDateIsRefused()
+    {
+        var client = await NeuerMandant("bj5", (1200, 8400, 119m, Jan15, "Erlöse"));
+        var onPreviewKeyDown = typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)!;
+        var zellen = new List<string>();
+
+        var meldungen = MainViewTests.MitMainView(client, "-", async view =>
+        {
+            var grid = MainViewTests.Find<MyDataGridView>(view, "gridView");
+            foreach (var (spalte, tasten) in new[] { ("soll", "500"), ("datum", "3") })
+            {
+                grid.Focus();
+                grid.ClearSelection();
+                grid.FocusCell(spalte, 0);
+                OnKeyPress.Invoke(grid, [new KeyPressEventArgs(tasten[0])]);
+                var feld = (TextBox)grid.EditingControl;
+                feld.Select(feld.TextLength, 0); // the caret after the first key, as on screen
+                foreach (var taste in tasten.Substring(1))
+                    feld.SelectedText = taste.ToString();
+                zellen.Add(feld.Text);
+                onPreviewKeyDown.Invoke(feld, [new PreviewKeyDownEventArgs(Keys.Enter)]);
+                await Task.Delay(500);
+            }
+        });
+
+        Assert.Equal(["5,00", "3"], zellen);
+        Assert.Equal(["Fehler beim Bearbeiten"], meldungen);
+        var bu = Assert.Single(await Buchungen(client));
+        Assert.Equal((5m, Jan15, "Erlöse"), (bu.Betrag.InEur, bu.Date, bu.Comment));
+    }
+
+    /// <summary>
+    /// Open items: no amount and a customer account in "GgKto" lists the customer's open invoices
+    /// (OposWahl); the one ticked gives amount and voucher, which stay while the entry line is
+    /// closed field by field, and the payment settles it: no open item is left.
+    /// </summary>
+    [Fact]
+    public async Task Opos_TheTickedInvoiceGivesAmountAndVoucher_ThePaymentSettlesIt()
+    {
+        var client = await NeuerMandant("bj6");
+        foreach (var kto in new long[] { 10000, 8400, 1200 })
+            Assert.True((await client.Get<IKontenService>().AddKonto(new KtoArgs(kto, ""))).Success);
+        Assert.True((await client.BookAsync(10000, 8400, 119m, Jan15, "Rechnung 10", "10")).Success);
+        Assert.True((await client.BookAsync(1200, 8400, 50m, Jan20, "Bar", "11")).Success);
+        using var wahl = Antworten<OposWahl>(dlg =>
+        {
+            var liste = MainViewTests.Find<DataGridView>(dlg, "m_list");
+            if (liste.RowCount == 0)
+                return false;
+            liste.Rows[0].Cells["chk"].Value = true;
+            MainViewTests.Find<Button>(dlg, "ok").PerformClick();
+            return true;
+        });
+        var vorgabe = ("", "", "");
+
+        var meldungen = MainViewTests.MitMainView(client, "-", async view =>
+        {
+            await MainViewTests.Eingeben(view, "eingUms", "0,00");
+            await MainViewTests.Eingeben(view, "eingGgk", "10000");
+            vorgabe = (MainViewTests.Find<TextBox>(view, "eingUms").Text, MainViewTests.Find<TextBox>(view, "eingGgk").Text, MainViewTests.Find<TextBox>(view, "eingBlg").Text);
+            foreach (var feld in new[] { "eingUms", "eingGgk", "eingBlg" })
+            {
+                MainViewTests.OnKeyDown.Invoke(MainViewTests.Find<TextBox>(view, feld), [new KeyEventArgs(Keys.Enter)]);
+                await Task.Delay(300);
+            }
+
+            foreach (var (feld, text) in new[] { ("eingDat", "25.01"), ("eingKto", "1200"), ("eingText", "Zahlung Meier"), ("eingUms", "0,00"), ("eingGgk", "10000") })
+                await MainViewTests.Eingeben(view, feld, text);
+        });
+
+        Assert.Equal(("119,00", "10000", "10"), vorgabe);
+        var zahlung = (await Buchungen(client)).Last();
+        Assert.Equal((1200L, 10000L, 119m, "10", "Zahlung Meier"), (zahlung.Konto, zahlung.GgKonto.WithoutExplicitStk, zahlung.Betrag.InEur, zahlung.Beleg, zahlung.Comment));
+        Assert.Equal(["Hinweis: Kein OPOS"], meldungen);
     }
 }

@@ -661,7 +661,8 @@ namespace CalriRo.Main
                             eingGgk.Text = lastBu.GgKonto.ToString();
                         break;
                     case InputFields.Beleg:
-                        if (lastBu != null)
+                        // a voucher already there (typed, or set by open-item entry) is kept
+                        if (lastBu != null && (eingBlg.Text ?? "").Trim() == "")
                             eingBlg.Text = lastBu.Beleg;
                         break;
                     case InputFields.Datum:

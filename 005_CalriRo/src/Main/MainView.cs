@@ -854,13 +854,14 @@ public partial class MainView : MyForm, IMessageFilter
     }
 
     /// <summary>
-    /// Closes the amount field like the other fields: the counter-account is carried over from the
-    /// previous posting. An amount of 0 is let through, the next fields use it for open items and
-    /// for switching to an account.
+    /// Closes the amount field like the other fields: an empty counter-account is carried over from
+    /// the previous posting (open-item entry may have set it). An amount of 0 is let through, the
+    /// next fields use it for open items and for switching to an account.
     /// </summary>
     private async Task AbschlussBetrag()
     {
-        await Schleppen(InputFields.Gegenkonto);
+        if (eingGgk.Text == "")
+            await Schleppen(InputFields.Gegenkonto);
         SetFocusOnNext();
     }
 
