@@ -210,9 +210,11 @@ namespace CalriRo
 
         private void OkButton_Click(object sender, EventArgs e)
         {
-            if (dataGridView1.SelectedRows.Count > 0)
+            // the current row where the grid selected none (Mono's grid does not select the first)
+            var row = dataGridView1.SelectedRows.Count > 0 ? dataGridView1.SelectedRows[0] : dataGridView1.CurrentRow;
+            if (row != null)
             {
-                _ktoNr = dataGridView1.SelectedRows[0].Cells[0].Value.ToInt64();
+                _ktoNr = row.Cells[0].Value.ToInt64();
                 DialogResult = DialogResult.OK;
             }
         }

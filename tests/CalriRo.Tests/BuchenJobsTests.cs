@@ -139,8 +139,8 @@ public class BuchenJobsTests
     }
 
     /// <summary>
-    /// A letter typed in "Konto" opens the account list filtered by it; the account taken lands in
-    /// the field.
+    /// A letter typed in "Konto" opens the account list filtered by it; Enter takes the first account
+    /// found into the field.
     /// </summary>
     [Fact]
     public async Task KontoFeld_ALetterOpensTheAccountList_TheTakenAccountLandsInTheField()
@@ -153,8 +153,7 @@ public class BuchenJobsTests
             if (grid.RowCount == 0)
                 return false;
             gelistet.AddRange(Enumerable.Range(0, grid.RowCount).Select(i => grid[0, i].Value.ToString()));
-            grid.Rows[0].Selected = true;
-            MainViewTests.Find<Button>(dlg, "okButton").PerformClick();
+            MainViewTests.OnKeyDown.Invoke(MainViewTests.Find<TextBox>(dlg, "filterTextBox"), [new KeyEventArgs(Keys.Enter)]);
             return true;
         });
         var feld = "";
