@@ -308,4 +308,35 @@ public class BuchenJobsTests
         Assert.Equal((1200L, 10000L, 119m, "10", "Zahlung Meier"), (zahlung.Konto, zahlung.GgKonto.WithoutExplicitStk, zahlung.Betrag.InEur, zahlung.Beleg, zahlung.Comment));
         Assert.Equal(["Hinweis: Kein OPOS"], meldungen);
     }
+
+    /// <summary>
+    /// Cash discount: "%" needs an amount first; with the amount paid and 4,00 in the discount box
+    /// the payment settles the 200,00 invoice, and the discount account and the VAT take their
+    /// shares of the discount.
+    /// </summary>
+    [Fact]
+    public async Task Skonto_ThePaymentWithDiscount_BooksDiscountAndVat()
+    {
+        var client = await NeuerMandant("bj7");
+        foreach (var kto in new long[] { 10000, 8400, 1200 })
+            Assert.True((await client.Get<IKontenService>().AddKonto(new KtoArgs(kto, ""))).Success);
+        Assert.True((await client.BookAsync(10000, 8400, 200m, Jan15, "Rechnung 12", "12")).Success);
+
+        var meldungen = MainViewTests.MitMainView(client, "-", async view =>
+        {
+            var skonto = MainViewTests.Find<Button>(view, "skontoBtn");
+            skonto.PerformClick();
+            await MainViewTests.Eingeben(view, "eingUms", "196,00");
+            skonto.PerformClick();
+            await MainViewTests.Eingeben(view, "eingSkonto", "4,00");
+            foreach (var (feld, text) in new[] { ("eingGgk", "10000"), ("eingBlg", "12"), ("eingDat", "20.01"), ("eingKto", "1200"), ("eingText", "Zahlung") })
+                await MainViewTests.Eingeben(view, feld, text);
+        });
+
+        Assert.Equal(["Hinweis: decimal fehlt"], meldungen);
+        var zahlung = (await Buchungen(client)).Last();
+        Assert.Equal(("Zahlung", 196m, 4m), (zahlung.Comment, zahlung.Betrag.InEur, zahlung.Skonto));
+        Assert.Equal(new Dictionary<long, decimal> { [1200] = 196m, [10000] = -200m, [8736] = 3.36m, [1776] = 0.64m, [1400] = -200m },
+            zahlung.Update.ToDictionary(x => x.Nr, x => x.Soll + x.Haben));
+    }
 }

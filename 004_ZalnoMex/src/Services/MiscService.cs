@@ -160,11 +160,12 @@ public class MiscService : IMiscService
                     , SkKonto = skres.Value.skKonto};
         var skKonto = await _kontenService.GetKto(b.SkKonto).ConfigureAwait(false);
         // The discount account's tax key becomes the implicit key; the posting is marked automatic
-        // and forbidden.
+        // and forbidden, and its key as the discount account's (Update.PreCheck asks for that).
         if (skKonto is not null)
         {
             b = b with { ImplicitStk = skKonto.Ustk };
-            b = b.SetFlag(BuTypes.SpecialAutomatic, true).SetFlag(BuTypes.SpecialForbidden, true);
+            b = b.SetFlag(BuTypes.SpecialAutomatic, true).SetFlag(BuTypes.SpecialForbidden, true)
+                .SetFlag(BuTypes.Gegenbuchung, true).SetFlag(BuTypes.SkontoUstGgk, true);
         }
         return Result.Ok(b);
     }
