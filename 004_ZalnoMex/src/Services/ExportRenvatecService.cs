@@ -48,8 +48,9 @@ namespace ZalnoMex.Services
             };
 
             var pfad = await _mandantPathService.GetMandPfad();
-            // Only the last three parts of the client path are shown (a relative path has fewer).
-            info.Add($":: Pfad:             {pfad[^Math.Min(3, pfad.Parts.Count)..]}");
+            // Only the last three parts of the client path are shown; a shorter path is shown
+            // whole.
+            info.Add($":: Pfad:             {pfad[^3..]}");
 
             // The date follows the current culture's short format while the time uses the fixed
             // project culture.

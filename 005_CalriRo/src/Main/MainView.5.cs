@@ -667,20 +667,37 @@ namespace CalriRo.Main
 
         /// <summary>
         /// Tells ProcessCmdKey whether the caret of the cell being edited stands at the end of its
-        /// text (PreviewKeyDown comes before it).
+        /// text (PreviewKeyDown comes before it). Enter, which ProcessCmdKey then swallows, takes
+        /// the edited value.
         /// </summary>
         private void Control_KeyDown(object sender, PreviewKeyDownEventArgs e)
         {
             if (sender is TextBox textBox)
                 _endOfTextfield = textBox.SelectionStart + textBox.SelectionLength == textBox.TextLength;
+            if (e.KeyCode == Keys.Enter)
+            {
+                _updateRow = true;
+                gridView.EndEdit();
+            }
         }
 
         private void Control_KeyPress(object sender, KeyPressEventArgs e)
         {
         }
 
+        /// <summary>
+        /// An amount comes in from the right as on a till: each digit typed is a cent more, so
+        /// "1", "1", "9", "0", "0" give 119,00 (a minus anywhere makes it negative). The caret
+        /// stays at the end; an emptied field stays empty.
+        /// </summary>
         private void TextBox_TextChanged(object sender, EventArgs e)
         {
+            var box = (TextBox)sender;
+            var ziffern = new string(box.Text.Where(char.IsDigit).ToArray());
+            if (ziffern == "") return;
+            var text = (ziffern.ToDecimal() / 100 * (box.Text.Contains("-") ? -1 : 1)).Geld0();
+            if (text != box.Text) box.Text = text;
+            box.SelectionStart = box.TextLength;
         }
 
         private void DatTextBox_TextChanged(object sender, EventArgs e)
