@@ -155,6 +155,8 @@ public partial class AdrView : Form
     gridView.DefaultCellStyle.Font = dgvFont;
     var headerFont = new Font(gridView.ColumnHeadersDefaultCellStyle.Font.FontFamily, Utilities.Help.GetHeaderSize(gridFontSize));
     gridView.ColumnHeadersDefaultCellStyle.Font = headerFont;
+    // Mono draws no text in a cell lower than its font and leaves the header height as it is.
+    gridView.ColumnHeadersHeight = headerFont.Height + 9;
     var menuFont = new Font(menuStrip1.Font.FontFamily, gridFontSize);
     menuStrip1.Font = menuFont;
     var buttonFont = new Font(searchCancelButton.Font.FontFamily, Utilities.Help.GetButtonFontSize(gridFontSize));
@@ -187,14 +189,14 @@ public partial class AdrView : Form
 
     var mand = mandListe.First(x => x.Name.Equals(adrPrg.Mandant, StringComparison.InvariantCultureIgnoreCase));
     // This always uses the most recent year in WjListe.
-    var listExist = await _mandantSelectionService.DoesMandantExist(mand.Name, mand.WjListe.Max());
+    var listExist = await _mandantSelectionService.DoesMandantExist(mand.Nr, mand.WjListe.Max());
     if (!listExist)
     {
       await _adrPrgService.Set(adrPrg with { HasMandant = false });
       return;
     }
 
-    var res = await _mandantSelectionService.SetSelectedMandant(mand.Name, mand.WjListe.Max());
+    var res = await _mandantSelectionService.SetSelectedMandant(mand.Nr, mand.WjListe.Max());
     if (!res.Success)
     {
       MessageBox.Show(res.Error, "Fehler beim Laden", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -547,6 +549,8 @@ public partial class AdrView : Form
         .Where(x => IsFiltered(x, filter)).ToList(),
       _ => new List<Adresse>()
     };
+    // Marks chosen in Merkmalfilter: only the addresses that carry one of them.
+    adrs = adrs.Where(x => _merkShowList.Count == 0 || _merkShowList.Any(x.HasMark)).ToList();
     // The list is stored before Sort(null), which replaces _curAdrArray with a reordered copy.
     _curAdrArray = adrs;
     await Sort(null);
@@ -972,11 +976,11 @@ public partial class AdrView : Form
       // Escape resets the quick filter, the extended search and the mark selection, and leaves the
       // deleted view. KeyPreview lets the form see the key before the focused control does.
       case Keys.Escape:
+        _merkShowList = new List<string>();
         textFilter.Text = "";
         await UpdateView();
         searchCancelButton.Visible = false;
         suchLabel.Text = "";
-        _merkShowList = new List<string>();
         if ((await _adrPrgService.Get()).Mode == AdrPrgMode.DelAdrView)
         {
           await SwitchToAdr();
@@ -1996,6 +2000,7 @@ public partial class AdrView : Form
     rowsCellStyle.SelectionBackColor = Color.Khaki;
     rowsCellStyle.SelectionForeColor = Color.Black;
     gridView.RowsDefaultCellStyle = rowsCellStyle;
+    gridView.RowTemplate.Height = 30;
     gridView.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
     gridView.Size = new Size(964, 458);
     gridView.TabIndex = 0;

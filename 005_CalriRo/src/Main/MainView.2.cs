@@ -483,6 +483,8 @@ namespace CalriRo.Main
             var font = new Font(gridView.ColumnHeadersDefaultCellStyle.Font.FontFamily,
                 Help.GetHeaderSize(fontsize));
             gridView.ColumnHeadersDefaultCellStyle.Font = font;
+            // Mono draws no text in a cell lower than its font and leaves the header height as it is.
+            gridView.ColumnHeadersHeight = font.Height + 9;
 
             font = new Font(umsatzLabel.Font.FontFamily, Help.GetLabelFontSize(fontsize));
             umsatzLabel.Font = font;
