@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using Utilities.Extension;
 using Utilities.Interfaces;
 using Utilities.Results;
 
@@ -11,6 +12,12 @@ public class AdrPrgService : IAdrPrgService
     /// one settings record, so that none writes back an older copy.
     /// </summary>
     private static readonly ConcurrentDictionary<string, AdrPrg> Aktuell = new();
+
+    /// <summary>
+    /// Forms save at the same time (a resize while the address book closes): one write after the
+    /// other, as AdrDataService does, so that none reads back the other's half-written file.
+    /// </summary>
+    private static readonly SemaphoreSlim SaveLock = new(1, 1);
 
     private readonly IPathService _pathService;
 
@@ -36,7 +43,10 @@ public class AdrPrgService : IAdrPrgService
     {
         var pfad = _pathService.AdrPrgDatPfad;
         Aktuell[pfad.Path] = adrPrg;
-        return await pfad.ProtoSaveAsync(adrPrg);
+        using (await SaveLock.LockAsync())
+        {
+            return await pfad.ProtoSaveAsync(adrPrg);
+        }
     }
 
     private static AdrPrg Standard() => new()

@@ -1,0 +1,342 @@
+using System.Reflection;
+using Adr;
+using AdrDb;
+using AdrDb.Services;
+using BaseForms;
+using BaseForms.Services;
+using CalriRo.Main;
+using CalriRo.Services;
+using Serilog;
+using SimpleInjector;
+using SimpleInjector.Diagnostics;
+using Utilities.Interfaces;
+using ZalnoMex.Auswertung.Print;
+using ZalnoMex.BaseObjects;
+using ZalnoMex.BaseObjects.Dtos;
+using ZalnoMex.Interfaces;
+using ZalnoMex.Services;
+
+namespace CalriRo.Tests;
+
+/// <summary>
+/// The address book as the program opens it (AdrView, modal through IFormOpener) and the help
+/// menu of the bookkeeping, used through their menus and the dialogs they open.
+/// </summary>
+public class AdrJobsTests
+{
+    private static readonly Type[] Formen =
+    [
+        typeof(AdrView), typeof(MerkDlg), typeof(FilterDlg), typeof(SelStdManDlg), typeof(AuftragDlg), typeof(LagerView), typeof(LagerBearbeiten),
+        typeof(DocListDlg), typeof(VorlagenPostenDlg), typeof(RechView), typeof(AdrBearbeitenView)
+    ];
+
+    /// <summary>
+    /// What is done with each dialog once it is open, by its type.
+    /// </summary>
+    private readonly Dictionary<Type, Action<Form>> _dialoge = [];
+
+    /// <summary>
+    /// The captions of the message boxes shown; each gets the next answer queued, else Yes.
+    /// </summary>
+    private readonly List<string> _meldungen = [];
+
+    private readonly Queue<DialogResult> _antworten = new();
+    private Func<AdrView, Task> _schritte = _ => Task.CompletedTask;
+    private Exception? _fehler;
+
+    private Task<TestClient> NewClient(string nr) => TestClient.CreateAsync(nr, 2021, c =>
+    {
+        c.Register<IAdrPrgService, AdrPrgService>();
+        c.RegisterSingleton<IUpdateService, UpdateService>();
+        c.Register<IAdrDataService, AdrDataService>(Lifestyle.Transient);
+        c.Register<AuftragService>();
+        c.Register<PrintReService>();
+        c.RegisterSingleton<IPlzService, PlzService>();
+        foreach (var form in Formen)
+        {
+            var reg = Lifestyle.Transient.CreateRegistration(form, c);
+            reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "FormOpener disposes");
+            c.AddRegistration(form, reg);
+        }
+
+        // once Load has filled the list, the steps run; the view is closed at the end (which saves)
+        c.RegisterInitializer<AdrView>(view => view.Shown += async (_, _) =>
+        {
+            try
+            {
+                await Bis(() => Grid(view).RowCount > 0);
+                await Task.Delay(300);
+                await _schritte(view);
+            }
+            catch (Exception ex)
+            {
+                _fehler ??= ex;
+            }
+            finally
+            {
+                view.Close();
+            }
+        });
+    });
+
+    /// <summary>
+    /// Opens the address book as the main loop does, with the program's synchronization context
+    /// (MandantDlgTests' UiContext), and runs the steps; the dialogs opening meanwhile are handled
+    /// by a timer.
+    /// </summary>
+    private void MitAdrView(TestClient client, Func<AdrView, Task> schritte)
+    {
+        _schritte = schritte;
+        var alt = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(
+            (SynchronizationContext)Activator.CreateInstance(typeof(MandantDlgTests).GetNestedType("UiContext", BindingFlags.NonPublic)!, true)!);
+        var behandelt = new HashSet<Form>();
+        var ende = DateTime.Now.AddSeconds(120);
+        using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+        timer.Tick += (_, _) =>
+        {
+            if (DateTime.Now > ende)
+            {
+                _fehler ??= new TimeoutException("Ein Dialog ist noch offen.");
+                Application.OpenForms.Cast<Form>().ToList().ForEach(x => x.Close());
+            }
+
+            foreach (var form in Application.OpenForms.Cast<Form>().Where(behandelt.Add).ToList())
+            {
+                if (form.GetType().Name == "MessageBoxForm")
+                {
+                    _meldungen.Add(form.Text);
+                    form.DialogResult = _antworten.Count > 0 ? _antworten.Dequeue() : DialogResult.Yes;
+                }
+                else if (_dialoge.TryGetValue(form.GetType(), out var dialog))
+                {
+                    try
+                    {
+                        dialog(form);
+                    }
+                    catch (Exception ex)
+                    {
+                        _fehler ??= ex;
+                        form.Close();
+                    }
+                }
+            }
+        };
+        timer.Start();
+        try
+        {
+            client.Get<IFormOpener>().ShowModalForm<AdrView>();
+            Assert.Null(_fehler);
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(alt);
+        }
+    }
+
+    private static async Task Bis(Func<bool> bedingung, [System.Runtime.CompilerServices.CallerLineNumber] int zeile = 0)
+    {
+        var ende = DateTime.Now.AddSeconds(30);
+        while (!bedingung() && DateTime.Now < ende)
+            await Task.Delay(20);
+        Assert.True(bedingung(), "Zeile " + zeile);
+    }
+
+    /// <summary>
+    /// Runs the messages until the condition holds (inside a dialog's handler).
+    /// </summary>
+    private static void Warten(Func<bool> bedingung)
+    {
+        var ende = DateTime.Now.AddSeconds(30);
+        while (!bedingung() && DateTime.Now < ende)
+        {
+            Application.DoEvents();
+            Thread.Sleep(5);
+        }
+
+        Assert.True(bedingung());
+    }
+
+    private static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
+    private static DataGridView Grid(Form view) => Find<DataGridView>(view, "gridView");
+    private static ToolStripItem Menu(Form view, string name) =>
+        (ToolStripItem)view.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(view);
+
+    private static List<string> Spalte(Form view, string spalte) =>
+        Enumerable.Range(0, Grid(view).RowCount).Select(i => Grid(view)[spalte, i].Value?.ToString() ?? "").ToList();
+
+    /// <summary>
+    /// A context-menu item of the list (the menu is built on a right click): its handler.
+    /// </summary>
+    private static void Kontext(AdrView view, string handler, object? sender = null) =>
+        typeof(AdrView).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(view, [sender, EventArgs.Empty]);
+
+    private static async Task Adressen(TestClient client)
+    {
+        foreach (var (kdNr, name, ort, marks) in new[]
+                 {
+                     ("10001", "Schmidt", "Hamburg", new Dictionary<string, bool> { ["Kunde"] = true, ["Fibu"] = false }),
+                     ("10002", "Weber", "Köln", new Dictionary<string, bool> { ["Kunde"] = true, ["Fibu"] = false }),
+                     ("10003", "Müller", "München", new Dictionary<string, bool> { ["Kunde"] = false, ["Fibu"] = true })
+                 })
+        {
+            var adr = new Adresse
+            {
+                Id = Guid.NewGuid(), KdNr = kdNr, Name = name, Anschrift = new Anschrift(name1: name, ort: ort), Marks = marks,
+                WebAdressen = new InternetAdressen(name.ToLower() + "@example.de")
+            };
+            Assert.True((await client.Get<IAdressenService>().AddAdresse(adr, true)).Success);
+        }
+    }
+
+    private static async Task<List<AdresseDto>> Datei(TestClient client) =>
+        await client.Get<IPathService>().AdressenDatPfad.ProtoLoadAsync<List<AdresseDto>>();
+
+    /// <summary>
+    /// J73: the quick filter (text, a customer-number range), the mark filter, Esc and the extended
+    /// search; a search that finds nothing says so and keeps the list.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_FindsAddresses_ByQuickFilterRangeMarksAndExtendedSearch()
+    {
+        var client = await NewClient("a1");
+        await Adressen(client);
+        var gefunden = new List<List<string>>();
+        _dialoge[typeof(FilterDlg)] = form =>
+        {
+            var liste = Find<CheckedListBox>(form, "checkedListBox1");
+            Warten(() => liste.Items.Count == 2);
+            liste.SetItemChecked(liste.Items.IndexOf("Kunde"), true);
+            Find<Button>(form, "okButton").PerformClick();
+        };
+        var suche = new Queue<string>(["müller münchen", "nirgends"]);
+        _dialoge[typeof(SearchDlg)] = form =>
+        {
+            Find<TextBox>(form, "searchTextBox").Text = suche.Dequeue();
+            Find<Button>(form, "okButton").PerformClick();
+        };
+
+        MitAdrView(client, async view =>
+        {
+            var filter = Find<TextBox>(view, "textFilter");
+            foreach (var text in new[] { "ham", "10002-10003", "xyz" })
+            {
+                filter.Text = text;
+                await Task.Delay(200);
+                gefunden.Add(Spalte(view, "listenname"));
+            }
+
+            Assert.True(Find<Button>(view, "noResButton").Visible);
+            filter.Text = "";
+            Menu(view, "merkmalfilterToolStripMenuItem").PerformClick();
+            await Task.Delay(300);
+            gefunden.Add(Spalte(view, "listenname"));
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(view, [new KeyEventArgs(Keys.Escape)]);
+            await Task.Delay(300);
+            gefunden.Add(Spalte(view, "listenname"));
+            foreach (var _ in suche.ToList())
+            {
+                Menu(view, "erwSucheToolStripMenuItem").PerformClick();
+                await Task.Delay(300);
+                gefunden.Add(Spalte(view, "listenname"));
+            }
+
+            Assert.Equal("Erw. Suche: müller münchen", Find<Label>(view, "suchLabel").Text);
+            Find<Button>(view, "searchCancelButton").PerformClick();
+            await Task.Delay(200);
+            gefunden.Add(Spalte(view, "listenname"));
+        });
+
+        Assert.Equal(
+            [["Schmidt"], ["Weber", "Müller"], [], ["Schmidt", "Weber"], ["Schmidt", "Weber", "Müller"], ["Müller"], ["Müller"], ["Schmidt", "Weber", "Müller"]],
+            gefunden);
+        Assert.Equal(["Nichts gefunden"], _meldungen);
+    }
+    /// <summary>
+    /// J75: "Löschen" asks first (No keeps the address), the deleted list shows it, "Wiederherstellen"
+    /// brings it back; each step is saved.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_DeletesAnAddress_ListsTheDeletedOnes_AndRecoversIt()
+    {
+        var client = await NewClient("a2");
+        await Adressen(client);
+        _antworten.Enqueue(DialogResult.No);
+        var geloescht = new List<bool>();
+        var ansichten = new List<string>();
+
+        MitAdrView(client, async view =>
+        {
+            Grid(view).CurrentCell = Grid(view)[0, 1];
+            Kontext(view, "MenuItemLoeschen_Click");
+            await Task.Delay(300);
+            Kontext(view, "MenuItemLoeschen_Click");
+            await Bis(() => Grid(view).RowCount == 2);
+            await Task.Delay(300);
+            geloescht.Add((await Datei(client)).Single(x => x.KdNr == "10002").Deleted);
+            ansichten.Add(view.Text + ": " + string.Join(", ", Spalte(view, "listenname")));
+            Menu(view, "zeigeGeloeschteAdressenToolStripMenuItem").PerformClick();
+            await Bis(() => view.Text == "Gelöschte Adressen" && Grid(view).RowCount == 1);
+            ansichten.Add(view.Text + ": " + string.Join(", ", Spalte(view, "listenname")));
+            Grid(view).CurrentCell = Grid(view)[0, 0];
+            Kontext(view, "MenuItemRecover_Click");
+            await Bis(() => Grid(view).RowCount == 0);
+            await Task.Delay(300);
+            geloescht.Add((await Datei(client)).Single(x => x.KdNr == "10002").Deleted);
+            Menu(view, "zurueckToolStripMenuItem").PerformClick();
+            await Bis(() => view.Text == "Adressen");
+            ansichten.Add(view.Text + ": " + string.Join(", ", Spalte(view, "listenname")));
+        });
+
+        Assert.Equal(["Nachfrage: Adresse löschen", "Nachfrage: Adresse löschen"], _meldungen);
+        Assert.Equal([true, false], geloescht);
+        Assert.Equal(["Adressen: Schmidt, Müller", "Gelöschte Adressen: Weber", "Adressen: Schmidt, Weber, Müller"], ansichten);
+    }
+
+    /// <summary>
+    /// J76: a column removed from the header menu and one added stay in the settings file.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_RemovesAndAddsColumns_AndKeepsThemInTheSettings()
+    {
+        var client = await NewClient("a3");
+        var sichtbar = new List<bool>();
+        MitAdrView(client, async view =>
+        {
+            typeof(AdrView).GetField("_cidx", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(view, Grid(view).Columns["telefon"].Index);
+            Kontext(view, "ColumnRemove_Click");
+            Kontext(view, "ColumnAdd_Click", new ToolStripButton("land"));
+            await Task.Delay(500);
+            sichtbar.AddRange([Grid(view).Columns["telefon"].Visible, Grid(view).Columns["land"].Visible]);
+        });
+
+        Assert.Equal([false, true], sichtbar);
+        var adrPrg = await client.Get<IPathService>().AdrPrgDatPfad.ProtoLoadAsync<AdrPrg>();
+        Assert.Equal(["kdnr", "listenname", "vorname", "nachname", "strasse", "plz", "ort", "mail", "land"], adrPrg.AdrColumns);
+    }
+
+    /// <summary>
+    /// J77, J85: "Speichern" writes the addresses and their backup; closing (as "Beenden" does)
+    /// saves again and keeps the window size.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_SavesTheAddressesAndTheirBackup_AndClosingSavesAgain()
+    {
+        var client = await NewClient("a4");
+        await Adressen(client);
+        var ps = client.Get<IPathService>();
+        var gespeichert = new List<string>();
+        MitAdrView(client, async view =>
+        {
+            Menu(view, "saveButton").PerformClick();
+            await Bis(() => ps.BasePfad.Append("Backup").DirExists() && ps.BasePfad.Append("Backup").GetFiles("adressen*").Any());
+            gespeichert.AddRange((await Datei(client)).Select(x => x.Name));
+            view.Width = 900;
+            await client.Get<IAdressenService>().AddAdresse(new Adresse { Id = Guid.NewGuid(), KdNr = "10004", Name = "Öztürk", Anschrift = new Anschrift(name1: "Öztürk") });
+        });
+
+        Assert.Equal(["Schmidt", "Weber", "Müller"], gespeichert);
+        Assert.Equal(["Schmidt", "Weber", "Müller", "Öztürk"], (await Datei(client)).Select(x => x.Name));
+        Assert.Equal(900, (await ps.AdrPrgDatPfad.ProtoLoadAsync<AdrPrg>()).Width);
+    }
+}
