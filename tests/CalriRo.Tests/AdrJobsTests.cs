@@ -339,4 +339,105 @@ public class AdrJobsTests
         Assert.Equal(["Schmidt", "Weber", "Müller", "Öztürk"], (await Datei(client)).Select(x => x.Name));
         Assert.Equal(900, (await ps.AdrPrgDatPfad.ProtoLoadAsync<AdrPrg>()).Width);
     }
+
+    /// <summary>
+    /// J82: "Lager" edits the stock in the list; OK saves it, a line without article number is
+    /// dropped.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_Lager_SavesTheArticlesEnteredInTheList()
+    {
+        var client = await NewClient("a7");
+        _dialoge[typeof(LagerView)] = form =>
+        {
+            var grid = Find<DataGridView>(form, "lagerView");
+            grid.Rows.Add("100", "Beratung", "80,00", "8400");
+            grid.Rows.Add("", "ohne Nummer", "5,00", "");
+            grid.Rows.Add("200", "Kabel 3×1,5", "2,50", "");
+            Find<Button>(form, "okButton").PerformClick();
+        };
+        MitAdrView(client, view =>
+        {
+            Menu(view, "lagerToolStripMenuItem").PerformClick();
+            return Task.CompletedTask;
+        });
+
+        var lager = await client.Get<IPathService>().LagerDatPfad.ProtoLoadAsync<List<Artikel>>();
+        Assert.Equal([("100", "Beratung", 80m, 8400L), ("200", "Kabel 3×1,5", 2.5m, 0L)], lager.Select(x => (x.ArtNr, x.Text, x.Preis, x.Kto)));
+    }
+
+    /// <summary>
+    /// J83: once chosen, the standard client (its name differs from its number) is loaded by
+    /// "Standardmandant" and the order entry opens for it, without asking again.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_Standardmandant_LoadsTheChosenClientAndOpensTheOrderEntry()
+    {
+        var client = await NewClient("a8");
+        var mandant = client.Get<IMandantService>();
+        Assert.True((await mandant.CreateAndSelectMandant(new Fst(3, 5, 2021, "m2") is var fst
+            ? fst with { MandantenAdresse = fst.MandantenAdresse with { Name = "Meier GmbH" } } : fst)).Success);
+        Assert.True((await client.Get<IMandantSelectionService>().SetSelectedMandant("a8", 2021)).Success);
+        var adrPrgService = client.Get<IAdrPrgService>();
+        await adrPrgService.Set(await adrPrgService.Get() with { HasMandant = true, Mandant = "Meier GmbH" });
+        var geoeffnet = new List<string>();
+        _dialoge[typeof(SelStdManDlg)] = form =>
+        {
+            geoeffnet.Add("SelStdManDlg");
+            form.Close();
+        };
+        _dialoge[typeof(AuftragDlg)] = form =>
+        {
+            Warten(() => Find<Label>(form, "adresseLabel").Text != "");
+            geoeffnet.Add(form.Text);
+            Find<Button>(form, "schliessenButton").PerformClick();
+        };
+        MitAdrView(client, async view =>
+        {
+            Menu(view, "standardmandantToolStripMenuItem").PerformClick();
+            await Bis(() => geoeffnet.Count > 0);
+        });
+
+        Assert.Equal(["Aufträge"], geoeffnet);
+        Assert.Equal("m2", (await client.Get<IStammdatenService>().GetFst()).SelectedNr);
+        Assert.True((await adrPrgService.Get()).HasMandant);
+    }
+
+    /// <summary>
+    /// J89, J93, J96 in the address book: "Über" shows name and version, "Test" does nothing, a font
+    /// size is stored and the header grows with it.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_AboutTestAndFontSize()
+    {
+        var client = await NewClient("a9");
+        var ueber = "";
+        var hoehen = new List<int>();
+        var alt = WinTools.GridViewFontSize;
+        MitAdrView(client, async view =>
+        {
+            using var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (_, _) =>
+            {
+                if (Application.OpenForms.OfType<AboutDlg>().FirstOrDefault() is { } about)
+                {
+                    ueber = Find<Label>(about, "nameLabel").Text + " " + Find<Label>(about, "versionLabel").Text;
+                    about.Close();
+                }
+            };
+            timer.Start();
+            Menu(view, "ueberToolStripMenuItem").PerformClick();
+            Menu(view, "testToolStripMenuItem").PerformClick();
+            hoehen.Add(Grid(view).ColumnHeadersHeight);
+            Menu(view, "toolStripMenuItem7").PerformClick();
+            await Task.Delay(300);
+            hoehen.Add(Grid(view).ColumnHeadersHeight);
+        });
+        var groesse = WinTools.GridViewFontSize;
+        WinTools.GridViewFontSize = alt;
+
+        Assert.StartsWith("CalriRo Version ", ueber);
+        Assert.Equal(16f, groesse);
+        Assert.True(hoehen[1] > hoehen[0] + 5, string.Join(" ", hoehen));
+    }
 }
