@@ -128,6 +128,11 @@ public class ImportExportJobsTests
         Assert.Equal(new[] { (1, new LocalDate(2022, 1, 5), 4210L, -800m), (1, new LocalDate(2022, 1, 5), 8400L, 1190m), (2, new LocalDate(2022, 2, 3), 8400L, 2380m) },
             bu.Select(x => ((int)x.Abr, x.Date, x.GgKonto.WithoutExplicitStk, x.Betrag.InEur)).OrderBy(x => x.Item1).ThenBy(x => x.Item3));
         Assert.Equal(2, (await ziel.Get<IStammdatenService>().GetFst()).GetLastAbrNr());
+
+        // J05 "Datei übernehmen...": the file becomes a client of its own and is selected
+        Assert.True((await ziel.Get<IMandantService>().ImportAndSelectMandant(daten)).Success);
+        Assert.Equal(("ie3", 2021), ((await ziel.Get<IStammdatenService>().GetFst()).SelectedNr, (await ziel.Get<IStammdatenService>().GetFst()).Wj));
+        Assert.Equal(3, (await ziel.Get<IBuchungService>().GetBuchungen()).Count());
     }
 
     /// <summary>
