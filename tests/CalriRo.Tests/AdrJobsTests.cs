@@ -27,7 +27,7 @@ public class AdrJobsTests
     private static readonly Type[] Formen =
     [
         typeof(AdrView), typeof(MerkDlg), typeof(FilterDlg), typeof(SelStdManDlg), typeof(AuftragDlg), typeof(LagerView), typeof(LagerBearbeiten),
-        typeof(DocListDlg), typeof(VorlagenPostenDlg), typeof(RechView), typeof(AdrBearbeitenView)
+        typeof(DocListDlg), typeof(VorlagenPostenDlg), typeof(RechView), typeof(AdrBearbeitenView), typeof(HilfeDlg)
     ];
 
     /// <summary>
@@ -439,5 +439,25 @@ public class AdrJobsTests
         Assert.StartsWith("CalriRo Version ", ueber);
         Assert.Equal(16f, groesse);
         Assert.True(hoehen[1] > hoehen[0] + 5, string.Join(" ", hoehen));
+    }
+
+    /// <summary>
+    /// J88: "Hilfe" lists the help topics; choosing one shows its text.
+    /// </summary>
+    [Fact]
+    public async Task HilfeDlg_ShowsTheTextOfTheChosenTopic()
+    {
+        var client = await NewClient("a10");
+        var texte = new List<string>();
+        DruckDlgTests.Oeffnen<HilfeDlg>(client, f =>
+        {
+            var grid = Find<DataGridView>(f, "myDataGridView1");
+            grid.ClearSelection();
+            grid.Rows[1].Selected = true;
+            texte.Add((string)grid.Rows[1].Cells[0].Value);
+            texte.Add(Find<RichTextBox>(f, "richTextBox1").Text);
+            f.Close();
+        });
+        Assert.Equal(ZalnoMex.HilfeKatalog.Hilfe[texte[0]], texte[1]);
     }
 }
