@@ -460,4 +460,27 @@ public class AdrJobsTests
         });
         Assert.Equal(ZalnoMex.HilfeKatalog.Hilfe[texte[0]], texte[1]);
     }
+
+    /// <summary>
+    /// J94, J95: "Sonstiges > Konsole..." shows the program's last log lines; "Taschenrechner..."
+    /// reaches its call of the Windows calculator, which this machine lacks, and says so.
+    /// </summary>
+    [Fact]
+    public async Task MainView_Sonstiges_ShowsTheLogConsole_AndReachesTheCalculator()
+    {
+        var client = await MainViewTests.NewClient("a11");
+        new LoggerConfiguration().WriteTo.Sink(RtbLogProvider.Sink).CreateLogger().Information("Zeile für die Konsole");
+        var konsole = "";
+        var meldungen = MainViewTests.MitMainView(client, "keinButton", async view =>
+        {
+            Menu(view, "konsoleToolStripMenuItem").PerformClick();
+            var form = Application.OpenForms.Cast<Form>().Single(f => f.Text == "Konsole");
+            konsole = form.Controls[0].Text;
+            form.Close();
+            Menu(view, "taschenrechnerToolStripMenuItem").PerformClick();
+            await Task.Delay(300);
+        });
+        Assert.Contains("Zeile für die Konsole", konsole);
+        Assert.Equal(["Kein Rechner"], meldungen);
+    }
 }
