@@ -110,15 +110,19 @@ public class AdrJobsTests
                 }
                 else if (_dialoge.TryGetValue(form.GetType(), out var dialog))
                 {
-                    try
+                    // not inside Tick: a message box the dialog opens would stop this timer
+                    form.BeginInvoke(new Action(() =>
                     {
-                        dialog(form);
-                    }
-                    catch (Exception ex)
-                    {
-                        _fehler ??= ex;
-                        form.Close();
-                    }
+                        try
+                        {
+                            dialog(form);
+                        }
+                        catch (Exception ex)
+                        {
+                            _fehler ??= ex;
+                            form.Close();
+                        }
+                    }));
                 }
             }
         };
@@ -338,6 +342,111 @@ public class AdrJobsTests
         Assert.Equal(["Schmidt", "Weber", "Müller"], gespeichert);
         Assert.Equal(["Schmidt", "Weber", "Müller", "Öztürk"], (await Datei(client)).Select(x => x.Name));
         Assert.Equal(900, (await ps.AdrPrgDatPfad.ProtoLoadAsync<AdrPrg>()).Width);
+    }
+
+    /// <summary>
+    /// J79: "Merkmale" defines a mark and sets it for an address ("Entfernen" with none chosen
+    /// says so); the list shows it, the mark filter appears and the file keeps it.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_Merkmale_DefinesAMarkAndSetsItForAnAddress()
+    {
+        var client = await NewClient("a5");
+        foreach (var (kdNr, name) in new[] { ("10001", "Schmidt"), ("10002", "Weber") })
+            await client.Get<IAdressenService>().AddAdresse(new Adresse { Id = Guid.NewGuid(), KdNr = kdNr, Name = name, Anschrift = new Anschrift(name1: name) }, true);
+        _dialoge[typeof(MerkDlg)] = form =>
+        {
+            var adressen = Find<ListBox>(form, "adrListBox");
+            Warten(() => adressen.Items.Count == 2);
+            Find<Button>(form, "entfernenButton").PerformClick();
+            Find<TextBox>(form, "neuTextBox").Text = "Großkunde";
+            Find<Button>(form, "neuButton").PerformClick();
+            adressen.SelectedIndex = adressen.Items.IndexOf("10002  Weber");
+            Find<CheckedListBox>(form, "merkListBox").SetItemChecked(0, true);
+            Find<Button>(form, "okButton").PerformClick();
+        };
+        var merkmale = new List<string>();
+        MitAdrView(client, async view =>
+        {
+            Assert.False(Menu(view, "merkmalfilterToolStripMenuItem").Visible);
+            Menu(view, "mermaleToolStripMenuItem").PerformClick();
+            await Bis(() => Menu(view, "merkmalfilterToolStripMenuItem").Visible);
+            merkmale.AddRange(Spalte(view, "merkmale"));
+        });
+
+        Assert.Equal(["Fehlende Auswahl"], _meldungen);
+        Assert.Equal(["", "Großkunde"], merkmale);
+        Assert.Equal([false, true], (await Datei(client)).Select(x => x.ToAdresse().HasMark("Großkunde")));
+    }
+
+    /// <summary>
+    /// J80, J87: "Dokumente" lists the templates and opens the chosen one ("Öffnen" with none chosen
+    /// says so); its "Vorlagen-Posten" gives a template lines from the stock, twice the same article
+    /// adds one, and "Bearbeiten" changes a line's price.
+    /// </summary>
+    [Fact]
+    public async Task AdrView_Dokumente_OpensATemplate_AndGivesItLinesFromTheStock()
+    {
+        var client = await NewClient("a6");
+        var ps = client.Get<IPathService>();
+        ps.RechVorlagenPfad.CreateDir();
+        File.WriteAllText(ps.RechVorlagenPfad.Append("angebot.rtf").Path, @"{\rtf1 Angebot}");
+        File.WriteAllText(ps.RechVorlagenPfad.Append("rechnung.rtf").Path, @"{\rtf1 Rechnung}");
+        Assert.True((await ps.LagerDatPfad.ProtoSaveAsync(new List<Artikel> { new("100") { Text = "Beratung", Preis = 80m }, new("200") { Text = "Kabel", Preis = 2.5m } })).Success);
+        var log = Path.GetTempFileName();
+        Environment.SetEnvironmentVariable("XDG_OPEN_LOG", log);
+        var dokumente = new List<string>();
+        _dialoge[typeof(DocListDlg)] = form =>
+        {
+            var liste = Find<ListBox>(form, "docListBox");
+            Warten(() => liste.Items.Count == 2);
+            dokumente.AddRange(liste.Items.Cast<string>());
+            Find<Button>(form, "openButton").PerformClick();
+            liste.SelectedItem = "rechnung.rtf";
+            Find<Button>(form, "openButton").PerformClick();
+            Find<Button>(form, "postenButton").PerformClick();
+            form.Close();
+        };
+        var auswahl = new Queue<int>([1, 1]);
+        _dialoge[typeof(LagerView)] = form =>
+        {
+            var grid = Find<DataGridView>(form, "lagerView");
+            Warten(() => grid.RowCount == 2);
+            grid.CurrentCell = grid[0, auswahl.Dequeue()];
+            Find<TextBox>(form, "mengeTextBox").Text = "100";
+            Find<Button>(form, "okButton").PerformClick();
+        };
+        _dialoge[typeof(LagerBearbeiten)] = form =>
+        {
+            Find<GeldTextBox>(form, "preisTextBox").Text = "3,00";
+            Find<Button>(form, "okButton").PerformClick();
+        };
+        _dialoge[typeof(VorlagenPostenDlg)] = form =>
+        {
+            var vorlage = Find<ComboBox>(form, "vorlageComboBox");
+            Warten(() => vorlage.Items.Count == 2);
+            vorlage.SelectedItem = "rechnung.rtf";
+            foreach (var handler in new[] { "MenuItemEinfuegen_Click", "MenuItemEinfuegen_Click", "MenuItemBearbeiten_Click" })
+            {
+                typeof(VorlagenPostenDlg).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(form, [null, EventArgs.Empty]);
+                Warten(() => Find<DataGridView>(form, "postenView").RowCount == 1);
+                Thread.Sleep(200);
+                Application.DoEvents();
+            }
+
+            Find<Button>(form, "backButton").PerformClick();
+        };
+        MitAdrView(client, view =>
+        {
+            Menu(view, "dokumenteToolStripMenuItem").PerformClick();
+            return Task.CompletedTask;
+        });
+
+        Assert.Equal(["angebot.rtf", "rechnung.rtf"], dokumente);
+        Assert.Equal(["Fehlende Auswahl"], _meldungen);
+        Assert.EndsWith(Path.Combine("Vorlagen", "rechnung.rtf"), File.ReadAllLines(log).Single());
+        var posten = Assert.Single((await ps.AdrPrgDatPfad.ProtoLoadAsync<AdrPrg>()).VorlagePosten["rechnung.rtf"]);
+        Assert.Equal(("200", "Kabel", 101m, 3m), (posten.ArtNr, posten.Text, posten.Menge, posten.Preis));
     }
 
     /// <summary>
