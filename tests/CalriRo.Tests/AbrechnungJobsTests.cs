@@ -68,35 +68,18 @@ public class AbrechnungJobsTests
     /// MainViewTests' MitMainView: MainView shown with the program's synchronization context;
     /// message boxes answered Yes, their captions returned. No button name: _shown answers the dialogs.
     /// </summary>
-    private static List<string> MitMainView(TestClient client, Func<MainView, Task> schritte) =>
-        (List<string>)typeof(MainViewTests).GetMethod("MitMainView", BindingFlags.Static | BindingFlags.NonPublic)!
-            .Invoke(null, [client, "-", schritte])!;
-
-    /// <summary>
-    /// MainViewTests' Eingeben: the text typed into the entry-line field and Enter pressed.
-    /// </summary>
-    private static Task Eingeben(Form view, string feld, string text) =>
-        (Task)typeof(MainViewTests).GetMethod("Eingeben", BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, [view, feld, text])!;
+    private static List<string> MitMainView(TestClient client, Func<MainView, Task> schritte) => MainViewTests.MitMainView(client, "-", schritte);
 
     /// <summary>
     /// The messages and MainViewTests' synchronization context worked off, while a dialog waits.
     /// </summary>
     private static void Pumpen()
     {
-        var kontext = typeof(MainViewTests).GetField("Kontext", BindingFlags.Static | BindingFlags.NonPublic)!.GetValue(null)!;
-        kontext.GetType().GetMethod("Abarbeiten")!.Invoke(kontext, null);
+        MainViewTests.Kontext.Abarbeiten();
         Application.DoEvents();
         Thread.Sleep(20);
     }
 
-    /// <summary>
-    /// DruckDlgTests' Oeffnen: the dialog opened through the form opener on a WinForms
-    /// synchronization context; aktion runs on it once it is up, message boxes are answered and
-    /// their "caption: text" returned.
-    /// </summary>
-    private static List<string> Oeffnen<TForm>(TestClient client, Action<Form> aktion, Func<List<string>, bool>? fertig = null) where TForm : Form =>
-        (List<string>)typeof(DruckDlgTests).GetMethod("Oeffnen", BindingFlags.Static | BindingFlags.NonPublic)!.MakeGenericMethod(typeof(TForm))
-            .Invoke(null, [client, aktion, fertig])!;
 
     private static T Find<T>(Control form, string name) where T : Control => (T)form.Controls.Find(name, true)[0];
 
@@ -199,12 +182,12 @@ public class AbrechnungJobsTests
             // J24: a manual reconciliation total, then an invoice booked against it
             Find<Button>(view, "abstimmSetzenButton").PerformClick();
             await Bis(() => Find<TextBox>(view, "abstimmResultatTextBox").Visible);
-            await Eingeben(view, "eingUms", "23,80");
-            await Eingeben(view, "eingGgk", "1000");
-            await Eingeben(view, "eingBlg", "3");
-            await Eingeben(view, "eingDat", "02.03");
-            await Eingeben(view, "eingKto", "8400");
-            await Eingeben(view, "eingText", "Storno");
+            await MainViewTests.Eingeben(view, "eingUms", "23,80");
+            await MainViewTests.Eingeben(view, "eingGgk", "1000");
+            await MainViewTests.Eingeben(view, "eingBlg", "3");
+            await MainViewTests.Eingeben(view, "eingDat", "02.03");
+            await MainViewTests.Eingeben(view, "eingKto", "8400");
+            await MainViewTests.Eingeben(view, "eingText", "Storno");
             await Bis(() => grid.RowCount == 3);
             gesehen.Add(string.Join(" - ", new[] { "abstimmTextbox", "abstimmVerbuchtTextBox", "abstimmResultatTextBox" }.Select(x => Find<TextBox>(view, x).Text.Trim())));
 
@@ -309,13 +292,13 @@ public class AbrechnungJobsTests
 
         var meldungen = MitMainView(client, async view =>
         {
-            await Eingeben(view, "eingUms", "50,00");
-            await Eingeben(view, "eingGgk", "8400");
-            await Eingeben(view, "eingBlg", "2");
-            await Eingeben(view, "eingDat", "01.03");
-            await Eingeben(view, "eingKto", "1200");
+            await MainViewTests.Eingeben(view, "eingUms", "50,00");
+            await MainViewTests.Eingeben(view, "eingGgk", "8400");
+            await MainViewTests.Eingeben(view, "eingBlg", "2");
+            await MainViewTests.Eingeben(view, "eingDat", "01.03");
+            await MainViewTests.Eingeben(view, "eingKto", "1200");
             Find<TextBox>(view, "eingKst").Text = "12";
-            await Eingeben(view, "eingText", "Kst");
+            await MainViewTests.Eingeben(view, "eingText", "Kst");
         });
 
         Assert.Empty(meldungen);
@@ -334,7 +317,7 @@ public class AbrechnungJobsTests
         var texte = new List<int>();
         foreach (var knopf in new[] { "radioButton8", "radioButton9" })
         {
-            Assert.Empty(Oeffnen<KtoRahmenPrintDlg>(client, form =>
+            Assert.Empty(DruckDlgTests.Oeffnen<KtoRahmenPrintDlg>(client, form =>
             {
                 Find<RadioButton>(form, knopf).Checked = true;
                 Click(form, "button1");
@@ -355,7 +338,7 @@ public class AbrechnungJobsTests
     public async Task PostenZuordnungDlg_AssignsTheGuvPosition_AndRefusesOneTooLarge()
     {
         var client = await NewClient("a5", (1200, 8400, 119m, Maerz, "März"));
-        var meldungen = Oeffnen<PostenZuordnungDlg>(client, form =>
+        var meldungen = DruckDlgTests.Oeffnen<PostenZuordnungDlg>(client, form =>
         {
             Find<RadioButton>(form, "guvRadioButton").Checked = true;
             var grid = Find<DataGridView>(form, "gridView");
@@ -400,7 +383,7 @@ public class AbrechnungJobsTests
         p.KtoVon = 480;
         await param.Set(p);
 
-        Assert.Empty(Oeffnen<AnlageVerDruckDlg>(client, form => Click(form, "wordButton")));
+        Assert.Empty(DruckDlgTests.Oeffnen<AnlageVerDruckDlg>(client, form => Click(form, "wordButton")));
         var rtf = await client.Get<Utilities.Interfaces.IPathService>().GetPrintPath("rtf").ReadAllTextAsync();
         Assert.Contains("Laptop", rtf);
         Assert.Contains("700,00", rtf);
@@ -409,6 +392,6 @@ public class AbrechnungJobsTests
         p = await param.Get();
         p.KtoVon = 1200;
         await param.Set(p);
-        Assert.Equal(["Anlagen drucken: Keine Anlagen vorhanden."], Oeffnen<AnlageVerDruckDlg>(client, form => Click(form, "wordButton"), m => m.Count == 1));
+        Assert.Equal(["Anlagen drucken: Keine Anlagen vorhanden."], DruckDlgTests.Oeffnen<AnlageVerDruckDlg>(client, form => Click(form, "wordButton"), m => m.Count == 1));
     }
 }

@@ -81,15 +81,14 @@ public class AdrJobsTests
 
     /// <summary>
     /// Opens the address book as the main loop does, with the program's synchronization context
-    /// (MandantDlgTests' UiContext), and runs the steps; the dialogs opening meanwhile are handled
+    /// (DruckDlgTests' FormsKontext), and runs the steps; the dialogs opening meanwhile are handled
     /// by a timer.
     /// </summary>
     private void MitAdrView(TestClient client, Func<AdrView, Task> schritte)
     {
         _schritte = schritte;
         var alt = SynchronizationContext.Current;
-        SynchronizationContext.SetSynchronizationContext(
-            (SynchronizationContext)Activator.CreateInstance(typeof(MandantDlgTests).GetNestedType("UiContext", BindingFlags.NonPublic)!, true)!);
+        SynchronizationContext.SetSynchronizationContext(DruckDlgTests.FormsKontext.AufDiesemThread());
         var behandelt = new HashSet<Form>();
         var ende = DateTime.Now.AddSeconds(120);
         using var timer = new System.Windows.Forms.Timer { Interval = 100 };

@@ -43,7 +43,7 @@ public class BuchungDlgTests
         var vorher = SynchronizationContext.Current;
         using var thread = new Control();
         thread.CreateControl();
-        SynchronizationContext.SetSynchronizationContext(new ThreadContext(thread));
+        SynchronizationContext.SetSynchronizationContext(new DruckDlgTests.FormsKontext(thread));
         var beantwortet = new HashSet<Form>();
         using var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (_, _) =>
@@ -64,11 +64,6 @@ public class BuchungDlgTests
             timer.Stop();
             SynchronizationContext.SetSynchronizationContext(vorher);
         }
-    }
-
-    private sealed class ThreadContext(Control thread) : SynchronizationContext
-    {
-        public override void Post(SendOrPostCallback d, object? state) => thread.BeginInvoke(d, state);
     }
 
     private static async Task Bis(Func<bool> bedingung)

@@ -126,11 +126,21 @@ public class DruckDlgTests
     /// Posts to the thread that runs the dialogs, as WindowsFormsSynchronizationContext does in the
     /// program; Mono's one posts to the thread that first used the class, here not the test's.
     /// </summary>
-    private sealed class FormsKontext(Control control) : SynchronizationContext
+    internal sealed class FormsKontext(Control control) : SynchronizationContext
     {
         public override void Post(SendOrPostCallback d, object? state) => control.BeginInvoke(d, state);
         public override void Send(SendOrPostCallback d, object? state) => control.Invoke(d, state);
         public override SynchronizationContext CreateCopy() => this;
+
+        /// <summary>
+        /// The context of the calling thread, on a control of its own.
+        /// </summary>
+        internal static FormsKontext AufDiesemThread()
+        {
+            var control = new Control();
+            _ = control.Handle;
+            return new FormsKontext(control);
+        }
     }
 
     internal static Task<string> Druck(TestClient client, string ext) => client.Get<IPathService>().BasePfad.Append("Druck", "Druck." + ext).ReadAllTextAsync();

@@ -61,7 +61,7 @@ public class MainViewTests
     /// thread, where Warten runs them between the messages. (With Mono's
     /// WindowsFormsSynchronizationContext set here, MainView_Load's awaits did not come back.)
     /// </summary>
-    private sealed class UiKontext : SynchronizationContext
+    internal sealed class UiKontext : SynchronizationContext
     {
         private readonly ConcurrentQueue<(SendOrPostCallback Callback, object? State)> _arbeit = new();
 
@@ -74,7 +74,7 @@ public class MainViewTests
         }
     }
 
-    private static readonly UiKontext Kontext = new();
+    internal static readonly UiKontext Kontext = new();
 
     /// <summary>
     /// Shows MainView on this thread with a UI synchronization context and runs the steps, the

@@ -56,28 +56,13 @@ public class MandantDlgTests
         }, buchungen);
 
     /// <summary>
-    /// Brings the forms' awaits back to this thread's message loop, as WindowsFormsSynchronizationContext
-    /// does in the program (Mono's posts to the thread that first used the class, here another one).
-    /// </summary>
-    private sealed class UiContext : SynchronizationContext
-    {
-        private readonly Control _control = new();
-
-        public UiContext() => _ = _control.Handle;
-
-        public override void Post(SendOrPostCallback d, object? state) => _control.BeginInvoke(d, state);
-
-        public override void Send(SendOrPostCallback d, object? state) => _control.Invoke(d, state);
-    }
-
-    /// <summary>
     /// Opens the form on this thread with a synchronization context as in the program and answers
     /// the message boxes.
     /// </summary>
     private T Zeigen<T>(Func<T> oeffnen)
     {
         var alt = SynchronizationContext.Current;
-        SynchronizationContext.SetSynchronizationContext(new UiContext());
+        SynchronizationContext.SetSynchronizationContext(DruckDlgTests.FormsKontext.AufDiesemThread());
         using var timer = new System.Windows.Forms.Timer { Interval = 100 };
         var ende = DateTime.Now.AddSeconds(60);
         timer.Tick += (_, _) =>

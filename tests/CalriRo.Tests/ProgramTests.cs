@@ -42,7 +42,7 @@ public class ProgramTests
         WindowsFormsSynchronizationContext.AutoInstall = false;
         var ui = new Control();
         ui.CreateControl();
-        SynchronizationContext.SetSynchronizationContext(new UiKontext(ui));
+        SynchronizationContext.SetSynchronizationContext(new DruckDlgTests.FormsKontext(ui));
         Environment.CurrentDirectory = Dir;
         try
         {
@@ -54,11 +54,6 @@ public class ProgramTests
             SynchronizationContext.SetSynchronizationContext(kontext);
             WindowsFormsSynchronizationContext.AutoInstall = autoInstall;
         }
-    }
-
-    private sealed class UiKontext(Control ui) : SynchronizationContext
-    {
-        public override void Post(SendOrPostCallback d, object state) => ui.BeginInvoke(d, state);
     }
 
     [Fact]
