@@ -459,9 +459,7 @@ public partial class MainView : MyForm, IMessageFilter
         try
         {
             var fst = await _stammdatenService.GetFst();
-            var ret = await BackupCsv(
-                await _mandantPathService.GetMandPfad(), 
-                fst, _mandPathService);
+            var ret = await BackupCsv(fst, _mandPathService);
             // If the CSV step fails, the data backup after it is skipped.
             if (!ret.Success)
             {
@@ -476,7 +474,7 @@ public partial class MainView : MyForm, IMessageFilter
         }
     }
 
-    private async Task<Result> BackupCsv(ICustomPath mandPfad, Fst fst, IMandantPathService pathService)
+    private async Task<Result> BackupCsv(Fst fst, IMandantPathService pathService)
     {
         var result = await _exportRenvatecService.ExportCsv();
 
