@@ -290,7 +290,12 @@ internal static class Program
 					formOpener.ShowModalForm<AdrView>();
 					break;
 				case 2:
+					// Started without a client, order entry readies the addresses as the address book
+					// does; closing it goes back to bookkeeping.
+					if (!_container.GetInstance<IMandantSelectionService>().IsSelected().Result)
+						_container.GetInstance<ILocalAdressenStore>().Init().Wait();
 					formOpener.ShowModalForm<AuftragDlg, (Guid, bool)>((Guid.Empty, true));
+					WinTools.SwitchToProg(Prog.Fi);
 					break;
 				default:
 					break;

@@ -1,4 +1,8 @@
+using Adr;
+using AdrDb;
+using AdrDb.Services;
 using SimpleInjector;
+using Utilities.Enums;
 using ZalnoMex;
 using ZalnoMex.Interfaces;
 
@@ -114,5 +118,36 @@ public class ProgramTests
         Assert.Equal("0", WinTools.GetMbRegistryString("programm"));
         // saved before the address book closed (loading made the file, empty)
         Assert.True(new FileInfo(Path.Combine(Dir, "adressen.dat")).Length > 0);
+    }
+    /// <summary>
+    /// Started as order entry (program 2) with no client chosen, the program shows the stored
+    /// orders and prints one; closing it goes back to bookkeeping (the client list).
+    /// </summary>
+    [Fact]
+    public void MainLoop_OrderEntryAsTheProgram_ShowsAndPrintsTheOrders_AndGoesBackToBookkeeping()
+    {
+        _ = Gestartet.Value;
+        ImOrdner(() => Assert.True(Task.Run(() => Program._container.GetInstance<AuftragService>().Add(new Auftrag
+            { Art = AuftragsArt.Rechnung, Datum = new(2026, 3, 1), Posten = [new(new Artikel("A") { Preis = 10 }) { Menge = 1 }] })).Result.Success));
+        var zeilen = 0;
+        _wennGezeigt = form =>
+        {
+            if (form is AuftragDlg)
+            {
+                zeilen = ((DataGridView)form.Controls.Find("auftragView", true)[0]).RowCount;
+                ((Button)form.Controls.Find("pdfButton", true)[0]).PerformClick();
+            }
+
+            form.Close();
+        };
+
+        WinTools.SwitchToProg(Prog.Re);
+        Gezeigt.Clear();
+        ImOrdner(Program.MainLoop);
+
+        Assert.Equal([typeof(AuftragDlg), typeof(Main.Mandant.Mandanten)], Gezeigt.Select(x => x.GetType()));
+        Assert.Equal(1, zeilen);
+        Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(Dir, "Druck", "Druck.pdf")));
+        Assert.Equal("0", WinTools.GetMbRegistryString("programm"));
     }
 }
