@@ -10,6 +10,7 @@ using ZalnoMex.Auswertung.Print;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Services;
+using ZalnoMex.ValueObjects;
 
 namespace CalriRo.Tests;
 
@@ -205,6 +206,24 @@ public class BuchenJobsTests
         Assert.Equal(3, (await Buchungen(client)).Count);
         Assert.Equal(("Miete", -500m, 1200L, 4210L, new LocalDate(2021, 2, 15), 2),
             (neu.Comment, neu.Betrag.InEur, neu.Konto, neu.GgKonto.WithoutExplicitStk, neu.Date, neu.Abr));
+    }
+
+    /// <summary>
+    /// A batch of bookings (recurring, open items, imports: AddBuchArray) leaves the names of the
+    /// accounts it books on as they are.
+    /// </summary>
+    [Fact]
+    public async Task Batch_AnExistingAccount_KeepsItsName()
+    {
+        var client = await NeuerMandant("bj10", (1200, 8400, 119m, Jan15, "Erlöse"));
+        var konten = client.Get<IKontenService>();
+        Assert.True((await konten.AddKonto(new KtoArgs(10000, "Kunde Mueller"))).Success);
+        var fst = await client.Get<IStammdatenService>().GetFst();
+
+        Assert.True((await client.Get<IBuchungenImportService>().AddBuchArray(
+            [new BuArgs(fst.Stellen, 10000, Gegenkonto.From(fst.Stellen, 8400), BuchungsBetrag.From(238m), Jan20, fst.AktAbrNr)])).Success);
+
+        Assert.Equal("Kunde Mueller", (await konten.GetKto(10000))!.Text);
     }
 
     /// <summary>

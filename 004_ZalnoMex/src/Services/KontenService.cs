@@ -82,8 +82,8 @@ namespace ZalnoMex.Services
                 if (existing is not null)
                 {
                     // The stored record keeps its identity and other fields and only takes over
-                    // the new text.
-                    validKonten.Add(existing with { Text = newKto.Text });
+                    // a new text; an entry without text (a booking batch's) keeps the stored name.
+                    validKonten.Add(existing with { Text = v.Text == "" ? existing.Text : newKto.Text });
                     // The existing record must be removed before the copy is inserted, otherwise
                     // the number would be stored twice.
                     overrideKonten.Add(newKto);
