@@ -127,14 +127,14 @@ public class OposWahl : MyForm,
             var offenePosten = await _kontenService.GetKontoOposList(await _buchungService.GetBuchungen(), _konto, salden);
             var saldo = 0m;
             var six = new List<Bu>();
-            six.AddRange(offenePosten);
+            six.AddRange(offenePosten.OrderBy(x => x.Beleg));
             for (var i = 0; i < six.Count; i++)
             {
                 var b = six[i];
                 saldo += b.GetUpdateSaldo(_konto);
                 // Entries with the same Beleg are summed and emitted as one row when the next
-                // entry has a different Beleg. Only adjacent entries merge, so the list must
-                // arrive grouped by Beleg. The last entry is compared with "$" so its group is
+                // entry has a different Beleg. Only adjacent entries merge, so the list is
+                // ordered by Beleg above. The last entry is compared with "$" so its group is
                 // still flushed.
                 var compareTo = i + 1 >= six.Count ? ("$") : six[i + 1].Beleg;
                 if (b.Beleg.CompareTo(compareTo) != 0)

@@ -150,6 +150,31 @@ public class BuchungDlgTests
     }
 
     /// <summary>
+    /// Open items: an invoice paid after the next invoice was booked is one row (its postings
+    /// summed), not two.
+    /// </summary>
+    [Fact]
+    public async Task OposWahl_AnInvoicePaidLater_IsOneRow()
+    {
+        var zeilen = new List<string>();
+        var client = await TestClient.CreateAsync("b6", 2021, c => Form<OposWahl>(c, form =>
+        {
+            zeilen.AddRange(Find<DataGridView>(form, "m_list").Rows.Cast<DataGridViewRow>().Select(x => $"{x.Cells["Beleg"].Value} {x.Cells["Betrag"].Value}"));
+            Click(form, "cancel");
+        }));
+        var januar = new LocalDate(2021, 1, 15);
+        foreach (var kto in new[] { 10000L, 8400L, 1200L })
+            Assert.True((await client.Get<IKontenService>().AddKonto(new KtoArgs(kto, ""))).Success);
+        foreach (var (konto, ggk, betrag, text, beleg) in new[] { (10000L, 8400L, 119m, "RE 1", "1"), (10000L, 8400L, 238m, "RE 2", "2"), (1200L, 10000L, 119m, "Zahlung", "1") })
+            Assert.True((await client.BookAsync(konto, ggk, betrag, januar, text, beleg)).Success);
+
+        Modal(new List<string>(), () => client.Get<IFormOpener>().ShowModalFormWithReturnValue<OposWahl, OposWahl.OposWahlArgs, OposWahl.OposWahlDlgReturnValues>(
+            new OposWahl.OposWahlArgs(10000, "", januar, 1200, "", "")));
+
+        Assert.Equal(["1 0,00", "2 238,00"], zeilen);
+    }
+
+    /// <summary>
     /// "€" > "Kurs": the rates of the year come from the service, the ones kept for a month and,
     /// where the ECB cannot be reached (as here), none; an entered rate is kept for the booking,
     /// one that is no number is refused.
