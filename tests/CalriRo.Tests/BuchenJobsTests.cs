@@ -41,7 +41,7 @@ public class BuchenJobsTests
             c.Register<PrintBwaService>();
             c.Register<PrintKasseService>();
             c.Register<PrintMahnungenRtfService>();
-            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg), typeof(OposWahl) })
+            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg), typeof(OposWahl), typeof(OposSkonto) })
             {
                 var reg = Lifestyle.Transient.CreateRegistration(form, c);
                 reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test and FormOpener");
@@ -326,6 +326,47 @@ public class BuchenJobsTests
         var zahlung = (await Buchungen(client)).Last();
         Assert.Equal((1200L, 10000L, 119m, "10", "Zahlung Meier"), (zahlung.Konto, zahlung.GgKonto.WithoutExplicitStk, zahlung.Betrag.InEur, zahlung.Beleg, zahlung.Comment));
         Assert.Equal(["Hinweis: Kein OPOS"], meldungen);
+    }
+
+    /// <summary>
+    /// Open items: two invoices ticked at once with 2 % cash discount (OposSkonto): the bank gets
+    /// what was paid, the customer is settled, the discount goes to the discount account and VAT.
+    /// </summary>
+    [Fact]
+    public async Task Opos_TwoTickedInvoicesWithDiscount_BooksTheDiscount()
+    {
+        var client = await NeuerMandant("bj11");
+        foreach (var kto in new long[] { 10000, 8400, 1200 })
+            Assert.True((await client.Get<IKontenService>().AddKonto(new KtoArgs(kto, ""))).Success);
+        Assert.True((await client.BookAsync(10000, 8400, 119m, Jan15, "Rechnung 1", "1")).Success);
+        Assert.True((await client.BookAsync(10000, 8400, 238m, Jan15, "Rechnung 2", "2")).Success);
+        using var wahl = Antworten<OposWahl>(dlg =>
+        {
+            var liste = MainViewTests.Find<DataGridView>(dlg, "m_list");
+            if (liste.RowCount == 0)
+                return false;
+            foreach (DataGridViewRow row in liste.Rows)
+                row.Cells["chk"].Value = true;
+            MainViewTests.Find<Button>(dlg, "ok").PerformClick();
+            return true;
+        });
+        using var skonto = Antworten<OposSkonto>(dlg =>
+        {
+            foreach (var (feld, text) in new[] { ("prozentTextBox", "2"), ("buchKontoTextBox", "1200"), ("belegTextBox", "K7") })
+                MainViewTests.Find<TextBox>(dlg, feld).Text = text;
+            MainViewTests.Find<Button>(dlg, "okButton").PerformClick();
+            return true;
+        });
+
+        MainViewTests.MitMainView(client, "-", async view =>
+        {
+            await MainViewTests.Eingeben(view, "eingUms", "0,00");
+            await MainViewTests.Eingeben(view, "eingGgk", "10000");
+        });
+
+        var salden = (await Buchungen(client)).Skip(2).SelectMany(x => x.Update).GroupBy(x => x.Nr).ToDictionary(x => x.Key, x => x.Sum(y => y.Soll + y.Haben));
+        Assert.Equal(new Dictionary<long, decimal> { [1200] = 349.86m, [10000] = -357m, [8736] = 6m, [1776] = 1.14m, [1400] = -357m }, salden);
+        Assert.Equal(["", "K7"], (await Buchungen(client)).Skip(2).Select(x => x.Beleg2));
     }
 
     /// <summary>

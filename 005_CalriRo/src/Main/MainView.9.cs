@@ -141,11 +141,15 @@ public partial class MainView : MyForm, IMessageFilter
                 {
                     var oposBetrag = await this.GetOposStrBetrag(saldoLookup, konto, oposBelegStr);
                     // The item's account becomes the counter-account and the chosen booking
-                    // account the account. Each amount comes from that item's own balance.
-                    var buArgs = new BuArgs(fst.Stellen, buchKonto, Gegenkonto.From(fst.Stellen, konto), BuchungsBetrag.From(oposBetrag), dlocaldate, actAbrNr)
+                    // account the account. Each amount comes from that item's own balance; the
+                    // last item carries the cash discount chosen (paid = balance - discount).
+                    var skonto = oposBelegStr == dlg.Data.RcBelegeStr[^1] ? dlg.Data.RcSkonto : 0m;
+                    var buArgs = new BuArgs(fst.Stellen, buchKonto, Gegenkonto.From(fst.Stellen, konto), BuchungsBetrag.From(oposBetrag - skonto), dlocaldate, actAbrNr)
                     {
                         Beleg = oposBelegStr,
-                        Comment = oposText
+                        Comment = oposText,
+                        Skonto = skonto,
+                        Beleg2 = skonto != 0m ? dlg.Data.SkontoBelegStr : null
                     };
                     buArgsList.Add(buArgs);
                 }
