@@ -140,6 +140,23 @@ public class BuchenJobsTests
     }
 
     /// <summary>
+    /// A booking changed (ReplaceBu: the new one after the old, the old one deleted) keeps its
+    /// number, and so do the later ones.
+    /// </summary>
+    [Fact]
+    public async Task Aendern_KeepsTheNumbersOfTheJournal()
+    {
+        var client = await NeuerMandant("bj9", (1200, 8400, 119m, Jan15, "Erlöse"), (1200, 4210, -500m, Jan20, "Miete"));
+        var bu = (await Buchungen(client))[0];
+        var args = bu.ToArgs();
+        args.Comment = "geändert";
+
+        Assert.True((await client.Get<IBuchungService>().ReplaceBu(args, bu)).Success);
+
+        Assert.Equal([("1/01", "geändert"), ("2/01", "Miete")], (await Buchungen(client)).Select(x => (x.GetBuNummr(), x.Comment)));
+    }
+
+    /// <summary>
     /// A letter typed in "Konto" opens the account list filtered by it; Enter takes the first account
     /// found into the field.
     /// </summary>

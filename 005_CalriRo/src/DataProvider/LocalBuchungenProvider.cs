@@ -45,7 +45,14 @@ public class LocalBuchungenProvider : IBuchungenProvider
 
     public Task DeleteBuchung(Bu buchung)
     {
+        var alt = _buchungen.Find(x => x.Id == buchung.Id);
         _buchungen.RemoveAll(x => x.Id == buchung.Id);
+
+        // The later rows of its period move one number back, as InsertBuchung moves them up.
+        foreach (var dto in _buchungen.Where(x => x.Abr == alt?.Abr && x.BlazorNummer > alt.BlazorNummer))
+        {
+            dto.BlazorNummer--;
+        }
 
         return Task.CompletedTask;
     }
