@@ -192,11 +192,11 @@ public static class KtoView
     private static void AddOposRow(List<KtoViewRowCacheObject> tempOposKtoListCache,
             Kto ktoLocal, Bu buchung, decimal betrag, string beleg)
     {
-        // Shows a zero-based Nummer as one-based, and pads Abr to two digits, e.g. Nummer 4, Abr 3
-        // gives "5/03".
+        // Shows Nummer as the journal does, and pads Abr to two digits, e.g. Nummer 4, Abr 3
+        // gives "4/03".
         string nummer = buchung.Abr < 10
-            ? $"{buchung.Nummer + 1}/0{buchung.Abr}"
-            : $"{buchung.Nummer + 1}/{buchung.Abr}";
+            ? $"{buchung.Nummer}/0{buchung.Abr}"
+            : $"{buchung.Nummer}/{buchung.Abr}";
 
         // kto der anderen seite des eigenen kontos, das konto der anderen seite
         long gegenKonto = buchung.GgKonto.WithoutExplicitStk;

@@ -206,6 +206,20 @@ public class AbrechnungJobsTests
     }
 
     /// <summary>
+    /// The account sheet's OPOS view numbers each booking as the journal does.
+    /// </summary>
+    [Fact]
+    public async Task KontoOpos_ShowsTheJournalNumber()
+    {
+        var client = await NewClient("a9", (10000, 8400, 119m, Maerz, "RE 1"), (10000, 8400, 238m, Maerz, "RE 2"));
+        var buchungen = await client.Get<IBuchungService>().GetBuchungen();
+
+        var opos = await KtoView.GetKtoViewRows(buchungen, KtoViewMode.Opos, (await client.Get<IKontenService>().GetKto(10000))!);
+
+        Assert.Equal(["1/01", "2/01"], opos.ktoViewRowsCache.Where(x => x.Nr != "").Select(x => x.Nr));
+    }
+
+    /// <summary>
     /// The "Abrechnung" menu: a new period, all periods shown and the current one only, an older
     /// period refused for deletion (its bookings stay), the last one deleted with its bookings,
     /// and the end date of the current period set.
