@@ -10,6 +10,7 @@ using ZalnoMex.Auswertung.Print;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Services;
+using ZalnoMex.ValueObjects;
 
 namespace CalriRo.Tests;
 
@@ -40,7 +41,7 @@ public class BuchenJobsTests
             c.Register<PrintBwaService>();
             c.Register<PrintKasseService>();
             c.Register<PrintMahnungenRtfService>();
-            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg), typeof(OposWahl) })
+            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg), typeof(OposWahl), typeof(OposSkonto) })
             {
                 var reg = Lifestyle.Transient.CreateRegistration(form, c);
                 reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test and FormOpener");
@@ -139,6 +140,23 @@ public class BuchenJobsTests
     }
 
     /// <summary>
+    /// A booking changed (ReplaceBu: the new one after the old, the old one deleted) keeps its
+    /// number, and so do the later ones.
+    /// </summary>
+    [Fact]
+    public async Task Aendern_KeepsTheNumbersOfTheJournal()
+    {
+        var client = await NeuerMandant("bj9", (1200, 8400, 119m, Jan15, "Erlöse"), (1200, 4210, -500m, Jan20, "Miete"));
+        var bu = (await Buchungen(client))[0];
+        var args = bu.ToArgs();
+        args.Comment = "geändert";
+
+        Assert.True((await client.Get<IBuchungService>().ReplaceBu(args, bu)).Success);
+
+        Assert.Equal([("1/01", "geändert"), ("2/01", "Miete")], (await Buchungen(client)).Select(x => (x.GetBuNummr(), x.Comment)));
+    }
+
+    /// <summary>
     /// A letter typed in "Konto" opens the account list filtered by it; Enter takes the first account
     /// found into the field.
     /// </summary>
@@ -205,6 +223,24 @@ public class BuchenJobsTests
         Assert.Equal(3, (await Buchungen(client)).Count);
         Assert.Equal(("Miete", -500m, 1200L, 4210L, new LocalDate(2021, 2, 15), 2),
             (neu.Comment, neu.Betrag.InEur, neu.Konto, neu.GgKonto.WithoutExplicitStk, neu.Date, neu.Abr));
+    }
+
+    /// <summary>
+    /// A batch of bookings (recurring, open items, imports: AddBuchArray) leaves the names of the
+    /// accounts it books on as they are.
+    /// </summary>
+    [Fact]
+    public async Task Batch_AnExistingAccount_KeepsItsName()
+    {
+        var client = await NeuerMandant("bj10", (1200, 8400, 119m, Jan15, "Erlöse"));
+        var konten = client.Get<IKontenService>();
+        Assert.True((await konten.AddKonto(new KtoArgs(10000, "Kunde Mueller"))).Success);
+        var fst = await client.Get<IStammdatenService>().GetFst();
+
+        Assert.True((await client.Get<IBuchungenImportService>().AddBuchArray(
+            [new BuArgs(fst.Stellen, 10000, Gegenkonto.From(fst.Stellen, 8400), BuchungsBetrag.From(238m), Jan20, fst.AktAbrNr)])).Success);
+
+        Assert.Equal("Kunde Mueller", (await konten.GetKto(10000))!.Text);
     }
 
     /// <summary>
@@ -307,6 +343,47 @@ public class BuchenJobsTests
         var zahlung = (await Buchungen(client)).Last();
         Assert.Equal((1200L, 10000L, 119m, "10", "Zahlung Meier"), (zahlung.Konto, zahlung.GgKonto.WithoutExplicitStk, zahlung.Betrag.InEur, zahlung.Beleg, zahlung.Comment));
         Assert.Equal(["Hinweis: Kein OPOS"], meldungen);
+    }
+
+    /// <summary>
+    /// Open items: two invoices ticked at once with 2 % cash discount (OposSkonto): the bank gets
+    /// what was paid, the customer is settled, the discount goes to the discount account and VAT.
+    /// </summary>
+    [Fact]
+    public async Task Opos_TwoTickedInvoicesWithDiscount_BooksTheDiscount()
+    {
+        var client = await NeuerMandant("bj11");
+        foreach (var kto in new long[] { 10000, 8400, 1200 })
+            Assert.True((await client.Get<IKontenService>().AddKonto(new KtoArgs(kto, ""))).Success);
+        Assert.True((await client.BookAsync(10000, 8400, 119m, Jan15, "Rechnung 1", "1")).Success);
+        Assert.True((await client.BookAsync(10000, 8400, 238m, Jan15, "Rechnung 2", "2")).Success);
+        using var wahl = Antworten<OposWahl>(dlg =>
+        {
+            var liste = MainViewTests.Find<DataGridView>(dlg, "m_list");
+            if (liste.RowCount == 0)
+                return false;
+            foreach (DataGridViewRow row in liste.Rows)
+                row.Cells["chk"].Value = true;
+            MainViewTests.Find<Button>(dlg, "ok").PerformClick();
+            return true;
+        });
+        using var skonto = Antworten<OposSkonto>(dlg =>
+        {
+            foreach (var (feld, text) in new[] { ("prozentTextBox", "2"), ("buchKontoTextBox", "1200"), ("belegTextBox", "K7") })
+                MainViewTests.Find<TextBox>(dlg, feld).Text = text;
+            MainViewTests.Find<Button>(dlg, "okButton").PerformClick();
+            return true;
+        });
+
+        MainViewTests.MitMainView(client, "-", async view =>
+        {
+            await MainViewTests.Eingeben(view, "eingUms", "0,00");
+            await MainViewTests.Eingeben(view, "eingGgk", "10000");
+        });
+
+        var salden = (await Buchungen(client)).Skip(2).SelectMany(x => x.Update).GroupBy(x => x.Nr).ToDictionary(x => x.Key, x => x.Sum(y => y.Soll + y.Haben));
+        Assert.Equal(new Dictionary<long, decimal> { [1200] = 349.86m, [10000] = -357m, [8736] = 6m, [1776] = 1.14m, [1400] = -357m }, salden);
+        Assert.Equal(["", "K7"], (await Buchungen(client)).Skip(2).Select(x => x.Beleg2));
     }
 
     /// <summary>
