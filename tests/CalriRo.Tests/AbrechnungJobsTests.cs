@@ -273,6 +273,18 @@ public class AbrechnungJobsTests
         Assert.Equal("März", Assert.Single(await client.Get<IBuchungService>().GetBuchungen()).Comment);
     }
 
+    /// <summary>
+    /// J30: monthly periods go on past May; period 6 ends with June.
+    /// </summary>
+    [Fact]
+    public async Task NeueAbrechnung_MonthlyPeriods_GoOnPastMay()
+    {
+        var client = await TestClient.CreateAsync("a7");
+        for (var i = 0; i < 5; i++)
+            Assert.True((await client.Get<IAbrechnungsService>().NewAbr(false, client.Get<IBuchungenImportService>().AddBuchArray)).Success);
+        Assert.Equal(new LocalDate(2021, 6, 30), (await client.Get<IStammdatenService>().GetFst()).GetAktAbrBis());
+    }
+
     private static async Task Bis(Func<Task<bool>> bedingung, [System.Runtime.CompilerServices.CallerLineNumber] int zeile = 0)
     {
         for (var i = 0; i < 100 && !await bedingung(); i++)

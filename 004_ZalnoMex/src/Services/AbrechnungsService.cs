@@ -372,7 +372,7 @@ public class AbrechnungsService : IAbrechnungsService
         // This checks whether the previous period ends at a calendar quarter end, allowing 2 days
         // either way. For example, with nr 3 that is 30 June, and the new end is then 30
         // September.
-        var newDate = new LocalDate(fst.Wj, (nr - 1) * 3, 1).With(DateAdjusters.EndOfMonth);
+        var newDate = new LocalDate(fst.Wj, 1, 1).PlusMonths((nr - 1) * 3 - 1).With(DateAdjusters.EndOfMonth);
         if (Math.Abs(Period.Between(newDate, qt.Bis, PeriodUnits.Days).Days) <= 2)
         {
             return Result.Ok(newDate.PlusMonths(3).With(DateAdjusters.EndOfMonth));
