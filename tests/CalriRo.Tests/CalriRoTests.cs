@@ -173,8 +173,8 @@ public class CalriRoTests
         Assert.Equal(("Konto nicht vorhanden", Utilities.Enums.InputFields.Konto), unbekannt.Error);
         Assert.False((await client.BookAsync(1200, 8400, 10m, new LocalDate(2020, 12, 31))).Success);
 
-        // period 1 locked once period 2 exists: the grid may not change its booking (CanEdit), and
-        // with locked periods enforced (AbrSperren) it can be neither replaced nor deleted
+        // period 1 locked once period 2 exists: the grid may not change its booking (CanEdit), it
+        // can be neither replaced nor deleted, and no booking can be added to it
         var abr = client.Get<IAbrechnungsService>();
         Assert.True((await abr.NewAbr(false, client.Get<IBuchungenImportService>().AddBuchArray)).Success);
         Assert.False((await abr.SetAbrFest(2)).Success);
@@ -182,11 +182,11 @@ public class CalriRoTests
         var buchungen = client.Get<IBuchungService>();
         var bu = (await buchungen.GetBuchungen()).Single();
         Assert.Contains("Festgeschrieben", (await buchungen.CanEdit(bu)).Error);
-        await client.Get<IStammdatenService>().Set(x => x.AbrSperren, true);
         var args = bu.ToArgs();
         args.Comment = "geändert";
         Assert.Contains("festgeschrieben", (await buchungen.ReplaceBu(args, bu)).Error);
         Assert.False((await buchungen.RemoveBuch(bu)).Success);
+        Assert.Contains("festgeschrieben", (await client.Get<IBuchungCreationService>().CreateBuch(args)).Error.EMessage);
         Assert.Equal("Erlöse", (await buchungen.GetBuchungen()).Single().Comment);
     }
 

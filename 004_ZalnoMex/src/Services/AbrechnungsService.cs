@@ -399,6 +399,7 @@ public class AbrechnungsService : IAbrechnungsService
         var fst = await _db.GetFst();
         fst = fst with
         {
+            AbrSperren = fst.AbrSperren || neuesFestschreibedatum != Konstanten.MinDate,
             AbrAr = fst.AbrAr.Select(x =>
                     {
                         if (x.Nr == abr)
