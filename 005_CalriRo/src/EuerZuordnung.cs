@@ -76,9 +76,10 @@ public partial class EuerZuordnung : MyForm {
 
     /// <summary>
     /// Row index and scroll position are captured first, because reloading clears and rebinds all
-    /// rows.
+    /// rows. The rest waits until the grid has finished the edit.
     /// </summary>
     private async void DataGridView1_CellEndEdit(object sender, DataGridViewCellEventArgs e) {
+        await Task.Yield();
         var ind = e.RowIndex; 
         var i = dataGridView1.FirstDisplayedScrollingRowIndex;
 
@@ -90,6 +91,8 @@ public partial class EuerZuordnung : MyForm {
             // On failure nothing is stored, and the reload below shows the stored Posten again.
             if (r.Success) {
                 await _kontenService.UpdateKonto(konto.Id, r.Value);
+            } else {
+                MessageBox.Show(r.Error, "Fehler", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 

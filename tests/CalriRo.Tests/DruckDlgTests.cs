@@ -212,10 +212,11 @@ public class DruckDlgTests
         Assert.Contains("8125 Steuerfreie innergem. Lieferungen}", ktn);
         Assert.Contains("1.000,00}", ktn);
 
-        // "Zuordnung": the accounts with their EÜR lines; goods taken out of the statement
+        // "Zuordnung": the accounts with their EÜR lines; goods taken out of the statement, a line
+        // that does not exist refused; each edit ends as on screen, by going on to the next row
         var zeilen = new List<string>();
         var bearbeitet = false;
-        Oeffnen<EuerDlg>(client, f =>
+        meldungen = Oeffnen<EuerDlg>(client, f =>
         {
             if (f is EuerDlg)
                 Klick(f, "zuordnungButton");
@@ -223,13 +224,22 @@ public class DruckDlgTests
             {
                 var grid = Find<DataGridView>(f, "dataGridView1");
                 zeilen = grid.Rows.Cast<DataGridViewRow>().Select(r => $"{r.Cells[0].Value} {r.Cells[2].Value}").ToList();
-                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().First(r => $"{r.Cells[0].Value}" == "3400").Cells[2];
-                grid.BeginEdit(true);
-                grid.EditingControl.Text = "0";
-                grid.EndEdit();
+                foreach (var (konto, posten) in new[] { ("3400", "0"), ("8125", "999") })
+                {
+                    var zeile = grid.Rows.Cast<DataGridViewRow>().First(r => $"{r.Cells[0].Value}" == konto).Index;
+                    grid.CurrentCell = grid[2, zeile];
+                    grid.BeginEdit(true);
+                    grid.EditingControl.Text = posten;
+                    grid.CurrentCell = grid[2, (zeile + 1) % grid.RowCount];
+                    for (var i = 0; i < 25; i++, Thread.Sleep(20))
+                        Application.DoEvents();
+                }
+
                 bearbeitet = true;
             }
         }, _ => bearbeitet);
+        Assert.True(bearbeitet);
+        Assert.Equal(["Fehler: EÜR-Kennzahl 999 ungültig."], meldungen);
         Assert.Contains("8125 103", zeilen);
         Assert.Contains("3400 100", zeilen);
         Assert.Equal(0, (await client.Get<IKontenService>().GetKto(3400))!.Euer3);
