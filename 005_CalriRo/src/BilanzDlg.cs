@@ -259,9 +259,12 @@ public partial class BilanzDlg : MyForm
         _formOpener.ShowModalForm<BilanzSendDlg, SortedDictionary<long, KontoPosten>>(_posten);
     }
 
-    private void ZuordnenButton_Click(object sender, EventArgs e)
+    private async void ZuordnenButton_Click(object sender, EventArgs e)
     {
         _formOpener.ShowModalForm<PostenZuordnungDlg, PostenZuornungMode>(default);
+        _konten = await _kontenService.GetKonten();
+        _posten.Clear();
+        await CreateKtoPos();
         FillGridView();
     }
 }

@@ -55,7 +55,7 @@ public class DruckDlgTests
         foreach (var t in new[] { typeof(PrintJournalService), typeof(PrintSusaService), typeof(PrintEuerService), typeof(PrintGdpduService) })
             c.Register(t);
         foreach (var form in new[] { typeof(JournalDruckDlg), typeof(SusaDruckDlg), typeof(EuerDlg), typeof(EuerZuordnung), typeof(SerienBriefDlg),
-                     typeof(DatevExpDlg), typeof(PruefCdDlg), typeof(ZmDlg), typeof(BilanzDlg), typeof(BilanzSendDlg) })
+                     typeof(DatevExpDlg), typeof(PruefCdDlg), typeof(ZmDlg), typeof(BilanzDlg), typeof(BilanzSendDlg), typeof(PostenZuordnungDlg) })
         {
             var reg = Lifestyle.Transient.CreateRegistration(form, c);
             reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "FormOpener disposes");
@@ -366,6 +366,44 @@ public class DruckDlgTests
         Assert.Equal(Konstanten.Server("CALRIRO_ERIC_URL", "https://vendor.example/eric"), Konstanten.EricAdresse.ToString()); // a send leaves the relay's address as it was
         Assert.False((await client.Get<IMandantPathService>().GetMandPfad()).Append("ericprint.pdf").FileExists());
         Assert.Equal(zertifikat.Path, (await client.Get<IParamService>().Get()).EigeneSignaturPfad);
+    }
+
+    /// <summary>
+    /// J41 from the balance sheet: the bank moved to "Kassenbestand" in "Posten zuordnen" shows
+    /// under that item as soon as the dialog is closed.
+    /// </summary>
+    [Fact]
+    public async Task BilanzDlg_ShowsTheItemsAssignedInPostenZuordnen()
+    {
+        var client = await NewClient("d10");
+        var zeilen = new List<string>();
+        void Pumpen()
+        {
+            for (var i = 0; i < 25; i++, Thread.Sleep(20))
+                Application.DoEvents();
+        }
+
+        Oeffnen<BilanzDlg>(client, f =>
+        {
+            if (f is PostenZuordnungDlg)
+            {
+                var grid = Find<DataGridView>(f, "gridView");
+                Pumpen();
+                grid.CurrentCell = grid[2, Enumerable.Range(0, grid.RowCount).First(i => $"{grid[0, i].Value}" == "1200")];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "13411";
+                grid.EndEdit();
+                Pumpen();
+                Klick(f, "backButton");
+                return;
+            }
+
+            Klick(f, "zuordnenButton");
+            Pumpen();
+            zeilen = Find<DataGridView>(f, "myDataGridView1").Rows.Cast<DataGridViewRow>().Select(r => $"{r.Cells[0].Value} {r.Cells[2].Value}").ToList();
+        }, _ => zeilen.Count > 0);
+
+        Assert.Contains("134110 952,00", zeilen);
     }
 
     /// <summary>
