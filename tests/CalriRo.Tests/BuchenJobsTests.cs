@@ -20,6 +20,7 @@ namespace CalriRo.Tests;
 public class BuchenJobsTests
 {
     private static readonly MethodInfo OnKeyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic)!;
+    private static readonly MethodInfo ProcessKeyMessage = typeof(Control).GetMethod("ProcessKeyMessage", BindingFlags.Instance | BindingFlags.NonPublic)!;
     private static readonly LocalDate Jan15 = new(2021, 1, 15), Jan20 = new(2021, 1, 20);
 
     /// <summary>
@@ -73,6 +74,21 @@ public class BuchenJobsTests
     }
 
     private static async Task<List<Bu>> Buchungen(TestClient client) => (await client.Get<IBuchungService>().GetBuchungen()).ToList();
+
+    /// <summary>
+    /// A key typed on the control as the message loop hands it on: key down, then its character,
+    /// each through PreProcessControlMessage (PreviewKeyDown, command and dialog keys) first. A
+    /// control the key down has closed (an editing control after Esc) gets no character.
+    /// </summary>
+    private static void Tippen(Control control, Keys taste, char zeichen)
+    {
+        foreach (var (msg, wParam) in new[] { (0x100, (int)taste), (0x102, (int)zeichen) }.TakeWhile(_ => !control.IsDisposed))
+        {
+            var m = Message.Create(control.Handle, msg, (IntPtr)wParam, IntPtr.Zero);
+            if (control.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                ProcessKeyMessage.Invoke(control, [m]);
+        }
+    }
 
     /// <summary>
     /// The amount typed key by key comes in from the right (cents first); "Bearbeiten": a booking
@@ -187,7 +203,7 @@ public class BuchenJobsTests
             await Task.Delay(300);
             var grid = MainViewTests.Find<MyDataGridView>(view, "gridView");
             grid.FocusCell("datum", 0);
-            OnKeyPress.Invoke(grid, [new KeyPressEventArgs('w')]);
+            Tippen(grid, Keys.W, 'w');
             await Task.Delay(300);
         });
         Assert.Equal(["Wiederk. Buchungen einfügen"], meldungen);

@@ -351,7 +351,16 @@ public partial class MainView : MyForm, IMessageFilter
 
         // The grid sorts in code (SortDataGrid), so the columns take the sort glyph without sorting themselves.
         static DataGridViewColumn Spalte(string name, string header, bool visible = true) =>
-            new DataGridViewTextBoxColumn { Name = name, HeaderText = header, Visible = visible, SortMode = DataGridViewColumnSortMode.Programmatic };
+            new DataGridViewTextBoxColumn { Name = name, HeaderText = header, Visible = visible, SortMode = DataGridViewColumnSortMode.Programmatic, CellTemplate = new Zelle() };
+    }
+
+    /// <summary>
+    /// No key begins an edit in the grid (EditMode EditProgrammatically): GridView_KeyPress does.
+    /// Mono's grid asks the cell on every key, whatever EditMode says.
+    /// </summary>
+    private sealed class Zelle : DataGridViewTextBoxCell
+    {
+        public override bool KeyEntersEditMode(KeyEventArgs e) => false;
     }
 
     private async void MainView_Load(object sender, EventArgs e)
