@@ -679,6 +679,9 @@ namespace CalriRo.Main
                 _updateRow = true;
                 gridView.EndEdit();
             }
+            // Esc cancels the edit; Mono raises no CellEndEdit for that, which would free the mouse
+            else if (e.KeyCode == Keys.Escape)
+                EnableMouse();
         }
 
         private void Control_KeyPress(object sender, KeyPressEventArgs e)
