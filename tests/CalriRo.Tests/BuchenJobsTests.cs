@@ -267,7 +267,6 @@ public class BuchenJobsTests
                 grid.FocusCell(spalte, 0);
                 OnKeyPress.Invoke(grid, [new KeyPressEventArgs(tasten[0])]);
                 var feld = (TextBox)grid.EditingControl;
-                feld.Select(feld.TextLength, 0); // the caret after the first key, as on screen
                 foreach (var taste in tasten.Substring(1))
                     feld.SelectedText = taste.ToString();
                 zellen.Add(feld.Text);

@@ -291,6 +291,10 @@ namespace CalriRo.Main
                     gridView.CurrentCell.Style.ForeColor = System.Drawing.Color.Black;
                     _editingStartValue = newValue;
                     gridView.BeginEdit(false);
+                    // Mono's editing control selects all its text as it takes the focus; the caret
+                    // goes after the start value, where BeginEdit(false) leaves it on Windows
+                    if (gridView.EditingControl is TextBox box)
+                        box.Select(box.TextLength, 0);
                     e.Handled = true;
                 }
             }
