@@ -247,7 +247,7 @@ public class BuchenJobsTests
     /// <summary>
     /// A digit typed on an amount in the grid starts the edit with it as cents, the next ones come
     /// in from the right and Enter books the change; a date that is none is refused. Esc leaves an
-    /// edit unbooked, and the mouse works again (the click filter is off).
+    /// edit unbooked; the grid has the keys again and the mouse works (the click filter is off).
     /// </summary>
     [Fact]
     public async Task Grid_AnAmountTypedInTheCell_ReplacesTheBooking_AndABadDateIsRefused()
@@ -255,7 +255,7 @@ public class BuchenJobsTests
         var client = await NeuerMandant("bj5", (1200, 8400, 119m, Jan15, "Erlöse"));
         var onPreviewKeyDown = typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)!;
         var zellen = new List<string>();
-        var klickFilter = true;
+        var nachEsc = (Fokus: false, KlickFilter: true);
 
         var meldungen = MainViewTests.MitMainView(client, "-", async view =>
         {
@@ -277,10 +277,10 @@ public class BuchenJobsTests
             grid.FocusCell("soll", 0);
             OnKeyPress.Invoke(grid, [new KeyPressEventArgs('7')]);
             Tippen(grid.EditingControl, Keys.Escape, (char)27);
-            klickFilter = ((System.Collections.ArrayList)typeof(Application).GetField("message_filters", BindingFlags.Static | BindingFlags.NonPublic)!.GetValue(null)!).Contains(view);
+            nachEsc = (grid.Focused, ((System.Collections.ArrayList)typeof(Application).GetField("message_filters", BindingFlags.Static | BindingFlags.NonPublic)!.GetValue(null)!).Contains(view));
         });
 
-        Assert.False(klickFilter);
+        Assert.Equal((true, false), nachEsc);
         Assert.Equal(["5,00", "3"], zellen);
         Assert.Equal(["Fehler beim Bearbeiten"], meldungen);
         var bu = Assert.Single(await Buchungen(client));

@@ -683,9 +683,13 @@ namespace CalriRo.Main
                 _updateRow = true;
                 gridView.EndEdit();
             }
-            // Esc cancels the edit; Mono raises no CellEndEdit for that, which would free the mouse
+            // Esc cancels the edit; Mono raises no CellEndEdit for that (which frees the mouse) and
+            // drops the editing control with the keyboard focus, so both are done here
             else if (e.KeyCode == Keys.Escape)
+            {
                 EnableMouse();
+                gridView.Focus();
+            }
         }
 
         private void Control_KeyPress(object sender, KeyPressEventArgs e)
