@@ -21,6 +21,7 @@ namespace CalriRo.Tests;
 public class BuchenJobsTests
 {
     private static readonly MethodInfo OnKeyPress = typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic)!;
+    private static readonly MethodInfo ProcessKeyMessage = typeof(Control).GetMethod("ProcessKeyMessage", BindingFlags.Instance | BindingFlags.NonPublic)!;
     private static readonly LocalDate Jan15 = new(2021, 1, 15), Jan20 = new(2021, 1, 20);
 
     /// <summary>
@@ -74,6 +75,21 @@ public class BuchenJobsTests
     }
 
     private static async Task<List<Bu>> Buchungen(TestClient client) => (await client.Get<IBuchungService>().GetBuchungen()).ToList();
+
+    /// <summary>
+    /// A key typed on the control as the message loop hands it on: key down, then its character,
+    /// each through PreProcessControlMessage (PreviewKeyDown, command and dialog keys) first. A
+    /// control the key down has closed (an editing control after Esc) gets no character.
+    /// </summary>
+    private static void Tippen(Control control, Keys taste, char zeichen)
+    {
+        foreach (var (msg, wParam) in new[] { (0x100, (int)taste), (0x102, (int)zeichen) }.TakeWhile(_ => !control.IsDisposed))
+        {
+            var m = Message.Create(control.Handle, msg, (IntPtr)wParam, IntPtr.Zero);
+            if (control.PreProcessControlMessage(ref m) != PreProcessControlState.MessageProcessed)
+                ProcessKeyMessage.Invoke(control, [m]);
+        }
+    }
 
     /// <summary>
     /// The amount typed key by key comes in from the right (cents first); "Bearbeiten": a booking
@@ -205,7 +221,7 @@ public class BuchenJobsTests
             await Task.Delay(300);
             var grid = MainViewTests.Find<MyDataGridView>(view, "gridView");
             grid.FocusCell("datum", 0);
-            OnKeyPress.Invoke(grid, [new KeyPressEventArgs('w')]);
+            Tippen(grid, Keys.W, 'w');
             await Task.Delay(300);
         });
         Assert.Equal(["Wiederk. Buchungen einfügen"], meldungen);
@@ -266,7 +282,8 @@ public class BuchenJobsTests
 
     /// <summary>
     /// A digit typed on an amount in the grid starts the edit with it as cents, the next ones come
-    /// in from the right and Enter books the change; a date that is none is refused.
+    /// in from the right and Enter books the change; a date that is none is refused. Esc leaves an
+    /// edit unbooked; the grid has the keys again and the mouse works (the click filter is off).
     /// </summary>
     [Fact]
     public async Task Grid_AnAmountTypedInTheCell_ReplacesTheBooking_AndABadDateIsRefused()
@@ -274,6 +291,7 @@ public class BuchenJobsTests
         var client = await NeuerMandant("bj5", (1200, 8400, 119m, Jan15, "Erlöse"));
         var onPreviewKeyDown = typeof(Control).GetMethod("OnPreviewKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)!;
         var zellen = new List<string>();
+        var nachEsc = (Fokus: false, KlickFilter: true);
 
         var meldungen = MainViewTests.MitMainView(client, "-", async view =>
         {
@@ -285,15 +303,20 @@ public class BuchenJobsTests
                 grid.FocusCell(spalte, 0);
                 OnKeyPress.Invoke(grid, [new KeyPressEventArgs(tasten[0])]);
                 var feld = (TextBox)grid.EditingControl;
-                feld.Select(feld.TextLength, 0); // the caret after the first key, as on screen
                 foreach (var taste in tasten.Substring(1))
                     feld.SelectedText = taste.ToString();
                 zellen.Add(feld.Text);
                 onPreviewKeyDown.Invoke(feld, [new PreviewKeyDownEventArgs(Keys.Enter)]);
                 await Task.Delay(500);
             }
+
+            grid.FocusCell("soll", 0);
+            OnKeyPress.Invoke(grid, [new KeyPressEventArgs('7')]);
+            Tippen(grid.EditingControl, Keys.Escape, (char)27);
+            nachEsc = (grid.Focused, ((System.Collections.ArrayList)typeof(Application).GetField("message_filters", BindingFlags.Static | BindingFlags.NonPublic)!.GetValue(null)!).Contains(view));
         });
 
+        Assert.Equal((true, false), nachEsc);
         Assert.Equal(["5,00", "3"], zellen);
         Assert.Equal(["Fehler beim Bearbeiten"], meldungen);
         var bu = Assert.Single(await Buchungen(client));

@@ -291,6 +291,10 @@ namespace CalriRo.Main
                     gridView.CurrentCell.Style.ForeColor = System.Drawing.Color.Black;
                     _editingStartValue = newValue;
                     gridView.BeginEdit(false);
+                    // Mono's editing control selects all its text as it takes the focus; the caret
+                    // goes after the start value, where BeginEdit(false) leaves it on Windows
+                    if (gridView.EditingControl is TextBox box)
+                        box.Select(box.TextLength, 0);
                     e.Handled = true;
                 }
             }
@@ -678,6 +682,13 @@ namespace CalriRo.Main
             {
                 _updateRow = true;
                 gridView.EndEdit();
+            }
+            // Esc cancels the edit; Mono raises no CellEndEdit for that (which frees the mouse) and
+            // drops the editing control with the keyboard focus, so both are done here
+            else if (e.KeyCode == Keys.Escape)
+            {
+                EnableMouse();
+                gridView.Focus();
             }
         }
 
