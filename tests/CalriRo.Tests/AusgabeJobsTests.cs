@@ -108,7 +108,7 @@ public class AusgabeJobsTests
         var client = await MainViewTests.NewClient("aj1");
         foreach (var konto in new long[] { 1000, 8300, 10000 })
             await client.Get<IKontenService>().AddKonto(new KtoArgs(konto, ""));
-        var (kasse, mahnung) = ("", "");
+        var (kasse, bwaDruck, mahnung) = ("", "", "");
 
         var meldungen = MainViewTests.MitMainView(client, "okButton", async view =>
         {
@@ -125,6 +125,7 @@ public class AusgabeJobsTests
             await Menue(view, "grundbuchKasseToolStripMenuItem", DruckPfad(client, "pdf"));
             kasse = PdfText(DruckPfad(client, "pdf"));
             await Menue(view, "bWAToolStripMenuItem", DruckPfad(client, "pdf"));
+            bwaDruck = PdfText(DruckPfad(client, "pdf"));
             await Menue(view, "toolStripMenuItem3", DruckPfad(client, "rtf"));
             mahnung = await DruckPfad(client, "rtf").ReadAllTextAsync();
         });
@@ -135,6 +136,8 @@ public class AusgabeJobsTests
         // BWA revenue: 300 in period 2 (200 + 100 net), 900 in the year
         var bwa = (await client.Get<IStammdatenService>().GetFst()).BwaData.Single().Posten;
         Assert.Equal((300m, 900m), (bwa[0].JvzDec, bwa[30].JvzDec));
+        // the shares in percent: period and year all revenue
+        Assert.Contains("Umsatzerlöse 300,00 100,00 900,00 100,00", bwaDruck);
         Assert.Contains("Kundennummer 10000", mahnung);
         Assert.Contains("595,00", mahnung);
         // the reminder's margin stays in its own document; later prints keep theirs on the page

@@ -682,7 +682,7 @@ public class PrintBwaService
     {
         // A share of a base that is zero (no revenue, costs or goods) stays empty, as in the
         // previous-year table.
-        string Anteil(decimal wert, decimal basis) => basis == 0 ? "" : (wert / basis).Geld();
+        string Anteil(decimal wert, decimal basis) => basis == 0 ? "" : Prz(wert / basis);
 
         var row = tab.AddRow();
         row.Borders.Left.Width = 0;
