@@ -69,7 +69,7 @@ namespace CalriRo
         private async Task InitPosten()
         {
             var fst = await _stammdatenService.GetFst();
-            var (posten, ktoNachweis) = GuvBuilder.GetPosten(_konten, _buchungen, false);
+            var (posten, ktoNachweis) = GuvBuilder.GetPosten(_konten, _buchungen, eaRadioButton.Checked);
             _unterposten = posten.SelectMany(x => x.Unterposten).ToList();
             _ktoNachweis = ktoNachweis.OrderBy(x => x.Posten.Nummer).ToList();
             decimal umsatz = 0;

@@ -198,12 +198,15 @@ public class AusgabeJobsTests
     {
         var client = await NewClient("aj4");
         var rtf = DruckPfad(client, "rtf");
-        var ergebnis = "";
+        var (posten, ergebnis) = ("", "");
         Oeffnen<GuvGridDlg>(client, f =>
         {
             if (f is GuvGridDlg)
             {
-                // the accounts behind the items, with the balances as booked (credit negative)
+                // the items as the E/A method counts them (E/A is preset), then the accounts behind
+                // them, with the balances as booked (credit negative)
+                posten = Find<DataGridView>(f, "guvGridView").Rows.Cast<DataGridViewRow>()
+                    .Single(r => $"{r.Cells[1].Value}" == "Ergebnis").Cells[2].Value?.ToString() ?? "";
                 Find<RadioButton>(f, "eaRadioButton").Checked = true;
                 Klick(f, "button1");
                 ergebnis = Find<DataGridView>(f, "guvGridView").Rows.Cast<DataGridViewRow>()
@@ -212,7 +215,7 @@ public class AusgabeJobsTests
 
             Klick(f, "wordButton");
         }, _ => rtf.FileExists());
-        Assert.Equal("-1.832,50", ergebnis);
+        Assert.Equal(("1.832,50", "-1.832,50"), (posten, ergebnis));
         var guv = await rtf.ReadAllTextAsync();
         // 1.900 revenue + 349 VAT received - 200 goods - 216,50 costs (150 + 66,50 input VAT)
         Assert.Contains("KONTENNACHWEIS", guv);
