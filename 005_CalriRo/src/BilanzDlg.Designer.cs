@@ -42,6 +42,7 @@ partial class BilanzDlg
         wordButton.TabIndex = 0;
         wordButton.Text = "Word";
         wordButton.UseVisualStyleBackColor = true;
+        wordButton.Click += WordButton_Click;
         // 
         // cancelButton
         // 

@@ -9,10 +9,12 @@ using BaseForms;
 using Utilities.Extension;
 using ZalnoMex;
 using ZalnoMex.Auswertung.Abschluss;
+using ZalnoMex.Auswertung.Print;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Interfaces;
 using ZalnoMex.Objects;
 using Utilities.Enums;
+using Utilities.Interfaces;
 
 [SupportedOSPlatform("windows")]
 public partial class BilanzDlg : MyForm
@@ -23,17 +25,22 @@ public partial class BilanzDlg : MyForm
     private readonly SortedDictionary<long, KontoPosten> _posten;
     private readonly IBuchungService _buchungService;
     private readonly IKontenService _kontenService;
+    private readonly PrintBilanzService _printBilanzService;
+    private readonly IPathService _pathService;
     private SaldoLookup _salden;
     private IReadOnlyList<Kto> _konten;
     private IReadOnlyList<Bu> _buchungen;
 
-    public BilanzDlg(IFormOpener formOpener, IBuchungService buchungService, IKontenService kontenService, AbschlussService abschlussService, IStammdatenService stammdatenService)
+    public BilanzDlg(IFormOpener formOpener, IBuchungService buchungService, IKontenService kontenService, AbschlussService abschlussService, IStammdatenService stammdatenService,
+        PrintBilanzService printBilanzService, IPathService pathService)
     {
         _formOpener = formOpener;
         _buchungService = buchungService;
         _kontenService = kontenService;
         _abschlussService = abschlussService;
         _stammdatenService = stammdatenService;
+        _printBilanzService = printBilanzService;
+        _pathService = pathService;
         InitializeComponent();
         _posten = [];
         _salden = new SaldoLookup();
@@ -128,7 +135,8 @@ public partial class BilanzDlg : MyForm
 
         rowIndex = myDataGridView1.Rows.Add("", "Summe Aktiva", sum.Geld0());
         myDataGridView1.Rows[rowIndex].DefaultCellStyle.Font = largeFont;
-        myDataGridView1.Rows[rowIndex].Height = 20;
+        // the row fits its font: Mono draws no text in a row less than 4 px higher than the text
+        myDataGridView1.Rows[rowIndex].Height = TextRenderer.MeasureText("Summe Aktiva", largeFont).Height + 4;
 
         rowIndex = myDataGridView1.Rows.Add("", "", "");
         myDataGridView1.Rows[rowIndex].Height = 15;
@@ -172,7 +180,7 @@ public partial class BilanzDlg : MyForm
 
         rowIndex = myDataGridView1.Rows.Add("", "Summe Passiva", sum.Geld0());
         myDataGridView1.Rows[rowIndex].DefaultCellStyle.Font = largeFont;
-        myDataGridView1.Rows[rowIndex].Height = 20;
+        myDataGridView1.Rows[rowIndex].Height = TextRenderer.MeasureText("Summe Passiva", largeFont).Height + 4;
     }
 
     private async Task CreateKtoPos()
@@ -252,6 +260,23 @@ public partial class BilanzDlg : MyForm
     private void KontenNachwCheckBox_CheckedChanged(object sender, EventArgs e)
     {
         FillGridView();
+    }
+
+    /// <summary>
+    /// "Word": the items and totals shown, with the prior year's amounts when they are asked for,
+    /// as RTF, opened.
+    /// </summary>
+    private async void WordButton_Click(object sender, EventArgs e)
+    {
+        var doc = await _printBilanzService.Print(_posten, vjCheckBox.Enabled && vjCheckBox.Checked);
+        if (!doc.Success)
+        {
+            MessageBox.Show(doc.Error, "Bilanz drucken", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            return;
+        }
+
+        await doc.Value.RenderTo(_pathService.GetPrintPath("rtf"));
+        Close();
     }
 
     private void SendButton_Click(object sender, EventArgs e)

@@ -163,6 +163,7 @@ internal static class Program
 		_container.Register<PrintMahnungenRtfService>();
 		_container.Register<PrintKontenDataService>();
 		_container.Register<PrintAnlagenService>();
+		_container.Register<PrintBilanzService>();
 		_container.Register<PrintKontenService>();
 		_container.Register<PrintKasseService>();
 		_container.Register<PrintJournalService>();

@@ -246,6 +246,22 @@ public class AusgabeJobsTests
         Assert.Equal(["132110 Ford. aus LuL 652,00", "134110 Kassenbestand 47,50", "134210 Guthaben bei Kreditinstituten 1.133,00", "Summe Aktiva 1.832,50",
             "216410 Jahresüberschuss 1.550,00", "241900 Umsatzsteuerverbindlichkeiten 282,50", "Summe Passiva 1.832,50"], bilanz.Where(z => z != "").ToList());
 
+        // the totals are drawn in the grid; "Word" writes the items and totals shown
+        var dunkel = 0;
+        Oeffnen<BilanzDlg>(client, f =>
+        {
+            var grid = Find<DataGridView>(f, "myDataGridView1");
+            using var bild = new Bitmap(grid.Width, grid.Height);
+            grid.DrawToBitmap(bild, new Rectangle(Point.Empty, grid.Size));
+            var zelle = grid.GetCellDisplayRectangle(1, grid.Rows.Cast<DataGridViewRow>().Single(r => $"{r.Cells[1].Value}" == "Summe Aktiva").Index, false);
+            dunkel = Enumerable.Range(zelle.Left, zelle.Width).Sum(x => Enumerable.Range(zelle.Top, zelle.Height).Count(y => bild.GetPixel(x, y).GetBrightness() < 0.3));
+            Klick(f, "wordButton");
+        });
+        Assert.True(dunkel > 100, $"{dunkel} dark pixels");
+        var zellen = Regex.Matches(await Druck(client, "rtf"), @"\{\\plain\S* ([^}]*)\}\\cell").Cast<Match>().Select(m => m.Groups[1].Value);
+        Assert.Contains("132110 Ford. aus LuL 652,00 134110 Kassenbestand 47,50 134210 Guthaben bei Kreditinstituten 1.133,00 Summe Aktiva 1.832,50 " +
+            "216410 Jahres\\'fcberschuss 1.550,00 241900 Umsatzsteuerverbindlichkeiten 282,50 Summe Passiva 1.832,50", string.Join(" ", zellen));
+
         // the cash account taken off the balance sheet: the profit no longer agrees with the GuV
         var konten = client.Get<IKontenService>();
         var kasse = (await konten.GetKto(1000))!;

@@ -52,7 +52,7 @@ public class DruckDlgTests
         c.Register<BilanzBuilder>();
         c.Register<SerienbriefService>();
         c.Register<ExportDatevService>();
-        foreach (var t in new[] { typeof(PrintJournalService), typeof(PrintSusaService), typeof(PrintEuerService), typeof(PrintGdpduService) })
+        foreach (var t in new[] { typeof(PrintJournalService), typeof(PrintSusaService), typeof(PrintEuerService), typeof(PrintGdpduService), typeof(PrintBilanzService) })
             c.Register(t);
         foreach (var form in new[] { typeof(JournalDruckDlg), typeof(SusaDruckDlg), typeof(EuerDlg), typeof(EuerZuordnung), typeof(SerienBriefDlg),
                      typeof(DatevExpDlg), typeof(PruefCdDlg), typeof(ZmDlg), typeof(BilanzDlg), typeof(BilanzSendDlg) })
