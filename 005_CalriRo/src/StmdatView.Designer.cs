@@ -46,6 +46,15 @@ namespace CalriRo
         private NumericUpDown zinsUpDown;
         private Label label15;
         private NumericUpDown zinsAbUpDown;
+        private GroupBox groupBox5;
+        private Label label16;
+        private TextBox inhaberTextBox;
+        private Label label17;
+        private TextBox bankTextBox;
+        private Label label18;
+        private TextBox ibanTextBox;
+        private Label label19;
+        private TextBox bicTextBox;
         private Button okButton;
         private Button cancelButton;
 
@@ -99,12 +108,22 @@ namespace CalriRo
             zinsUpDown = new NumericUpDown();
             label15 = new Label();
             zinsAbUpDown = new NumericUpDown();
+            groupBox5 = new GroupBox();
+            label16 = new Label();
+            inhaberTextBox = new TextBox();
+            label17 = new Label();
+            bankTextBox = new TextBox();
+            label18 = new Label();
+            ibanTextBox = new TextBox();
+            label19 = new Label();
+            bicTextBox = new TextBox();
             okButton = new Button();
             cancelButton = new Button();
             groupBox1.SuspendLayout();
             groupBox2.SuspendLayout();
             groupBox3.SuspendLayout();
             groupBox4.SuspendLayout();
+            groupBox5.SuspendLayout();
             ((ISupportInitialize)faNrUpDown).BeginInit();
             ((ISupportInitialize)stellenUpDown).BeginInit();
             ((ISupportInitialize)faelligUpDown).BeginInit();
@@ -456,11 +475,84 @@ namespace CalriRo
             zinsAbUpDown.Maximum = 3;
             zinsAbUpDown.Name = "zinsAbUpDown";
             // 
+            // groupBox5
+            // 
+            groupBox5.Controls.Add(label16);
+            groupBox5.Controls.Add(inhaberTextBox);
+            groupBox5.Controls.Add(label17);
+            groupBox5.Controls.Add(bankTextBox);
+            groupBox5.Controls.Add(label18);
+            groupBox5.Controls.Add(ibanTextBox);
+            groupBox5.Controls.Add(label19);
+            groupBox5.Controls.Add(bicTextBox);
+            groupBox5.Location = new Point(12, 306);
+            groupBox5.Size = new Size(300, 128);
+            groupBox5.TabIndex = 4;
+            groupBox5.TabStop = false;
+            groupBox5.Text = "Bankverbindung";
+            groupBox5.Name = "groupBox5";
+            // 
+            // label16
+            // 
+            label16.AutoSize = true;
+            label16.Location = new Point(6, 22);
+            label16.Text = "Inhaber:";
+            label16.Name = "label16";
+            // 
+            // inhaberTextBox
+            // 
+            inhaberTextBox.Location = new Point(100, 19);
+            inhaberTextBox.Size = new Size(185, 20);
+            inhaberTextBox.TabIndex = 0;
+            inhaberTextBox.Name = "inhaberTextBox";
+            // 
+            // label17
+            // 
+            label17.AutoSize = true;
+            label17.Location = new Point(6, 48);
+            label17.Text = "Bank:";
+            label17.Name = "label17";
+            // 
+            // bankTextBox
+            // 
+            bankTextBox.Location = new Point(100, 45);
+            bankTextBox.Size = new Size(185, 20);
+            bankTextBox.TabIndex = 1;
+            bankTextBox.Name = "bankTextBox";
+            // 
+            // label18
+            // 
+            label18.AutoSize = true;
+            label18.Location = new Point(6, 74);
+            label18.Text = "IBAN:";
+            label18.Name = "label18";
+            // 
+            // ibanTextBox
+            // 
+            ibanTextBox.Location = new Point(100, 71);
+            ibanTextBox.Size = new Size(185, 20);
+            ibanTextBox.TabIndex = 2;
+            ibanTextBox.Name = "ibanTextBox";
+            // 
+            // label19
+            // 
+            label19.AutoSize = true;
+            label19.Location = new Point(6, 100);
+            label19.Text = "BIC:";
+            label19.Name = "label19";
+            // 
+            // bicTextBox
+            // 
+            bicTextBox.Location = new Point(100, 97);
+            bicTextBox.Size = new Size(185, 20);
+            bicTextBox.TabIndex = 3;
+            bicTextBox.Name = "bicTextBox";
+            // 
             // okButton
             // 
-            okButton.Location = new Point(392, 277);
+            okButton.Location = new Point(392, 411);
             okButton.Size = new Size(75, 23);
-            okButton.TabIndex = 4;
+            okButton.TabIndex = 5;
             okButton.Text = "OK";
             okButton.UseVisualStyleBackColor = true;
             okButton.Name = "okButton";
@@ -468,9 +560,9 @@ namespace CalriRo
             // 
             // cancelButton
             // 
-            cancelButton.Location = new Point(473, 277);
+            cancelButton.Location = new Point(473, 411);
             cancelButton.Size = new Size(75, 23);
-            cancelButton.TabIndex = 5;
+            cancelButton.TabIndex = 6;
             cancelButton.Text = "Abbrechen";
             cancelButton.UseVisualStyleBackColor = true;
             cancelButton.DialogResult = DialogResult.Cancel;
@@ -481,7 +573,7 @@ namespace CalriRo
             AutoScaleDimensions = new SizeF(6F, 13F);
             AutoScaleMode = AutoScaleMode.Font;
             CancelButton = cancelButton;
-            ClientSize = new Size(560, 312);
+            ClientSize = new Size(560, 446);
             FormBorderStyle = FormBorderStyle.FixedSingle;
             MaximizeBox = false;
             MinimizeBox = false;
@@ -493,6 +585,7 @@ namespace CalriRo
             Controls.Add(groupBox2);
             Controls.Add(groupBox3);
             Controls.Add(groupBox4);
+            Controls.Add(groupBox5);
             Controls.Add(okButton);
             Controls.Add(cancelButton);
             Name = "StmdatView";
@@ -505,6 +598,8 @@ namespace CalriRo
             groupBox3.PerformLayout();
             groupBox4.ResumeLayout(false);
             groupBox4.PerformLayout();
+            groupBox5.ResumeLayout(false);
+            groupBox5.PerformLayout();
             ((ISupportInitialize)faNrUpDown).EndInit();
             ((ISupportInitialize)stellenUpDown).EndInit();
             ((ISupportInitialize)faelligUpDown).EndInit();

@@ -6,7 +6,7 @@ using ZalnoMex.Interfaces;
 namespace CalriRo
 {
     /// <summary>
-    /// The selected client's master data (Fst): address, tax number and tax office, fiscal year,
+    /// The selected client's master data (Fst): address, bank, tax number and office, fiscal year,
     /// VAT return period and method, chart and account digits, cost centres, due and dunning days.
     /// Init: view only (true shows the data without saving). OK saves the values through
     /// IStammdatenService's setters, which carry the rules: what they accept is saved, the first
@@ -52,6 +52,10 @@ namespace CalriRo
             ortTextBox.Text = adr.Anschrift.Ort;
             stNrTextBox.Text = adr.StNr;
             faNrUpDown.Value = adr.FaNr;
+            inhaberTextBox.Text = adr.Bank.Inhaber;
+            bankTextBox.Text = adr.Bank.BankName;
+            ibanTextBox.Text = adr.Bank.Iban;
+            bicTextBox.Text = adr.Bank.Bic;
             wjAnfangTextBox.Date = _fst.WjAnfang;
             wjEndeTextBox.Date = _fst.WjEnde;
             ustvaComboBox.SelectedIndex = _fst.UstvaZeitraum;
@@ -83,7 +87,9 @@ namespace CalriRo
                 Anschrift = _fst.MandantenAdresse.Anschrift with
                 {
                     Name1 = firmaTextBox.Text, Strasse = strasseTextBox.Text, Plz = plzTextBox.Text, Ort = ortTextBox.Text
-                }
+                },
+                Bank = new Bank(bankTextBox.Text.Trim(), bicTextBox.Text.Trim(), _fst.MandantenAdresse.Bank.Blz, ibanTextBox.Text.Trim(),
+                    inhaberTextBox.Text.Trim(), _fst.MandantenAdresse.Bank.KtoNr)
             };
             var ktr = ktrComboBox.SelectedIndex == 1 ? 4 : 3;
             var stellen = (byte)stellenUpDown.Value;

@@ -140,6 +140,8 @@ public class AusgabeJobsTests
         Assert.Contains("Umsatzerlöse 300,00 100,00 900,00 100,00", bwaDruck);
         Assert.Contains("Kundennummer 10000", mahnung);
         Assert.Contains("595,00", mahnung);
+        // no bank in the master data: the bank line goes
+        Assert.DoesNotContain("IBAN", mahnung);
         // the reminder's margin stays in its own document; later prints keep theirs on the page
         Assert.True(new MigraDocCore.DocumentObjectModel.Document().DefaultPageSetup.LeftMargin.Point < 100);
     }

@@ -212,7 +212,7 @@ public class MandantDlgTests
 
     /// <summary>
     /// "Mandantenstammdaten": the digits cannot change once accounts exist; tax number, VAT return
-    /// period and due days are saved.
+    /// period, due days and the bank are saved.
     /// </summary>
     [Fact]
     public async Task StmdatView_SavesTheChangedMasterData_AndKeepsTheDigitsWhileAccountsExist()
@@ -229,6 +229,8 @@ public class MandantDlgTests
             Find<TextBox>(form, "stNrTextBox").Text = "143/123/45678";
             Find<ComboBox>(form, "ustvaComboBox").SelectedIndex = 1;
             Find<NumericUpDown>(form, "faelligUpDown").Value = 30;
+            Find<TextBox>(form, "bankTextBox").Text = "Sparkasse";
+            Find<TextBox>(form, "ibanTextBox").Text = "DE02120300000000202051";
             Click(form, "okButton");
         };
 
@@ -237,6 +239,7 @@ public class MandantDlgTests
         Assert.Equal(["Stammdaten"], gesehen);
         var fst = await client.Get<IStammdatenService>().GetFst();
         Assert.Equal(((byte)5, "143/123/45678", (byte)1, 30), (fst.Stellen, fst.MandantenAdresse.StNr, fst.UstvaZeitraum, fst.Faelligkeit));
+        Assert.Equal(("Sparkasse", "DE02120300000000202051"), (fst.MandantenAdresse.Bank.BankName, fst.MandantenAdresse.Bank.Iban));
     }
 
     /// <summary>

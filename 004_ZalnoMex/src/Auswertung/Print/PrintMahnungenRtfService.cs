@@ -158,6 +158,7 @@ public class PrintMahnungenRtfService
             }
             else
             {
+                text = Help.DeleteLineRtf(text, "[<");
                 text = text.Replace("[Ma.IBAN_Text]", ".");
                 text = text.Replace("[Ma.Bank]", ".");
                 text = text.Replace("[Ma.IBAN]", ".");
