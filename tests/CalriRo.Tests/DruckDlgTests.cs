@@ -256,8 +256,9 @@ public class DruckDlgTests
             Find<TextBox>(f, "reNrTextBox").Text = "2021001";
             Klick(f, "okButton");
         });
+        // written in the code page the RTF declares, without a byte-order mark
         Assert.Equal(@"{\rtf1 Rechnung 2021001 an Meier KG, 50667 K\'f6ln, Kunde 10002\par}",
-            await vorlage.Directory.Append("rechnungen.rtf").ReadAllTextAsync());
+            System.Text.Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(vorlage.Directory.Append("rechnungen.rtf").Path)));
         Assert.StartsWith("10002;10.03.2021;500,00;Meier KG;", await vorlage.Directory.Append("Updates.txt").ReadAllTextAsync());
     }
 
