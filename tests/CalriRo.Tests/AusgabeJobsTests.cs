@@ -108,7 +108,7 @@ public class AusgabeJobsTests
         var client = await MainViewTests.NewClient("aj1");
         foreach (var konto in new long[] { 1000, 8300, 10000 })
             await client.Get<IKontenService>().AddKonto(new KtoArgs(konto, ""));
-        var (kasse, mahnung) = ("", "");
+        var (kasse, bwaDruck, mahnung) = ("", "", "");
 
         var meldungen = MainViewTests.MitMainView(client, "okButton", async view =>
         {
@@ -125,6 +125,7 @@ public class AusgabeJobsTests
             await Menue(view, "grundbuchKasseToolStripMenuItem", DruckPfad(client, "pdf"));
             kasse = PdfText(DruckPfad(client, "pdf"));
             await Menue(view, "bWAToolStripMenuItem", DruckPfad(client, "pdf"));
+            bwaDruck = PdfText(DruckPfad(client, "pdf"));
             await Menue(view, "toolStripMenuItem3", DruckPfad(client, "rtf"));
             mahnung = await DruckPfad(client, "rtf").ReadAllTextAsync();
         });
@@ -135,8 +136,12 @@ public class AusgabeJobsTests
         // BWA revenue: 300 in period 2 (200 + 100 net), 900 in the year
         var bwa = (await client.Get<IStammdatenService>().GetFst()).BwaData.Single().Posten;
         Assert.Equal((300m, 900m), (bwa[0].JvzDec, bwa[30].JvzDec));
+        // the shares in percent: period and year all revenue
+        Assert.Contains("Umsatzerlöse 300,00 100,00 900,00 100,00", bwaDruck);
         Assert.Contains("Kundennummer 10000", mahnung);
         Assert.Contains("595,00", mahnung);
+        // no bank in the master data: the bank line goes
+        Assert.DoesNotContain("IBAN", mahnung);
         // the reminder's margin stays in its own document; later prints keep theirs on the page
         Assert.True(new MigraDocCore.DocumentObjectModel.Document().DefaultPageSetup.LeftMargin.Point < 100);
     }
@@ -195,12 +200,15 @@ public class AusgabeJobsTests
     {
         var client = await NewClient("aj4");
         var rtf = DruckPfad(client, "rtf");
-        var ergebnis = "";
+        var (posten, ergebnis) = ("", "");
         Oeffnen<GuvGridDlg>(client, f =>
         {
             if (f is GuvGridDlg)
             {
-                // the accounts behind the items, with the balances as booked (credit negative)
+                // the items as the E/A method counts them (E/A is preset), then the accounts behind
+                // them, with the balances as booked (credit negative)
+                posten = Find<DataGridView>(f, "guvGridView").Rows.Cast<DataGridViewRow>()
+                    .Single(r => $"{r.Cells[1].Value}" == "Ergebnis").Cells[2].Value?.ToString() ?? "";
                 Find<RadioButton>(f, "eaRadioButton").Checked = true;
                 Klick(f, "button1");
                 ergebnis = Find<DataGridView>(f, "guvGridView").Rows.Cast<DataGridViewRow>()
@@ -209,7 +217,7 @@ public class AusgabeJobsTests
 
             Klick(f, "wordButton");
         }, _ => rtf.FileExists());
-        Assert.Equal("-1.832,50", ergebnis);
+        Assert.Equal(("1.832,50", "-1.832,50"), (posten, ergebnis));
         var guv = await rtf.ReadAllTextAsync();
         // 1.900 revenue + 349 VAT received - 200 goods - 216,50 costs (150 + 66,50 input VAT)
         Assert.Contains("KONTENNACHWEIS", guv);
@@ -239,6 +247,22 @@ public class AusgabeJobsTests
         Assert.Empty(meldungen);
         Assert.Equal(["132110 Ford. aus LuL 652,00", "134110 Kassenbestand 47,50", "134210 Guthaben bei Kreditinstituten 1.133,00", "Summe Aktiva 1.832,50",
             "216410 Jahresüberschuss 1.550,00", "241900 Umsatzsteuerverbindlichkeiten 282,50", "Summe Passiva 1.832,50"], bilanz.Where(z => z != "").ToList());
+
+        // the totals are drawn in the grid; "Word" writes the items and totals shown
+        var dunkel = 0;
+        Oeffnen<BilanzDlg>(client, f =>
+        {
+            var grid = Find<DataGridView>(f, "myDataGridView1");
+            using var bild = new Bitmap(grid.Width, grid.Height);
+            grid.DrawToBitmap(bild, new Rectangle(Point.Empty, grid.Size));
+            var zelle = grid.GetCellDisplayRectangle(1, grid.Rows.Cast<DataGridViewRow>().Single(r => $"{r.Cells[1].Value}" == "Summe Aktiva").Index, false);
+            dunkel = Enumerable.Range(zelle.Left, zelle.Width).Sum(x => Enumerable.Range(zelle.Top, zelle.Height).Count(y => bild.GetPixel(x, y).GetBrightness() < 0.3));
+            Klick(f, "wordButton");
+        });
+        Assert.True(dunkel > 100, $"{dunkel} dark pixels");
+        var zellen = Regex.Matches(await Druck(client, "rtf"), @"\{\\plain\S* ([^}]*)\}\\cell").Cast<Match>().Select(m => m.Groups[1].Value);
+        Assert.Contains("132110 Ford. aus LuL 652,00 134110 Kassenbestand 47,50 134210 Guthaben bei Kreditinstituten 1.133,00 Summe Aktiva 1.832,50 " +
+            "216410 Jahres\\'fcberschuss 1.550,00 241900 Umsatzsteuerverbindlichkeiten 282,50 Summe Passiva 1.832,50", string.Join(" ", zellen));
 
         // the cash account taken off the balance sheet: the profit no longer agrees with the GuV
         var konten = client.Get<IKontenService>();

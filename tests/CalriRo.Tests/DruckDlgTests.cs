@@ -52,7 +52,7 @@ public class DruckDlgTests
         c.Register<BilanzBuilder>();
         c.Register<SerienbriefService>();
         c.Register<ExportDatevService>();
-        foreach (var t in new[] { typeof(PrintJournalService), typeof(PrintSusaService), typeof(PrintEuerService), typeof(PrintGdpduService) })
+        foreach (var t in new[] { typeof(PrintJournalService), typeof(PrintSusaService), typeof(PrintEuerService), typeof(PrintGdpduService), typeof(PrintBilanzService) })
             c.Register(t);
         foreach (var form in new[] { typeof(JournalDruckDlg), typeof(SusaDruckDlg), typeof(EuerDlg), typeof(EuerZuordnung), typeof(SerienBriefDlg),
                      typeof(DatevExpDlg), typeof(PruefCdDlg), typeof(ZmDlg), typeof(BilanzDlg), typeof(BilanzSendDlg), typeof(PostenZuordnungDlg) })
@@ -266,8 +266,9 @@ public class DruckDlgTests
             Find<TextBox>(f, "reNrTextBox").Text = "2021001";
             Klick(f, "okButton");
         });
+        // written in the code page the RTF declares, without a byte-order mark
         Assert.Equal(@"{\rtf1 Rechnung 2021001 an Meier KG, 50667 K\'f6ln, Kunde 10002\par}",
-            await vorlage.Directory.Append("rechnungen.rtf").ReadAllTextAsync());
+            System.Text.Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(vorlage.Directory.Append("rechnungen.rtf").Path)));
         Assert.StartsWith("10002;10.03.2021;500,00;Meier KG;", await vorlage.Directory.Append("Updates.txt").ReadAllTextAsync());
     }
 
