@@ -263,19 +263,13 @@ public partial class BilanzDlg : MyForm
     }
 
     /// <summary>
-    /// "Word": the items and totals shown, with the prior year's amounts when they are asked for,
-    /// as RTF, opened.
+    /// "Word": the balance sheet as shown, as RTF, opened.
     /// </summary>
     private async void WordButton_Click(object sender, EventArgs e)
     {
-        var doc = await _printBilanzService.Print(_posten, vjCheckBox.Enabled && vjCheckBox.Checked);
-        if (!doc.Success)
-        {
-            MessageBox.Show(doc.Error, "Bilanz drucken", MessageBoxButtons.OK, MessageBoxIcon.Information);
-            return;
-        }
-
-        await doc.Value.RenderTo(_pathService.GetPrintPath("rtf"));
+        var doc = await _printBilanzService.Print(myDataGridView1.Rows.Cast<DataGridViewRow>()
+            .Select(r => r.Cells.Cast<DataGridViewCell>().Select(c => $"{c.Value}").ToArray()));
+        await doc.RenderTo(_pathService.GetPrintPath("rtf"));
         Close();
     }
 

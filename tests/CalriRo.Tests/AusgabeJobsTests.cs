@@ -260,7 +260,7 @@ public class AusgabeJobsTests
             Klick(f, "wordButton");
         });
         Assert.True(dunkel > 100, $"{dunkel} dark pixels");
-        var zellen = Regex.Matches(await Druck(client, "rtf"), @"\{\\plain\S* ([^}]*)\}\\cell").Cast<Match>().Select(m => m.Groups[1].Value);
+        var zellen = Regex.Matches(await Druck(client, "rtf"), @"\{\\plain\S* ([^}]*)\}\\cell").Cast<Match>().Select(m => m.Groups[1].Value).Where(z => z != "");
         Assert.Contains("132110 Ford. aus LuL 652,00 134110 Kassenbestand 47,50 134210 Guthaben bei Kreditinstituten 1.133,00 Summe Aktiva 1.832,50 " +
             "216410 Jahres\\'fcberschuss 1.550,00 241900 Umsatzsteuerverbindlichkeiten 282,50 Summe Passiva 1.832,50", string.Join(" ", zellen));
 
