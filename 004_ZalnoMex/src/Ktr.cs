@@ -5,6 +5,7 @@ using Utilities.Extension;
 using Utilities.Results;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Objects;
+using ZalnoMex.ValueObjects;
 
 namespace ZalnoMex;
 
@@ -31,13 +32,16 @@ public static class Ktr
     /// </summary>
     private static long Stufe(int stellen) => 10000L * Help.GetStellenMult(stellen);
 
-    public static bool IsPers(long nr, int stellen) => nr >= Stufe(stellen);
+    /// <summary>
+    /// Gegenkonto's rules (IsPers, IsDeb, IsKred, IsSach) for an account number.
+    /// </summary>
+    public static bool IsPers(long nr, int stellen) => Gegenkonto.From((byte)stellen, nr, 0).IsPers();
 
-    public static bool IsDeb(long nr, int stellen) => nr >= Stufe(stellen) && nr < Stufe(stellen) * 7;
+    public static bool IsDeb(long nr, int stellen) => Gegenkonto.From((byte)stellen, nr, 0).IsDeb();
 
-    public static bool IsKred(long nr, int stellen) => nr >= Stufe(stellen) * 7 && nr < Stufe(stellen) * 10;
+    public static bool IsKred(long nr, int stellen) => Gegenkonto.From((byte)stellen, nr, 0).IsKred();
 
-    public static bool IsSach(long nr, int stellen) => !IsPers(nr, stellen);
+    public static bool IsSach(long nr, int stellen) => Gegenkonto.From((byte)stellen, nr, 0).IsSach();
 
     #endregion
 

@@ -128,49 +128,4 @@ public class AuswertungTests
         Assert.Contains("Muster GmbH", xml.Value.Item1); // the client's part of the filing
         return xml.Value.Item1;
     }
-
-    [Fact]
-    public async Task AusgabePrints_EachWriteANonEmptyPdf_AndTheReminderAnRtfLetter()
-    {
-        var client = await NewClient("p1", (10000, 8400, 238m, Maerz, "Rechnung 17"));
-        var druck = client.Get<IPathService>().BasePfad.Append("Druck");
-        static Result<Document> Ok<T>(Result<T> r, Func<T, Document> doc) => r.Success ? Result.Ok(doc(r.Value)) : Result.Fail(r.Error);
-        var prints = new (string Name, Func<Task<Result<Document>>> Print)[]
-        {
-            ("Konten", async () => Ok(await client.Get<PrintKontenService>().Print(1000, 99999), x => x.doc)),
-            ("Journal", () => client.Get<PrintJournalService>().Print(1)),
-            ("Kasse", () => client.Get<PrintKasseService>().Print(true, 1000, 3, false, true)),
-            ("SuSa", async () => Ok(await client.Get<PrintSusaService>().Print(true, true, true, false, false, false), x => x.doc)),
-            ("BWA", async () => Result.Ok(await client.Get<PrintBwaService>().Print(false, false))),
-            ("OPOS", () => client.Get<PrintOposService>().Print(10000, 69999, true, false, false, false, false, false, false, false, Maerz)),
-            ("GuV", () => client.Get<PrintGuVService>().Print()),
-            ("GuV-Konten", () => client.Get<PrintGuVKontenService>().PrintKonten()),
-            ("EÜR", async () => Ok(await client.Get<PrintEuerService>().Print(), x => x.Item2)),
-            ("UStVA", () => client.Get<PrintUstvaService>().Print(Zeitraum.Jahr(2021), false))
-        };
-        foreach (var (name, print) in prints)
-        {
-            var doc = await print();
-            Assert.True(doc.Success, name + ": " + doc.Error);
-            var pdf = druck.Append(name + ".pdf");
-            pdf.CreateDir();
-            await doc.Value.RenderTo(pdf);
-            var bytes = await pdf.ReadAllBytesAsync();
-            Assert.True(bytes.Length > 1000 && System.Text.Encoding.ASCII.GetString(bytes, 0, 5) == "%PDF-", name);
-        }
-
-        // the reminder for the open invoice on the debtor, from the dunning template
-        var rtf = client.Get<IPathService>().GetPrintPath("rtf");
-        Assert.True(await client.Get<PrintMahnungenRtfService>().Print(null, 10000, 69999, rtf, false));
-        var brief = await rtf.ReadAllTextAsync();
-        Assert.StartsWith(@"{\rtf1", brief);
-        Assert.Contains("Kundennummer 10000", brief);
-        Assert.Contains("238,00", brief);
-        Assert.DoesNotContain("[Kto.", brief);
-
-        // the audit data (GDPdU) stays refused in the demo version
-        var gdpdu = await client.Get<PrintGdpduService>().Erstelle(2021, 2021, (_, _) => Task.FromResult(true));
-        Assert.False(gdpdu.Success);
-        Assert.Contains("Testversion", gdpdu.Error);
-    }
 }

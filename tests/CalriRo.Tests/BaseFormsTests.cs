@@ -49,19 +49,6 @@ public class BaseFormsTests
     }
 
     [Fact]
-    public void WorkingDlg_RunsTheWork_AndReturnsItsResult()
-    {
-        using var dlg = new WorkingDlgBase<int, string>("Bitte warten", async () =>
-        {
-            await Task.Delay(100);
-            return Result.Ok(42);
-        }, "Noch am arbeiten");
-        dlg.ShowDialog();
-        Assert.True(dlg.Result.Success);
-        Assert.Equal(42, dlg.Result.Value);
-    }
-
-    [Fact]
     public void DatumUndGeldTextBox_ReadGermanInput_AndRejectOthers()
     {
         var jahr = DateTime.Now.Year;

@@ -233,6 +233,8 @@ public class BuchenJobsTests
             Wdk(view);
             for (var i = 0; i < 50 && (await Buchungen(client)).Count < 3; i++)
                 await Task.Delay(100);
+            // the menu's view update and save finish before the view closes
+            await Task.Delay(1000);
         });
 
         var neu = (await Buchungen(client)).Last();

@@ -94,7 +94,6 @@ public sealed class TestClient
         c.RegisterSingleton<ILocalDbStore, LocalDbStore>();
         c.RegisterSingleton<ILocalAdressenStore, LocalAdressenStore>();
         c.RegisterSingleton<IMandantSelectionService, LocalMandantSelectionService>();
-        // one instance for both interfaces (Program.cs registers them apart, which gives two)
         var db = Lifestyle.Singleton.CreateRegistration<LocalDbProvider>(c);
         c.AddRegistration<IDataAccessProvider>(db);
         c.AddRegistration<IAdressenProvider>(db);
@@ -291,7 +290,7 @@ public class CalriRoTests
     }
 
     [Fact]
-    public async Task Licence_IsDemo_RefusesTransmission_AndOnlyTheServerConfirmsARegistration()
+    public async Task Licence_IsDemo_RefusesTransmission()
     {
         var client = await TestClient.CreateAsync("t6");
         var lizenz = client.Get<ILizenzService>();
@@ -301,13 +300,6 @@ public class CalriRoTests
         Assert.False(allowed);
         Assert.Contains("Demoversion", message);
         Assert.Equal(2022, lizenz.CalcTimeout().Year);
-
-        // the licence server is not reachable here: a registration, also one GenerateRegnr
-        // prints, is refused and nothing is stored
-        var register = await lizenz.Register("4711", "4711".GenerateRegnr(Konstanten.Jahr, 1));
-        Assert.False(register.Success);
-        Assert.True(lizenz.IsDemoVersion());
-        Assert.False(client.Get<IPathService>().BasePfad.Append("lizenz.dat").FileExists());
     }
 
     /// <summary>

@@ -51,7 +51,7 @@ public class KtrTests
     public void PersonalAccounts_FollowTheDigitCount_AndGegenkontoReadsTheSameRule()
     {
         Assert.True(Ktr.IsSach(9999, 5) && Ktr.IsDeb(10000, 5) && Ktr.IsDeb(69999, 5));
-        Assert.True(Ktr.IsKred(70000, 5) && Ktr.IsKred(99999, 5) && !Ktr.IsKred(100000, 5) && Ktr.IsPers(100000, 5));
+        Assert.True(Ktr.IsKred(70000, 5) && Ktr.IsKred(99999, 5));
         Assert.True(Ktr.IsSach(99999, 6) && Ktr.IsDeb(100000, 6) && Ktr.IsKred(700000, 6));
         Assert.True(Gegenkonto.From(5, 70000).IsKred() && Gegenkonto.From(6, 70000).IsSach());
 

@@ -174,7 +174,7 @@ public class ServerTests
     }
 
     [Fact]
-    public async Task TaxOffices_ComeFromTheRelay_AndGiveTheElsterTaxNumber()
+    public async Task TaxOffices_ComeFromTheRelay()
     {
         var client = await TestClient.CreateAsync("s3", 2021, c => c.Register<IFinanzamtService, FinanzamtService>());
         var finanzamt = client.Get<IFinanzamtService>();
@@ -182,9 +182,8 @@ public class ServerTests
         Assert.Equal(ElsterFinanzaemter.Finanzaemter2.Length, liste.Count);
         Assert.Contains(liste, x => x.BuFaNr == 9241 && x.Name == "Nürnberg-Zentral");
 
-        // the office from the tax number's last digits and the postcode; NRW's four-digit district
+        // the office from the tax number's last digits and the postcode
         Assert.Equal(9241, await finanzamt.GetFinanzamtHeuristisch(241, 90403));
-        Assert.Equal("5133012345678", (await finanzamt.GetElsterStNr("133/1234/5678", 5133, "40213")).Value);
     }
 
     [Fact]

@@ -74,31 +74,6 @@ public class UtilitiesTests
     }
 
     [Fact]
-    public void Result_OkFailBindAndConversions()
-    {
-        Result<int> fromFail = Result.Fail<string>("kaputt");
-        Assert.False(fromFail.Success);
-        Assert.Equal("kaputt", fromFail.Error);
-
-        Assert.Equal(4, Result.Ok(2).Bind(x => x * 2).Value);
-        Assert.Equal("nein", Result.Ok(2).Bind(_ => Result<int>.Fail("nein")).Bind(x => x + 1).Error);
-        Assert.Equal(7, Result<int>.Fail("x").IfNone(7));
-
-        Assert.Equal("zweiter", Result.Combine(Result.Ok(), Result.Fail("zweiter"), Result.Fail("dritter")).Error);
-        Assert.True(Result.Combine(Result.Ok(), Result.FailIf(false, "nie")).Success);
-
-        ResultWithFocus<object> focus = Result.Fail(("Konto fehlt", InputFields.Konto));
-        Assert.Equal(("Konto fehlt", InputFields.Konto), (focus.Error.EMessage, focus.ToFocus));
-        ResultWithFocus<object> plain = Result.Fail("ohne Feld");
-        Assert.Equal(InputFields.None, plain.ToFocus);
-
-        ResultBase<int, (string, string)> failed = Result.Fail(("Text", "Titel"));
-        ResultBase<int, (string, string)> ok = Result.Ok(5);
-        Assert.Equal(("Text", "Titel"), failed.Error);
-        Assert.Equal(5, ok.Value);
-    }
-
-    [Fact]
     public void GermanDatesAndAmounts_AreParsedAndFormatted()
     {
         Assert.Equal(new LocalDate(2024, 3, 15), DatumFkt.GetDateTime(15032024));

@@ -53,13 +53,31 @@ namespace ZalnoMex.ValueObjects
 
     public Gegenkonto SetNummer(long ggkontoNr) => From(Stellen, ggkontoNr, ExplicitStk);
 
-    public bool IsPers() => Ktr.IsPers(WithoutExplicitStk, Stellen);
+    public bool IsPers()
+    {
+      // With a multiplier of 1 the step is 10000: 10000–69999 is debtor, 70000–99999 creditor,
+      // below 10000 general ledger. From ten steps up a number is personal but neither debtor nor
+      // creditor.
+      var ktrNrStufe = 10000 * Utilities.Help.GetStellenMult(Stellen);
+      return (WithoutExplicitStk >= ktrNrStufe * 1);
+    }
 
-    public bool IsDeb() => Ktr.IsDeb(WithoutExplicitStk, Stellen);
+    public bool IsDeb()
+    {
+      var ktrNrStufe = 10000 * Utilities.Help.GetStellenMult(Stellen);
+      return (WithoutExplicitStk >= ktrNrStufe * 1 && WithoutExplicitStk < ktrNrStufe * 7);
+    }
 
-    public bool IsKred() => Ktr.IsKred(WithoutExplicitStk, Stellen);
+    public bool IsKred()
+    {
+      var ktrNrStufe = 10000 * Utilities.Help.GetStellenMult(Stellen);
+      return (WithoutExplicitStk >= ktrNrStufe * 7 && WithoutExplicitStk < ktrNrStufe * 10);
+    }
 
-    public bool IsSach() => Ktr.IsSach(WithoutExplicitStk, Stellen);
+    public bool IsSach()
+    {
+      return !IsPers();
+    }
 
     #region query.
 

@@ -362,7 +362,7 @@ public partial class BilanzBuilder
                 if (intangibleAnlage.Abgang > 0)
                 {
                     auswertung.Append("\n                                    ");
-                    intangibleAnlage = intangibleAnlage with { Abgang = -intangibleAnlage.Abgang };
+                    intangibleAnlage.Abgang *= -1;
                     auswertung.Append(' ');
                     auswertung.Append(intangibleAnlage.Abgang.Geld0().SubstringSafe(0, 11));
                 }
@@ -370,7 +370,7 @@ public partial class BilanzBuilder
             else
             {
                 if (intangibleAnlage.Abgang != 0)
-                    intangibleAnlage = intangibleAnlage with { Abgang = -intangibleAnlage.Abgang };
+                    intangibleAnlage.Abgang *= -1;
                 auswertung.Append(' ');
                 auswertung.Append(intangibleAnlage.Abgang.Geld0().SubstringSafe(0, 11));
             }
@@ -392,7 +392,7 @@ public partial class BilanzBuilder
             if (tangibleAnlage.Abgang > 0)
             {
                  auswertung.Append("\n                                    ");
-                tangibleAnlage = tangibleAnlage with { Abgang = -tangibleAnlage.Abgang };
+                tangibleAnlage.Abgang *= -1;
                 auswertung.Append(' ');
                 auswertung.Append(tangibleAnlage.Abgang.Geld0().SubstringSafe(0, 11));
             }
@@ -400,7 +400,7 @@ public partial class BilanzBuilder
         else
         {
             if (tangibleAnlage.Abgang != 0)
-                tangibleAnlage = tangibleAnlage with { Abgang = -tangibleAnlage.Abgang };
+                tangibleAnlage.Abgang *= -1;
             auswertung.Append(' ');
             auswertung.Append(tangibleAnlage.Abgang.Geld0().SubstringSafe(0, 11));
         }
