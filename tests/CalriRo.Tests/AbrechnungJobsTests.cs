@@ -7,7 +7,6 @@ using PdfSharpCore.Pdf.Content;
 using PdfSharpCore.Pdf.Content.Objects;
 using PdfSharpCore.Pdf.IO;
 using SimpleInjector;
-using SimpleInjector.Diagnostics;
 using Utilities.Enums;
 using ZalnoMex;
 using ZalnoMex.Auswertung.Print;
@@ -32,30 +31,10 @@ public class AbrechnungJobsTests
     private Task<TestClient> NewClient(string nr, params (long, long, decimal, LocalDate, string)[] buchungen) =>
         TestClient.CreateAsync(nr, 2021, c =>
         {
-            // as MainViewTests registers MainView's services
-            c.Register<INewWjService, NewWjService>();
-            c.RegisterSingleton<IUpdateService, UpdateService>();
-            c.Register<IFibu, Fibu>();
-            c.Register<IImportMt940Service, ImportMt940Service>();
-            c.Register<IWechselkursService, WechselkursService>();
-            c.Register<IAbstimmService, AbstimmService>();
-            c.Register<IVorlagenService, VorlagenService>();
-            c.Register<ExportRenvatecService>(Lifestyle.Transient);
-            c.Register<PrintBwaService>();
-            c.Register<PrintKasseService>();
-            c.Register<PrintMahnungenRtfService>();
+            MainViewTests.RegisterMainView(c, typeof(SetKtoTextDlg), typeof(AbstimmDlg), typeof(AbrAbschl), typeof(AbrDlg), typeof(AbrZeit),
+                typeof(KtoRahmenPrintDlg), typeof(PostenZuordnungDlg), typeof(AnlageVerDruckDlg));
             c.Register<PrintKontenDataService>();
             c.Register<PrintAnlagenService>();
-            foreach (var form in new[]
-                     {
-                         typeof(MainView), typeof(SetKtoTextDlg), typeof(AbstimmDlg), typeof(AbrAbschl), typeof(AbrDlg), typeof(AbrZeit),
-                         typeof(KtoRahmenPrintDlg), typeof(PostenZuordnungDlg), typeof(AnlageVerDruckDlg)
-                     })
-            {
-                var reg = Lifestyle.Transient.CreateRegistration(form, c);
-                reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test and FormOpener");
-                c.AddRegistration(form, reg);
-            }
 
             c.RegisterInitializer<Form>(form => form.Shown += (_, _) =>
             {

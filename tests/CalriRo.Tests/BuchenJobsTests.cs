@@ -3,7 +3,6 @@ using BaseForms;
 using CalriRo.Main;
 using NodaTime;
 using SimpleInjector;
-using SimpleInjector.Diagnostics;
 using Utilities.Enums;
 using ZalnoMex;
 using ZalnoMex.Auswertung.Print;
@@ -29,26 +28,7 @@ public class BuchenJobsTests
     /// Program.Bootstrap registers them.
     /// </summary>
     private static Task<TestClient> NeuerMandant(string nr, params (long, long, decimal, LocalDate, string)[] buchungen) =>
-        TestClient.CreateAsync(nr, 2021, c =>
-        {
-            c.Register<INewWjService, NewWjService>();
-            c.RegisterSingleton<IUpdateService, UpdateService>();
-            c.Register<IFibu, Fibu>();
-            c.Register<IImportMt940Service, ImportMt940Service>();
-            c.Register<IWechselkursService, WechselkursService>();
-            c.Register<IAbstimmService, AbstimmService>();
-            c.Register<IVorlagenService, VorlagenService>();
-            c.Register<ExportRenvatecService>(Lifestyle.Transient);
-            c.Register<PrintBwaService>();
-            c.Register<PrintKasseService>();
-            c.Register<PrintMahnungenRtfService>();
-            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg), typeof(OposWahl), typeof(OposSkonto) })
-            {
-                var reg = Lifestyle.Transient.CreateRegistration(form, c);
-                reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test and FormOpener");
-                c.AddRegistration(form, reg);
-            }
-        }, buchungen);
+        TestClient.CreateAsync(nr, 2021, c => MainViewTests.RegisterMainView(c, typeof(SetKtoTextDlg), typeof(ErwBuDetailDlg), typeof(KtoSelDlg), typeof(OposWahl), typeof(OposSkonto)), buchungen);
 
     private static ToolStripItem Menue(Form view, string menue, string eintrag) =>
         ((ToolStripMenuItem)MainViewTests.Find<MenuStrip>(view, "menu").Items[menue]).DropDownItems[eintrag];

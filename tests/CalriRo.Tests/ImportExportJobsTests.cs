@@ -186,23 +186,7 @@ public class ImportExportJobsTests
     [Fact]
     public async Task BackupOnClosing_KeepsTheFiveNewestCsvAndDataFiles_AndLeavesOtherCsvFiles()
     {
-        var client = await NewClient("ie7", c =>
-        {
-            c.Register<INewWjService, NewWjService>();
-            c.RegisterSingleton<IUpdateService, UpdateService>();
-            c.Register<IFibu, Fibu>();
-            c.Register<IImportMt940Service, ImportMt940Service>();
-            c.Register<IWechselkursService, WechselkursService>();
-            c.Register<IAbstimmService, AbstimmService>();
-            c.Register<IVorlagenService, VorlagenService>();
-            c.Register<ExportRenvatecService>(Lifestyle.Transient);
-            c.Register<PrintBwaService>();
-            c.Register<PrintKasseService>();
-            c.Register<PrintMahnungenRtfService>();
-            var reg = Lifestyle.Transient.CreateRegistration(typeof(MainView), c);
-            reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test");
-            c.AddRegistration(typeof(MainView), reg);
-        });
+        var client = await NewClient("ie7", c => MainViewTests.RegisterMainView(c));
         var pfad = client.Get<IMandantPathService>();
         var mandPfad = await pfad.GetMandPfad();
         for (var tag = 1; tag <= 6; tag++)

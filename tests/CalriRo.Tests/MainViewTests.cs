@@ -22,31 +22,37 @@ public class MainViewTests
     internal static readonly MethodInfo OnKeyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)!;
 
     /// <summary>
+    /// MainView with the services it takes, and the forms given, registered as Program.Bootstrap
+    /// registers them.
+    /// </summary>
+    internal static void RegisterMainView(Container c, params Type[] forms)
+    {
+        c.Register<INewWjService, NewWjService>();
+        c.RegisterSingleton<IUpdateService, UpdateService>();
+        c.Register<IFibu, Fibu>();
+        c.Register<IImportMt940Service, ImportMt940Service>();
+        c.Register<IWechselkursService, WechselkursService>();
+        c.Register<IAbstimmService, AbstimmService>();
+        c.Register<IVorlagenService, VorlagenService>();
+        c.Register<ExportRenvatecService>(Lifestyle.Transient);
+        c.Register<PrintBwaService>();
+        c.Register<PrintKasseService>();
+        c.Register<PrintMahnungenRtfService>();
+        foreach (var form in forms.Prepend(typeof(MainView)))
+        {
+            var reg = Lifestyle.Transient.CreateRegistration(form, c);
+            reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test and FormOpener");
+            c.AddRegistration(form, reg);
+        }
+    }
+
+    /// <summary>
     /// A client with the accounts 1200 and 8400 and period 1 up to the end of March, and MainView
     /// with the services it takes, registered as Program.Bootstrap registers them.
     /// </summary>
     internal static async Task<TestClient> NewClient(string nr)
     {
-        var client = await TestClient.CreateAsync(nr, 2021, c =>
-        {
-            c.Register<INewWjService, NewWjService>();
-            c.RegisterSingleton<IUpdateService, UpdateService>();
-            c.Register<IFibu, Fibu>();
-            c.Register<IImportMt940Service, ImportMt940Service>();
-            c.Register<IWechselkursService, WechselkursService>();
-            c.Register<IAbstimmService, AbstimmService>();
-            c.Register<IVorlagenService, VorlagenService>();
-            c.Register<ExportRenvatecService>(Lifestyle.Transient);
-            c.Register<PrintBwaService>();
-            c.Register<PrintKasseService>();
-            c.Register<PrintMahnungenRtfService>();
-            foreach (var form in new[] { typeof(MainView), typeof(SetKtoTextDlg) })
-            {
-                var reg = Lifestyle.Transient.CreateRegistration(form, c);
-                reg.SuppressDiagnosticWarning(DiagnosticType.DisposableTransientComponent, "disposed by the test and FormOpener");
-                c.AddRegistration(form, reg);
-            }
-        });
+        var client = await TestClient.CreateAsync(nr, 2021, c => RegisterMainView(c, typeof(SetKtoTextDlg)));
         var fst = await client.Get<IStammdatenService>().GetFst();
         var maerzEnde = new LocalDate(2021, 3, 31);
         if (maerzEnde > fst.GetAktAbrBis())
