@@ -33,15 +33,16 @@ public static class Ktr
     private static long Stufe(int stellen) => 10000L * Help.GetStellenMult(stellen);
 
     /// <summary>
-    /// Gegenkonto's rules (IsPers, IsDeb, IsKred, IsSach) for an account number.
+    /// Gegenkonto's rules (IsPers, IsDeb, IsKred, IsSach) for an account number; a booking key
+    /// above it is left out.
     /// </summary>
-    public static bool IsPers(long nr, int stellen) => Gegenkonto.From((byte)stellen, nr, 0).IsPers();
+    public static bool IsPers(long nr, int stellen) => Gegenkonto.From((byte)stellen, ExtrGgk(nr, stellen), 0).IsPers();
 
-    public static bool IsDeb(long nr, int stellen) => Gegenkonto.From((byte)stellen, nr, 0).IsDeb();
+    public static bool IsDeb(long nr, int stellen) => Gegenkonto.From((byte)stellen, ExtrGgk(nr, stellen), 0).IsDeb();
 
-    public static bool IsKred(long nr, int stellen) => Gegenkonto.From((byte)stellen, nr, 0).IsKred();
+    public static bool IsKred(long nr, int stellen) => Gegenkonto.From((byte)stellen, ExtrGgk(nr, stellen), 0).IsKred();
 
-    public static bool IsSach(long nr, int stellen) => Gegenkonto.From((byte)stellen, nr, 0).IsSach();
+    public static bool IsSach(long nr, int stellen) => Gegenkonto.From((byte)stellen, ExtrGgk(nr, stellen), 0).IsSach();
 
     #endregion
 

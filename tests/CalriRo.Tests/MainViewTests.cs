@@ -198,6 +198,26 @@ public class MainViewTests
         Assert.Equal(["Buchung löschen"], meldungen);
     }
 
+    /// <summary>
+    /// A counter account typed with its tax key (9 on 4930), not yet in the client: the account is
+    /// created and the posting books its input tax.
+    /// </summary>
+    [Fact]
+    public async Task EntryLine_ACounterAccountWithItsTaxKey_CreatesTheAccountAndBooksTheInputTax()
+    {
+        var client = await NewClient("mv3");
+
+        MitMainView(client, "okButton", async view =>
+        {
+            foreach (var (feld, text) in new[] { ("eingUms", "1190,00"), ("eingGgk", "904930"), ("eingBlg", "5"), ("eingDat", "01.03"), ("eingKto", "1200"), ("eingText", "Büro") })
+                await Eingeben(view, feld, text);
+        });
+
+        var gebucht = Assert.Single(await Buchungen(client));
+        Assert.Equal(new Dictionary<long, decimal> { [1200] = 1190m, [4930] = -1000m, [1576] = -190m },
+            gebucht.Update.ToDictionary(x => x.Nr, x => x.Soll + x.Haben));
+    }
+
     [Fact]
     public async Task EntryLine_RefusesAnUnknownAccount_AndAnAmountOfZero()
     {

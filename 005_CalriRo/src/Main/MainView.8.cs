@@ -199,7 +199,7 @@ public partial class MainView : MyForm, IMessageFilter
                 MessageBox.Show(
                         @$"Fehler beim Abschluss der Buchung.
 
-{result.Error.ToString()}", "Fehler",
+{result.Error.EMessage}", "Fehler",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Error);
                 return;
