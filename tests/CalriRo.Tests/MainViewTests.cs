@@ -199,23 +199,27 @@ public class MainViewTests
     }
 
     /// <summary>
-    /// A counter account typed with its tax key (9 on 4930), not yet in the client: the account is
-    /// created and the posting books its input tax.
+    /// A counter account typed with its tax key (9 on the main account 4930 or its sub-account 4940),
+    /// not yet in the client: the account is created (a sub-account under its number without the key,
+    /// with the chart's name offered) and the posting books its input tax.
     /// </summary>
-    [Fact]
-    public async Task EntryLine_ACounterAccountWithItsTaxKey_CreatesTheAccountAndBooksTheInputTax()
+    [Theory]
+    [InlineData(4930L)]
+    [InlineData(4940L)]
+    public async Task EntryLine_ACounterAccountWithItsTaxKey_CreatesTheAccountAndBooksTheInputTax(long ktoNr)
     {
-        var client = await NewClient("mv3");
+        var client = await NewClient("mv3-" + ktoNr);
 
         MitMainView(client, "okButton", async view =>
         {
-            foreach (var (feld, text) in new[] { ("eingUms", "1190,00"), ("eingGgk", "904930"), ("eingBlg", "5"), ("eingDat", "01.03"), ("eingKto", "1200"), ("eingText", "Büro") })
+            foreach (var (feld, text) in new[] { ("eingUms", "1190,00"), ("eingGgk", "90" + ktoNr), ("eingBlg", "5"), ("eingDat", "01.03"), ("eingKto", "1200"), ("eingText", "Büro") })
                 await Eingeben(view, feld, text);
         });
 
         var gebucht = Assert.Single(await Buchungen(client));
-        Assert.Equal(new Dictionary<long, decimal> { [1200] = 1190m, [4930] = -1000m, [1576] = -190m },
+        Assert.Equal(new Dictionary<long, decimal> { [1200] = 1190m, [ktoNr] = -1000m, [1576] = -190m },
             gebucht.Update.ToDictionary(x => x.Nr, x => x.Soll + x.Haben));
+        Assert.Equal("Bürobedarf, Zeitschriften", (await client.Get<IKontenService>().GetKto(ktoNr))!.Text);
     }
 
     [Fact]

@@ -271,8 +271,7 @@ namespace ZalnoMex.Services
         public async Task<Result<Kto>> GetOrCreateKonto(long kontoNr, System.Func<string, int, long, Task<Result<string>>> addKontoFunc)
         {
             Fst fst = await this._stammdatenService.GetFst().ConfigureAwait(false);
-            // Lookup and creation of main accounts use the extracted number, while sub-accounts
-            // are created under the number passed in.
+            // Lookup and creation use the number without its tax key.
             long nr = Ktr.ExtrGgk(kontoNr, fst.Stellen);
 
             Kto? tKto = await this.GetKto(nr).ConfigureAwait(false);
@@ -294,7 +293,7 @@ namespace ZalnoMex.Services
                             return Result.Fail("Ungültige Kontoanlegung");
                         }
 
-                        string text = await this.GetKtoText(kontoNr).ConfigureAwait(false);
+                        string text = await this.GetKtoText(nr).ConfigureAwait(false);
                         // Any mode above KeineGrossKleinschriftKonvertierung upper-cases the
                         // suggestion before it is offered.
                         if ((await this._stammdatenService.GetFst().ConfigureAwait(false)).CapitalsMode > CapitalMode.KeineGrossKleinschriftKonvertierung)
@@ -306,10 +305,10 @@ namespace ZalnoMex.Services
                         if (r.Success)
                         {
                             // OK - neues Konto
-                            Result ar = await this.AddKonto(new KtoArgs(kontoNr, r.Value)).ConfigureAwait(false);
+                            Result ar = await this.AddKonto(new KtoArgs(nr, r.Value)).ConfigureAwait(false);
                             if (ar.Success)
                             {
-                                return Result.Ok(await this.GetKto(kontoNr).ConfigureAwait(false));
+                                return Result.Ok(await this.GetKto(nr).ConfigureAwait(false));
                             }
                             else
                             {
