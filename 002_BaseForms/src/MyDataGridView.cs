@@ -216,7 +216,7 @@ public sealed class MyDataGridView : DataGridView
 
         foreach (DataGridViewRow row in Rows)
         {
-            if (row.Cells[columnName].Value.ToString() != value)
+            if (row.Cells[columnName].Value?.ToString() != value)
             {
                 continue;
             }
@@ -235,7 +235,7 @@ public sealed class MyDataGridView : DataGridView
 
     public void DimRows(IEnumerable<int> dimRows)
     {
-        foreach (var row in dimRows.Where(i => (i > 0) && (i < RowCount) && (Rows[i].DefaultCellStyle != null)))
+        foreach (var row in dimRows.Where(i => (i >= 0) && (i < RowCount) && (Rows[i].DefaultCellStyle != null)))
         {
             Rows[row].DefaultCellStyle.ForeColor = Color.DimGray;
         }
@@ -275,7 +275,7 @@ public sealed class MyDataGridView : DataGridView
         var curindex = FirstDisplayedScrollingRowIndex;
 
         // for double value columns hide value on 2nd row
-        if (DoubleValueHidingColumns != null)
+        if ((DoubleValueHidingColumns != null) && (curindex >= 0))
         {
             // The cells of the current top row are repainted, because a value hidden as a
             // duplicate may need to show once that row moves.
