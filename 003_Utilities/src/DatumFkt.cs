@@ -48,5 +48,5 @@ public static class DatumFkt
         };
     }
 
-    private static int GetJahr(long i) => i < 10000 ? 0 : (int) (i % 10000);
+    private static int GetJahr(long i) => i < 10000 ? 0 : i < 1000000 ? (DateTime.Now.Year / 100 * 100) + (int) (i % 100) : (int) (i % 10000);
 }
