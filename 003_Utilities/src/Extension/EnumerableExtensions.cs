@@ -51,13 +51,12 @@ public static class EnumerableExtensions
     public static int FindLastIndex<TSource>(this Collection<TSource> first, Func<TSource, bool> func)
         where TSource : class
     {
-        var item = first.LastOrDefault(func);
-        if (item is null)
-            return -1;
+        // Scan from the end so the position of the last match itself is returned.
+        for (var i = first.Count - 1; i >= 0; i--)
+            if (func(first[i]))
+                return i;
 
-        // For an item that also equals an earlier element, IndexOf returns that earlier position
-        // rather than the last match.
-        return first.IndexOf(item);
+        return -1;
     }
 
     public static ObservableCollection<TSource> ToObservableCollection<TSource>(this IEnumerable<TSource> first)
