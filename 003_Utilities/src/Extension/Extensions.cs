@@ -259,7 +259,7 @@ public static class Extensions
         var result = UtfUnknown.CharsetDetector.DetectFromBytes(bytes);
         var enc = Konstanten.WindowsEncoding;
         // Below 85 % confidence the Windows code page from Konstanten is used.
-        if (result.Detected.Confidence > 0.85)
+        if (result.Detected?.Confidence > 0.85)
             enc = result.Detected.Encoding;
         return enc.GetString(bytes);
     }
@@ -326,9 +326,9 @@ public static class Extensions
 
         // No timeout means -1, an infinite wait.
         var num = (!timeout.HasValue ? -1 : (int)timeout.GetValueOrDefault().TotalMilliseconds);
-        // The bool result is ignored, so after a timeout the returned Lock is handed out without
-        // the semaphore having been acquired.
-        await semaphore.WaitAsync(num, cancellationToken).ConfigureAwait(false);
+        // A Lock is only handed out once the semaphore has been acquired; a timeout throws.
+        if (!await semaphore.WaitAsync(num, cancellationToken).ConfigureAwait(false))
+            throw new TimeoutException();
         return new Lock(semaphore);
     }
 
