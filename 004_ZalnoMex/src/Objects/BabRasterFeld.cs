@@ -3,7 +3,7 @@ namespace ZalnoMex.Objects;
 /// <summary>
 /// Holds paired A and J values for a grid field.
 /// </summary>
-public abstract class BabRasterFeld
+public class BabRasterFeld
 {
   public decimal A { get; set; }
 

@@ -81,6 +81,7 @@ public class BabRaster
             // both lists.
             _kst = _fst.Kst.Select(x => x.Nummer).ToList();
             SortKst();
+            InitRaster();
 
             for (var i = 0; i < _kst.Count; i++)
             {
@@ -92,6 +93,7 @@ public class BabRaster
             // Without cost centres there is a single column 0. A holds the balance for the current
             // billing period and J the balance up to its end.
             _kst.Add(0);
+            InitRaster();
             var abrBis = _fst.GetAktAbrBis();
             var (start, end) = _fst.GetAbrFromMonth(abrBis.Month, abrBis.Year);
             for (var i = 0; i < GetNKto(); i++)
@@ -119,6 +121,21 @@ public class BabRaster
     }
 
 
+
+    private void InitRaster()
+    {
+        _raster.Clear();
+        for (var y = 0; y < _kto.Count + _nHilfsKst + 1; y++)
+        {
+            var zeile = new List<BabRasterFeld>();
+            for (var x = 0; x < _kst.Count; x++)
+            {
+                zeile.Add(new BabRasterFeld());
+            }
+
+            _raster.Add(zeile);
+        }
+    }
 
     private void SortKst()
     {
