@@ -333,9 +333,6 @@ public partial class BilanzBuilder
 		name = name.Trim();
 		var strasse = adr.Strasse.ToXml(true, 50);
 		strasse = strasse.Trim();
-		// The street is reversed after trimming. Mirror is the same helper that GetUpperLevel uses
-		// to reverse strings.
-		strasse = strasse.Mirror();
 		var plz = adr.Plz.ToXml(true, 12);
 		plz = plz.Trim();
 		var ort = adr.Ort.ToXml(true, 50);
@@ -494,9 +491,10 @@ public partial class BilanzBuilder
 		{
 			var anteilseigner = gliederung == "m" ? "muss" : "";
 
-			// The entry is recreated for every row, so At is always empty at the check below. The
-			// conflict branch can only be reached if the assignment stays where it is.
-			mapAll[nr] = new BilanzBuilderXmlEntry() { V = 0, Gl = bezeichnung };
+			// The entry is created only for the first row with this Nr, so a later row is checked
+			// against the flag already stored.
+			if (!mapAll.ContainsKey(nr))
+				mapAll[nr] = new BilanzBuilderXmlEntry() { V = 0, Gl = bezeichnung };
 			if (!string.IsNullOrEmpty(anteilseigner))
 			{
 				if (string.IsNullOrEmpty(mapAll[nr].At))
