@@ -415,12 +415,13 @@ public partial class BilanzBuilder {
 
             // A few internal keys are renamed to the element names used in the output taxonomy.
             // The nil branch above already used these renamed names.
-            sb.Append(key switch {
+            key = key switch {
                 "is.netIncome.regular.operatingTC.otherCost.leaseMoveable" => "is.netIncome.regular.operatingTC.otherCost.leaseMovable",
                 "is.netIncome.regular.operatingTC.cooperative_Refunds" => "is.netIncome.regular.operatingTC.cooperative.Refunds",
                 "is.netIncome.regular.operatingTC.cooperative_Refunds.members" => "is.netIncome.regular.operatingTC.cooperative.Refunds.members",
                 _ => key
-            });
+            };
+            sb.Append(key);
 
             // The two balance-sheet roots are flagged so they are always written with a value,
             // even when it is zero, instead of as nil. The flag is set on the shared entry object,
