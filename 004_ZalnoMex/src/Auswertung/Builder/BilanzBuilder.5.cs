@@ -148,9 +148,9 @@ namespace ZalnoMex.Auswertung.Builder
             sb.Append($"<de-gaap-ci:is.netIncome.regular.operatingCOGS.otherCostTC.leasefix.other xsi:nil=\"true\" contextRef={key} unitRef=\"EUR\"/>\n");
             sb.Append($"<de-gaap-ci:is.netIncome.regular.operatingCOGS.otherCostTC.energyCost xsi:nil=\"true\" contextRef={key} unitRef=\"EUR\"/>\n");
             sb.Append($"<de-gaap-ci:is.netIncome.regular.operatingCOGS.otherCostTC.leaseMovable xsi:nil=\"true\" contextRef={key} unitRef=\"EUR\"/>\n");
-            // This line spells leaseMoveable, while its neighbours spell leaseMovable. Element
+            // This line spells leaseMovable, like its neighbours. Element
             // names are emitted verbatim, so each spelling yields a different element.
-            sb.Append($"<de-gaap-ci:is.netIncome.regular.operatingCOGS.otherCostTC.leaseMoveable.partners xsi:nil=\"true\" contextRef={key} unitRef=\"EUR\"/>\n");
+            sb.Append($"<de-gaap-ci:is.netIncome.regular.operatingCOGS.otherCostTC.leaseMovable.partners xsi:nil=\"true\" contextRef={key} unitRef=\"EUR\"/>\n");
             sb.Append($"<de-gaap-ci:is.netIncome.regular.operatingCOGS.otherCostTC.leaseMovable.shareholders xsi:nil=\"true\" contextRef={key} unitRef=\"EUR\"/>\n");
             sb.Append($"<de-gaap-ci:is.netIncome.regular.operatingCOGS.otherCostTC.leaseMovable.other xsi:nil=\"true\" contextRef={key} unitRef=\"EUR\"/>\n");
             sb.Append($"<de-gaap-ci:is.netIncome.regular.operatingCOGS.otherCostTC.leasingAll xsi:nil=\"true\" contextRef={key} unitRef=\"EUR\"/>\n");
