@@ -127,6 +127,11 @@ namespace ZalnoMex.Auswertung
             }
 
             ret += sep;
+            if (b.Betrag.IsPositive)
+            {
+                ret += sep;
+            }
+
             ret = ret + (-b.SteuerS).Geld() + sep;
             ret = ret + b.SteuerH.Geld() + sep;
             // Tax key 0 and cost centre 0 are written as empty fields.
@@ -225,11 +230,9 @@ namespace ZalnoMex.Auswertung
                 vstProz = Ust.Get(fst.Ktr, fst.Stellen, b.Date, stk, false).Value.ustP.Geld0Prz();
             }
 
-            // Tax debit, tax credit and tax key are joined into one field without separators. The
-            // field is left empty only when that joined text is exactly "0".
-            item = (-b.SteuerS).Geld();
-            item += b.SteuerH.Geld0(false);
-            item += b.EffectiveStk.ToString();
+            // The tax key is written into the StKey field. The field is left empty when the key
+            // is 0.
+            item = b.EffectiveStk.ToString();
             if (item == "0")
             {
                 item = "";
