@@ -774,10 +774,10 @@ public class PrintGdpduService
 		{
 			foreach (var zeile in journal)
 			{
-				// The suffix is i % 100 without zero padding. For example, 2021 gives
-				// "Journal21.csv" and 2005 gives "Journal5.csv". Backslashes become slashes
+				// The suffix is i % 100 padded to two digits. For example, 2021 gives
+				// "Journal21.csv" and 2005 gives "Journal05.csv". Backslashes become slashes
 				// because the DTD expects relative URLs with forward slashes.
-				var z = zeile.Replace("Journal06.csv", (path + "Journal" + (i % 100) + ".csv").Replace("\\", "/"));
+				var z = zeile.Replace("Journal06.csv", (path + "Journal" + (i % 100).ToString("00") + ".csv").Replace("\\", "/"));
 				// Replace is case-sensitive and matches only "Journal</Name>", turning it into
 				// "Journal 2021". The description "Buchungsjournal" has a lower-case j and stays
 				// unchanged.
@@ -791,7 +791,7 @@ public class PrintGdpduService
 
 			foreach (var zeile in susa)
 			{
-				var z = zeile.Replace("Susa06.csv", (path + "Susa" + (i % 100) + ".csv").Replace("\\", "/"));
+				var z = zeile.Replace("Susa06.csv", (path + "Susa" + (i % 100).ToString("00") + ".csv").Replace("\\", "/"));
 				// The name replacement needs "SuSa<" and is case-sensitive, so it does not touch
 				// the URL line, which uses "Susa".
 				z = z.Replace("SuSa<", $"SuSa {i}<");
@@ -802,7 +802,7 @@ public class PrintGdpduService
 
 			foreach (var zeile in fest)
 			{
-				var z = zeile.Replace("Fest06.csv", (path + "Fest" + (i % 100) + ".csv").Replace("\\", "/"));
+				var z = zeile.Replace("Fest06.csv", (path + "Fest" + (i % 100).ToString("00") + ".csv").Replace("\\", "/"));
 				// The name replacement needs "Fest<". The description "Festschreibungsliste" does
 				// not contain that text and is left as it is.
 				z = z.Replace("Fest<", $"Fest {i}<");
@@ -813,7 +813,7 @@ public class PrintGdpduService
 
 			foreach (var zeile in adr)
 			{
-				var z = zeile.Replace("Stamm06.csv", (path + "Stamm" + (i % 100) + ".csv").Replace("\\", "/"));
+				var z = zeile.Replace("Stamm06.csv", (path + "Stamm" + (i % 100).ToString("00") + ".csv").Replace("\\", "/"));
 				// The name replacement needs "Stamm<". The description "Stammdaten" does not
 				// contain that text.
 				z = z.Replace("Stamm<", $"Stamm {i}<");
