@@ -47,6 +47,7 @@ public class PrintGuVKontenService
         var vjData = await _vorjahrService.GetVj();
         var vjKonten = vjData?.Konten ?? new ValueList<Kto>();
         var vjBuchungen = vjData?.Buchungen ?? new ValueList<Bu>();
+        SaldoLookup vjLookup = new SaldoLookup(vjKonten.ToList(), vjBuchungen.ToList());
 
         var (gv, gvKonten) = GuvBuilder.GetPosten(konten, buchungen, p43);
 
@@ -109,7 +110,7 @@ public class PrintGuVKontenService
             // hundred, e.g. item 12 takes numbers 1200 to 1299. When pos is null the bounds are
             // null and the comparison fails, so no current accounts match.
             var kp = gvKonten.Where(x => x.Posten.Nummer >= pos?.Nummer * 100 && x.Posten.Nummer < pos?.Nummer * 100 + 100).ToList();
-            var vjKP = vjGvKonten.Where(x => x.Posten.Nummer >= pos?.Nummer * 100 && x.Posten.Nummer < pos?.Nummer * 100 + 100).ToList();
+            var vjKP = vjGvKonten.Where(x => x.Posten.Nummer >= vpos?.Nummer * 100 && x.Posten.Nummer < vpos?.Nummer * 100 + 100).ToList();
             // Accounts from both years are merged without duplicates and printed in ascending
             // order.
             List<long> ids = kp.Select(x => x.Konto).Union(vjKP.Select(x => x.Konto)).ToList().OrderBy(x => x).ToList();
@@ -150,9 +151,9 @@ public class PrintGuVKontenService
 
                 if (vj)
                 {
-                    // The prior-year balance is read through the current-year lookup, with the
+                    // The prior-year balance is read through the prior-year lookup, with the
                     // account taken from the prior-year account list.
-                    row[2].AddParagraph(lookup.GetSaldo(vKt).Geld0());
+                    row[2].AddParagraph(vjLookup.GetSaldo(vKt).Geld0());
                 }
                 
                 row.TopPadding = 0.4;
