@@ -123,7 +123,7 @@ public class PrintGuVService
 			row[1].AddParagraph(string.IsNullOrEmpty(posT.Text) ? vPosT.Text : posT.Text);
 			// Sub-item keys are expected to be the item number times 100 plus 0–99; for item 3
 			// only keys 300 to 399 are kept.
-			var nr = posT.Nummer * 100L;
+			var nr = (posT.Nummer != 0 ? posT.Nummer : vPosT.Nummer) * 100L;
 			var ups = MoreEnumerable.FullGroupJoin
 				(
 					posT.Unterposten,
