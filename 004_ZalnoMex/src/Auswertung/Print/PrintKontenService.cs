@@ -301,7 +301,7 @@ namespace ZalnoMex.Auswertung.Print {
 				return Result.Ok(new List<KontenEntry>());
 			}
 
-			IEnumerable<Result<KontenEntry>> results = buchungen.SelectMany(b => b.Update.Where(uk => uk.Nr == konto.Nummer).Select(uk => uk.Haben + uk.Soll)
+			IEnumerable<Result<KontenEntry>> results = kontoBuchungen.SelectMany(b => b.Update.Where(uk => uk.Nr == konto.Nummer).Select(uk => uk.Haben + uk.Soll)
 				.Select(betrag => GetBuchungKontenRow(konto, b, betrag)));
 			// Sequence collects all rows or returns the first failure, which happens for example
 			// when no rate is known for a tax key at that date.
