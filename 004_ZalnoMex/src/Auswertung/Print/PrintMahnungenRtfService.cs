@@ -84,9 +84,12 @@ public class PrintMahnungenRtfService
 
             if (set.Count == 0) continue;
             set = set.OrderBy(bu => bu.Beleg).ToList();
-            // Items not yet due are removed, so an account with only future items gets no letter.
-            set.RemoveAll(bu => bu.Faellig > _dateTimeNowService.GetDateNow());
-            if(set.Count == 0) continue;
+            // Invoices not yet due are removed; payments and credits stay and still reduce the
+            // amount. An account left without a due invoice gets no letter.
+            set.RemoveAll(bu => bu.GetUpdateSaldo(kto.Nummer) > 0 &&
+                                (bu.Faellig == Konstanten.MinDate ? bu.Date.PlusDays(faellig) : bu.Faellig) >
+                                _dateTimeNowService.GetDateNow());
+            if (!set.Any(bu => bu.GetUpdateSaldo(kto.Nummer) > 0)) continue;
             // The first letter keeps the fixed header from GetAndFixRtfVorlage; every later one
             // starts again from text3.
             if (!first)
@@ -208,6 +211,7 @@ public class PrintMahnungenRtfService
             decimal total = 0;
             var mahnstufe = 0;
             var beleg = "";
+            LocalDate prevDate = default;
             decimal sum = 0;
             var belegCounter = 0;
             foreach (var bu in set)
@@ -223,11 +227,12 @@ public class PrintMahnungenRtfService
                 if (beleg != bu.Beleg)
                 {
                     beleg = bu.Beleg;
-                    (text, total) = await MahnungenAddBelegSum(row, tab, sum, text, bu.Date, total, mahnstufe)
+                    (text, total) = await MahnungenAddBelegSum(row, tab, sum, text, prevDate, total, mahnstufe)
                         .ConfigureAwait(false);
                     row = tab.AddRow();
                     row[0].AddParagraph(beleg);
                     sum = 0;
+                    mahnstufe = 0;
                 }
                 else
                     row = tab.AddRow();
@@ -248,7 +253,7 @@ public class PrintMahnungenRtfService
 
                 // The level depends on the days since due; each overdue item can only raise it,
                 // and the last matching item sets it for the subtotal.
-                var tage = Math.Abs((faellig1 - _dateTimeNowService.GetDateNow()).Days);
+                var tage = Math.Abs(Period.Between(faellig1, _dateTimeNowService.GetDateNow(), PeriodUnits.Days).Days);
                 if (tage > mahnTage[2])
                     mahnstufe = 3; //Überfällig
                 else if (tage > mahnTage[1])
@@ -260,6 +265,7 @@ public class PrintMahnungenRtfService
                 sum += saldoPos;
                 total += saldoPos;
                 row[2].AddParagraph(bu.Date.ToShortDateString());
+                prevDate = bu.Date;
             }
 
             (text, total) = await MahnungenAddBelegSum(row, tab, sum, text, set.Last().Date, total, mahnstufe)
