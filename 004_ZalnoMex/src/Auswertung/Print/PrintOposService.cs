@@ -30,13 +30,13 @@ public class PrintOposService
 
     /// <summary>
     /// Builds the open-item list as a MigraDoc document; fails before any data is read when a date
-    /// filter (vor or nach) is requested.
+    /// filter (vor or nach) is requested without a date.
     /// </summary>
     public async Task<Result<Document>> Print(long ktoStart, long ktoEnd, bool mitGgk, bool nurFaellig, bool sortDat, bool sortAlph, bool offPosSaldo, bool offNegSaldo, bool vor, bool nach, NodaTime.LocalDate datum)
     {
-        // Any request to filter before or after the given date is rejected here, so the date
-        // filters further down never take effect.
-        if (vor || nach)
+        // A request to filter before or after the date is rejected here when no date is given
+        // (the dialog passes Konstanten.MinDate then).
+        if ((vor || nach) && datum == Utilities.Konstanten.MinDate)
         {
             return Result.Fail("Das angegebene Datum ist nicht korrekt");
         }
