@@ -417,13 +417,15 @@ public class SerienbriefService
 
         s = s.Replace("[Sys.Datum]", DateTime.Now.ToShortDateString());
 
-        // "[Sys.Datum+N]" is replaced with today plus N days, with N read as the two characters
-        // after '+'; for example "[Sys.Datum+14]" becomes the date 14 days ahead.
+        // "[Sys.Datum+N]" is replaced with today plus N days, with N read as the characters
+        // between '+' and ']'; for example "[Sys.Datum+14]" becomes the date 14 days ahead.
         int ret = s.IndexOf("[Sys.Datum+");
         while (ret >= 0)
         {
-            int offset = s.SubstringSafe(s.IndexOf("+", ret) + 1, 2).ToInt32();
-            s = s.Replace($"[Sys.Datum+{offset}]", DateTime.Now.AddDays(Convert.ToDouble(offset)).ToShortDateString());
+            int start = s.IndexOf("+", ret) + 1;
+            string n = s.Substring(start, s.IndexOf("]", start) - start);
+            int offset = n.ToInt32();
+            s = s.Replace($"[Sys.Datum+{n}]", DateTime.Now.AddDays(Convert.ToDouble(offset)).ToShortDateString());
             ret = s.IndexOf("[Sys.Datum+");
         }
 
