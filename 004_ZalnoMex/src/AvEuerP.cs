@@ -172,6 +172,7 @@ public sealed class AvEuerP
         BwEnde.GrundstueckeSumme = BwEnde.GrundstueckeGrund + BwEnde.GrundstueckeGebaeude + BwEnde.GrundstueckeAndere;
         BwBeginn.ArbeitszimmerSumme = BwBeginn.ArbeitszimmerGrund + BwBeginn.ArbeitszimmerGebaeude;
         Zugang.ArbeitszimmerSumme = Zugang.ArbeitszimmerGrund + Zugang.ArbeitszimmerGebaeude;
+        Afa.ArbeitszimmerSumme = Afa.ArbeitszimmerGebaeude;
         Abgang.ArbeitszimmerSumme = Abgang.ArbeitszimmerGrund + Abgang.ArbeitszimmerGebaeude;
         BwEnde.ArbeitszimmerSumme = BwEnde.ArbeitszimmerGrund + BwEnde.ArbeitszimmerGebaeude;
         BwBeginn.BeweglWgSumme = BwBeginn.BeweglWgKfz + BwBeginn.BeweglWgBuero + BwBeginn.BeweglWgAndere;
