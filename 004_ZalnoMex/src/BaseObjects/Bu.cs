@@ -420,7 +420,7 @@ public record Bu
 
     public string GetBuNummr()
     {
-        return $"{(HasFlag(BuTypes.Werk) ? "w" : "")}{(BlazorNummer > 0 ? BlazorNummer % (Abr * 1000000) : Nummer)}/" +
+        return $"{(HasFlag(BuTypes.Werk) ? "w" : "")}{(BlazorNummer > 0 ? (Abr != 0 ? BlazorNummer % (Abr * 1000000) : BlazorNummer) : Nummer)}/" +
                $"{Abr.ToString().PadLeft(2, '0')}";
     }
 
