@@ -277,7 +277,7 @@ public sealed class BuDto : IOwnerMandant
 
     public override int GetHashCode()
     {
-        return Id.GetHashCode();
+        return HashCode.Combine(Abr, Konto, GgKonto, Betrag, Date, BlazorNummer);
     }
 
     /// <summary>
@@ -333,7 +333,8 @@ public sealed class BuDto : IOwnerMandant
                && Kz == bu.Kz && RechDatum == bu.RechDatum && Skonto == bu.Skonto && SkKonto == bu.SkKonto
                && Update.SequenceEqual(bu.Update) && UstId == bu.UstId
                && ImplicitStk == bu.ImplicitStk && Kstv == bu.Kstv && SteuerH == bu.SteuerH && SteuerS == bu.SteuerS
-               && BlazorNummer == bu.BlazorNummer && Dokumente.SequenceEqual(bu.Dokumente);
+               && BlazorNummer == bu.BlazorNummer && Dokumente.SequenceEqual(bu.Dokumente)
+               && Waehrung == bu.Waehrung && Wechselkurs == bu.Wechselkurs && ExplicitStk == bu.ExplicitStk;
     }
 }
 }
