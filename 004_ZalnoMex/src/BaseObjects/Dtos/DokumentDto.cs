@@ -61,7 +61,7 @@ namespace ZalnoMex.BaseObjects.Dtos
 
         public override int GetHashCode()
         {
-            return HashCode.Combine(Name, Document, Id, OwnerId);
+            return HashCode.Combine(Name, Id, OwnerId);
         }
 
         private bool Equals(DokumentDto other)
