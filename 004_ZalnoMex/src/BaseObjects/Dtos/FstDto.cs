@@ -352,11 +352,11 @@ namespace ZalnoMex.BaseObjects.Dtos
             // throwing in a checked build.
             unchecked
             {
-                var hashCode = BwaData.GetHashCode();
-                hashCode = (hashCode * 397) ^ AbrAr.GetHashCode();
+                var hashCode = BwaData.Count;
+                hashCode = (hashCode * 397) ^ AbrAr.Count;
                 hashCode = (hashCode * 397) ^ AbrSperren.GetHashCode();
                 hashCode = (hashCode * 397) ^ Bilanz5.GetHashCode();
-                hashCode = (hashCode * 397) ^ GuvUnterpostenOw.GetHashCode();
+                hashCode = (hashCode * 397) ^ GuvUnterpostenOw.Count;
                 hashCode = (hashCode * 397) ^ KtoDruck.GetHashCode();
                 hashCode = (hashCode * 397) ^ ReadOnly.GetHashCode();
                 hashCode = (hashCode * 397) ^ Skontogrenze;
