@@ -59,10 +59,9 @@ public sealed class KstDto
     }
 
     /// <summary>
-    /// Kstv is a List, so the hash takes its reference while Equals compares elements; equal DTOs
-    /// can hash differently.
+    /// The hash folds in the Kstv elements, as Equals compares them element by element.
     /// </summary>
-    public override int GetHashCode() => HashCode.Combine(Nummer, Text, Kstv);
+    public override int GetHashCode() => Kstv.Aggregate(HashCode.Combine(Nummer, Text), (h, v) => HashCode.Combine(h, v));
 
     private bool Equals(KstDto other)
     {
