@@ -73,10 +73,9 @@ public sealed class SavedataDto
     public ValueList<Kto> Konten { get; private set; }
 
     /// <summary>
-    /// The lists are freshly built on every call, so their references differ and this hash varies
-    /// even for equal objects.
+    /// Uses the stored value lists, so hashing the same object twice gives the same value.
     /// </summary>
-    public override int GetHashCode() => HashCode.Combine(BuchungenDto, FstDto, Param, KontenDto);
+    public override int GetHashCode() => HashCode.Combine(Buchungen, FstDto, Param, Konten);
 
     public override bool Equals(object? obj)
     {
