@@ -113,6 +113,8 @@ public sealed record Kto
   /// </summary>
   public Kto(Kto k)
   {
+    MandantId = k.MandantId;
+    OwnerId = k.OwnerId;
     Festschreiben = k.Festschreiben;
     Nummer = k.Nummer;
     Text = k.Text;
