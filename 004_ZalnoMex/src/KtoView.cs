@@ -60,6 +60,10 @@ public static class KtoView
 			{
 				continue;
 			}
+			if (tempCol.Count == 0)
+			{
+				lastDate = t.Date;
+			}
 			// A balance row for lastDate is written only if a posting was added since the last
 			// balance row (e < Count). This stops an empty day from getting its own row. saldo1 is
 			// never reset, so each row shows the running balance at the end of that day.
@@ -111,6 +115,10 @@ public static class KtoView
 			if (t.ToKtoObj(kto) is not {} bObj)
 			{
 				continue;
+			}
+			if (tempCol.Count == 0)
+			{
+				abr1 = t.Abr;
 			}
 			//wydruck Summe Abr vor der neuen Abr
 			if (t.Abr != abr1  && e < tempCol.Count)
