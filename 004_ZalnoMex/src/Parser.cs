@@ -28,26 +28,31 @@ public class Parser
         s = s.Replace("[Name2!=\"\"?\" \"+Name2:\"\"]", !string.IsNullOrEmpty(_fst.MandantenAdresse.Anschrift.Name2) ? " " + _fst.MandantenAdresse.Anschrift.Name2 : "");
         s = s.Replace("[Ort!=\"\"?\", \"+Ort:\"\"]", !string.IsNullOrEmpty(_fst.MandantenAdresse.Anschrift.Ort) ? ", " + _fst.MandantenAdresse.Anschrift.Ort : "");
 
-        // Only the first "[<" is handled, and only when it is not at index 0; the removal stops
-        // before ">]", so those two characters stay in the text.
+        // Only the first "[<" is handled, and only when it is not at index 0; the removal includes
+        // the closing ">]", and a block without it is left as written.
         var posS = s.IndexOf("[<");
         if (posS > 0)
         {
             var e = s.IndexOf(">]", posS);
-            s = s.Remove(posS, e - posS);
+            if (e >= 0)
+                s = s.Remove(posS, e + 2 - posS);
         }
 
         s = s.Replace("[WE3]", "€");
         s = s.Replace("[WE2]", "€");
 
         int pos;
+        var start = 0;
         // Each pass replaces one page macro with its offset plus one, so "[((Seite)+3)]" becomes
-        // "4"; the loop ends once no such macro is left.
-        while ((pos = s.IndexOf("[((Seite)+")) >= 0) // Seiten-Nummerierung
+        // "4"; the loop ends once no well-formed macro is left, malformed ones stay as written.
+        while ((pos = s.IndexOf("[((Seite)+", start)) >= 0) // Seiten-Nummerierung
         {
             // "Seite + Zahl + Klammer" rauswerfen
             var h = s.SubstringSafe(pos + 10, s.IndexOf("]", pos) - pos - 11);
+            var alt = s;
             s = s.Replace("[((Seite)+" + h + ")]", (1 + h.ToInt32()).ToString());
+            if (s == alt)
+                start = pos + 1;
         }
 
         // The scan starts at the first "[" and stops when IndexOf returns -1; a "[" at index 0
