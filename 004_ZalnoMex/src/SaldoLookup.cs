@@ -48,9 +48,9 @@ namespace ZalnoMex
                     var saldo = ergebnisKonto
                         ? new SaldoStruct(upd.Nr, kto, upd.Soll, upd.Haben, decimal.Zero, decimal.Zero)
                         : new SaldoStruct(upd.Nr, kto, decimal.Zero, decimal.Zero, upd.Soll, upd.Haben);
-                    // The indexer throws KeyNotFoundException when a booking hits an account
-                    // number not in the account list, since only listed accounts were added.
-                    ergebnis[upd.Nr] += saldo;
+                    // An account number not in the account list starts from an empty balance,
+                    // since only listed accounts were added beforehand.
+                    ergebnis[upd.Nr] = ergebnis.GetValueOrDefault(upd.Nr, SaldoStruct.Empty) + saldo;
                 }
             }
 
