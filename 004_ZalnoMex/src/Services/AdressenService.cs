@@ -98,6 +98,9 @@ public class AdressenService : IAdressenService
         if (adr != null)
         {
             // Not forced, so an entry whose names fail validation stays deleted.
+            // An entry whose customer number is in use by an active entry also stays deleted.
+            if (!(await ValidateAdresse(adr, true)).Success)
+                return;
             await UpdateAdresse(id, adr with { Deleted = false }, false);
         }
     }
