@@ -88,7 +88,7 @@ public class ElsterService : IElsterService
             liefOrt = "München";
         }
 
-        if (string.IsNullOrEmpty(liefName))
+        if (!testmerker && string.IsNullOrWhiteSpace($"{abs.Name1}{abs.Name2}{abs.Name3}"))
         {
             return Result.Fail<string>(
                 "Mandantenadresse nicht eingetragen. Diese Adresse wird als \"Datenlieferant\" der Übermittlungsstelle angegeben.");
