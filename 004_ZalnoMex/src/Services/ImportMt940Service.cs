@@ -102,12 +102,13 @@ public class ImportMt940Service : IImportMt940Service
                     }
 
                     var rest = st.SubstringSafe(bic.Length + 1);
-                    // Strips leading non-digits (e.g. a currency suffix may still fail
-                    // ContainsOnlyNumbers) until only digits remain or the string is empty.
-                    while (!string.IsNullOrEmpty(rest) && !rest.ContainsOnlyNumbers())
+                    // Strips leading non-digits, then keeps only the leading run of digits
+                    // (e.g. drops a currency suffix).
+                    while (!string.IsNullOrEmpty(rest) && !char.IsDigit(rest[0]))
                     {
                         rest = rest.SubstringSafe(1);
                     }
+                    rest = new string(rest.TakeWhile(char.IsDigit).ToArray());
 
                     if (rest.ToInt64() == 0 || rest.Length <= 2)
                     {
@@ -274,7 +275,9 @@ public class ImportMt940Service : IImportMt940Service
                 if (fst.GetLastAbrNr() == fst.AktAbrNr && date <= fst.WjEnde)
                 {
                     //erweitere Akt Abr auf das angegebene Datum
-                    await _abrechnungsService.SetAbrBis(fst.AktAbrNr, date);
+                    var aktFst = await _stammdatenService.GetFst();
+                    if (date > aktFst.GetAktAbrBis())
+                        await _abrechnungsService.SetAbrBis(fst.AktAbrNr, date);
                     // The period end changed, so Fst is reloaded; the reload is local to this call
                     // and ToFibu keeps its own Fst.
                     fst = await _stammdatenService.GetFst();
