@@ -72,14 +72,14 @@ namespace ZalnoMex.Services
 
             kstAr = new List<Kst>();
 
-            // The new entry is the last element. A placeholder numbered 100000 is put before each
-            // existing entry whose number is higher, and the new entry itself is appended only
-            // when none was put in. The lengths are compared below to detect any other outcome.
+            // The new entry is the last element. It is put once before the first existing entry
+            // whose number is higher, and appended only when it was not put in. The lengths are
+            // compared below to detect any other outcome.
             for (int i = 0; i < tKst.Count - 1; ++i)
             {
-                if (tKst[tKst.Count - 1].Nummer < tKst[i].Nummer)
+                if (kstAr.Count == i && tKst[tKst.Count - 1].Nummer < tKst[i].Nummer)
                 {
-                    kstAr.Add(new Kst(100000, tKst[tKst.Count - 2].Text));
+                    kstAr.Add(tKst[tKst.Count - 1]);
                 }
                 kstAr.Add(tKst[i]);
             }
@@ -136,9 +136,12 @@ namespace ZalnoMex.Services
                 try
                 {
                     Kst = new Kst(kstNr, "");
-                    // The result of KstAdd is not checked, so a refused cost centre still counts
-                    // as created here.
-                    await this.KstAdd(Kst).ConfigureAwait(false);
+                    // A cost centre refused by KstAdd ends the assignment with its result.
+                    Result rAdd = await this.KstAdd(Kst).ConfigureAwait(false);
+                    if (!rAdd.Success)
+                    {
+                        return rAdd;
+                    }
 
                     angelegt = true;
                 }
