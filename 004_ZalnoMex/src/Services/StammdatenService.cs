@@ -358,6 +358,7 @@ namespace ZalnoMex.Services
                 await UpdateFst(fst).ConfigureAwait(false);
                 await _abrechnungsService.SetAbrBis(1, end).ConfigureAwait(false);
             }
+            fst = await GetFst().ConfigureAwait(false);
 
             // The period itself is written last, after all checks and the settlement adjustment
             // have succeeded. Any earlier failure leaves WjAnfang and WjEnde unchanged.
