@@ -57,6 +57,9 @@ public class WechselkursService : IWechselkursService
 
     var wechselkurs = result.Value;
 
+    if (dt > _dateTimeNowService.GetDateNow())
+      return Result.Ok(wechselkurs);
+
     // Copies the read-only inner dictionaries into mutable ones so the FsT record itself is not
     // altered before the update.
     var wechselkurse = fst.Wechselkurse.ToDictionary(x => x.Key, x => MoreLinq.MoreEnumerable.ToDictionary(x.Value));
@@ -69,8 +72,7 @@ public class WechselkursService : IWechselkursService
     if (!wechselkurse[to].ContainsKey(dtKey))
       wechselkurse[to].Add(dtKey, 0.0M);
 
-    // A future date yields 0 from the lookup, and that 0 is cached under its month like any other
-    // rate.
+    // The rate is cached under its month; future dates never reach this point.
     wechselkurse[to][dtKey] = wechselkurs;
 
     // Writes the whole rate table back through a record copy; the returned value does not depend
@@ -131,6 +133,8 @@ public class WechselkursService : IWechselkursService
         // observation MaxBy yields a default value.
         res = dates.Select(x => pairs.Where(y => y.date <= x).MaxBy(y => y.date).value).ToList();
       }
+      else
+        return Result.Fail("Keine Ergebnisse für die Wechselkursabfrage");
     }
     catch(Exception ex)
     {
@@ -164,7 +168,7 @@ public class WechselkursService : IWechselkursService
       IFlurlResponse response;
         response = await $"{Konstanten.Server("CALRIRO_ECB_URL", "https://sdw-wsrest.ecb.europa.eu")}/service/data/EXR/D.{to}.{from}.SP00.A"
           .WithHeader("Accept", "application/json")
-          .SetQueryParams(new { lastNObservations = "100", detail = "dataonly", startPeriod = dt.ToString("yyyy-MM", Konstanten.CultureInfo) + (dt.Day >= 2 ? "-02" : "-01") }, NullValueHandling.Ignore)
+          .SetQueryParams(new { firstNObservations = "100", detail = "dataonly", startPeriod = dt.ToString("yyyy-MM", Konstanten.CultureInfo) + (dt.Day >= 2 ? "-02" : "-01") }, NullValueHandling.Ignore)
           .GetAsync()
           .ConfigureAwait(false);
 
