@@ -189,13 +189,13 @@ public static class Ust
             }
         }
 
-        // Six-digit accounts expand each five-digit account to ten: 1776 becomes 1776..1785. Other
+        // Six-digit accounts expand each five-digit account to ten: 1776 becomes 17760..17769. Other
         // values of stellen leave the five-digit numbers.
         if (stellen == 6)
         {
-            // The range adds 0..9 to the plain number, not to number times ten, so 1776 yields
-            // 1776..1785 rather than 17760..17769.
-            ktnR = ktnR.SelectMany(x => Enumerable.Range(0, 10).Select(y => y + x))
+            // The range adds 0..9 to the number times ten, so 1776 yields
+            // 17760..17769.
+            ktnR = ktnR.SelectMany(x => Enumerable.Range(0, 10).Select(y => x * 10 + y))
                 .ToList();
         }
 
