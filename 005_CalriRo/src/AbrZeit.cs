@@ -31,7 +31,7 @@ namespace CalriRo
         {
             // .Date drops the time of day before converting to a LocalDate.
             _newDate = dateTimePicker.Value.Date.ToLocalDateSafe();
-            if (_newDate.CompareTo(_minDate) == -1 && _newDate.CompareTo(_maxDate) >= 0)
+            if (_newDate.CompareTo(_minDate) < 0)
             {
                 DialogResult = DialogResult.Retry;
                 MessageBox.Show("Das Ende der Abrechnungperiode darf nicht vor dem Datum der neusten Buchung (" + _minDate.ToShortDateString() + ") liegen.");
