@@ -22,6 +22,7 @@ namespace CalriRo
         private string _selectedNr;
         private int _selectedWj;
         private List<ICustomPath> _files;
+        private bool _originalSaved;
 
         public BackupLoadDlg(IMandantPathService mandPathService, IMandantSelectionService mandantSelectionService,
             IPathService pathService)
@@ -58,8 +59,11 @@ namespace CalriRo
             var list = _files.Select(x => x.Filename).
                 Select(f => f.
                     SubstringSafe(f.LastIndexOf("-", StringComparison.Ordinal) + 1, 6));
+            var validFiles = new List<ICustomPath>();
+            var fileIndex = 0;
             foreach (var i in list)
             {
+                var file = _files[fileIndex++];
                 if (i.Length == 6 && i.ContainsOnlyNumbers())
                 {
                     try
@@ -68,6 +72,7 @@ namespace CalriRo
                         // throw. Such entries are left out of the list.
                         var d = DateTime.ParseExact(i, "yyMMdd", CultureInfo.InvariantCulture);
                         comboBox1.Items.Add(d.ToShortDateString());
+                        validFiles.Add(file);
                     }
                     catch
                     {
@@ -75,6 +80,8 @@ namespace CalriRo
                     }
                 }
             }
+
+            _files = validFiles;
 
             if (comboBox1.Items.Count > 0) comboBox1.SelectedIndex = 0;
 
@@ -98,8 +105,18 @@ namespace CalriRo
             // to "abcold.dat". Any earlier "old" file is deleted first so the move can succeed.
             // The move must come before the copy because Copy is called with overwrite false.
             var orginalSafe = orginal.Directory.Append(orginal.FilenameWithouExtension + "old" + orginal.Extension);
-            orginalSafe.Delete();
-            orginal.MoveTo(orginalSafe);
+            // On a later attempt the "old" file already holds the previous data and is kept; the
+            // failed restore is deleted instead.
+            if (!_originalSaved)
+            {
+                orginalSafe.Delete();
+                orginal.MoveTo(orginalSafe);
+                _originalSaved = true;
+            }
+            else
+            {
+                orginal.Delete();
+            }
             currentFile.Copy(orginal, false);
 
             // The client is reloaded from the restored file. On failure the dialog stays open to
