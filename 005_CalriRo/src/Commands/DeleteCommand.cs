@@ -50,16 +50,23 @@ namespace CalriRo.Commands
         {
             // Each booking is inserted after the same anchor in reverse order, so the first ends
             // up directly after it and the original order is restored.
+            string error = null;
             foreach (var b in _buchungen.Reverse())
             {
-                // Undo creates new bookings from the old data, so they may get new Ids; failed
-                // creations are skipped and still reported as success.
+                // Undo creates new bookings from the old data, so they may get new Ids; a failed
+                // creation is skipped, the others are still restored, and the undo reports failure.
                 var buResult = await _buchungCreationService.CreateBuch(b.ToArgs());
                 if (buResult.Success)
                 {
                     await _buchungService.AddBuch(buResult.Value, _insertAfter);
                 }
+                else
+                {
+                    error ??= buResult.Error.EMessage;
+                }
             }
+            if (error != null)
+                return Result.Fail((error, default(InputFields)));
             return Result.Ok<object>(_buchungen[0]);
         }
     }
