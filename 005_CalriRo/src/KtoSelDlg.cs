@@ -236,7 +236,7 @@ namespace CalriRo
                     .FirstOrDefault(r => r.Cells["Kto"].Value.ToInt64() == _ktoNr)?.Index ?? 0;
             }
             prev = prev < 0 ? 0 : prev;
-            if (prev >= dataGridView1.RowCount - 1)
+            if (prev < dataGridView1.RowCount)
             {
                 dataGridView1.ClearSelection();
                 dataGridView1.SetCurrentCell(0,prev);
