@@ -28,11 +28,11 @@ namespace CalriRo.Main
         public bool PreFilterMessage(ref Message m)
         {
             var mousePos = MousePosition;
-            // Offsets convert screen mouse coordinates into grid-relative ones by subtracting only
-            // the grid's location and header height. The grid's own HitTest is then fed these
-            // values.
-            int xOffset = mousePos.X - gridView.Location.X;
-            int yOffset = mousePos.Y - gridView.Location.Y - gridView.ColumnHeadersHeight;
+            // Offsets convert screen mouse coordinates into grid client coordinates. The grid's
+            // own HitTest is then fed these values.
+            var clientPos = gridView.PointToClient(mousePos);
+            int xOffset = clientPos.X;
+            int yOffset = clientPos.Y;
             // Only left-button down (0x201), left double-click (0x203) and right-button
             // down/up/double-click (0x204 to 0x206) are inspected. Every other message passes
             // through unfiltered.
@@ -70,9 +70,9 @@ namespace CalriRo.Main
                 //Selektion aufheben
                 gridView.ClearSelection();
                 //Select Neuer Zelle
-                if (hit.RowIndex > 0)
+                if (hit.RowIndex >= 0)
                 {
-                    // Row 0 is never selected by this path, although the click is still consumed.
+                    // Selects the clicked cell, including row 0.
                     gridView.SetCurrentCell(hit.ColumnIndex, hit.RowIndex);
                     gridView[hit.ColumnIndex,hit.RowIndex].Selected = true;
                     //alte Scrollposition wiederherstellen (statt: ersetzen)
@@ -244,7 +244,7 @@ namespace CalriRo.Main
                             var subsequesntBuId = GetIdByRowIndex(i);
                             if (subsequesntBuId != Guid.Empty)
                                 continue;
-                            var subsequentBetrag = GetRowBetrag(i);
+                            var subsequentBetrag = GetRowBetragWithSign(i);
                             subsequentBetrag -= betragDiff;
                             // The sign picks the column. Positive goes to Soll, otherwise Haben,
                             // formatted with Geld0.
@@ -256,7 +256,7 @@ namespace CalriRo.Main
                             else
                             {
                                 _kontoRowCache[i].Soll = "";
-                                _kontoRowCache[i].Haben = subsequentBetrag.Geld0();
+                                _kontoRowCache[i].Haben = (-subsequentBetrag).Geld0();
                             }
 
                             gridView.InvalidateRow(i);
