@@ -270,7 +270,8 @@ public partial class MainView : MyForm, IMessageFilter
         SetGridStyle();
         // Scale factor relative to 96 DPI, where 1.0 means 100 %. Only the height of the
         // reconciliation box is scaled by it.
-        double dpiX = Graphics.FromHdc(GetDC(IntPtr.Zero)).DpiX / 96.0f;
+        using var screenGraphics = Graphics.FromHwnd(IntPtr.Zero);
+        double dpiX = screenGraphics.DpiX / 96.0f;
         if (_mode != Mode.SumList)
         {
             var rowHeight = gridView.RowCount > 0 ? gridView.Rows[0].Height : gridView.RowTemplate.Height;
