@@ -193,7 +193,7 @@ public partial class MainView : MyForm, IMessageFilter {
     }
 
     async Task UpdateCurIcon() {
-        var fst = await _stammdatenService.GetFst().ConfigureAwait(false);
+        var fst = await _stammdatenService.GetFst();
         var curIcon = fst.Waehrung;
         // An unknown currency leaves the button text unchanged.
         if (WaehrungenIcons.ContainsKey(curIcon))
