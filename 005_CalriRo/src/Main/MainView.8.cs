@@ -47,8 +47,7 @@ public partial class MainView : MyForm, IMessageFilter
             if (fst.GetFlag(Settings.TrimBuText)) text = text.Trim();
 
             // A leading all-digit prefix before ": " is stripped. A text ending in ':' is kept as
-            // is. If the prefix is numeric but no ": " follows, IndexOf gives -1 and
-            // SubstringSafe(1) drops only the first character.
+            // is. If the prefix is numeric but no ": " follows, the text is kept as is.
             if (text.IndexOf(":") >= 0)
             {
                 var textbeforeTheFirstDoublePoint = text.Split(':').FirstOrDefault();
@@ -57,7 +56,8 @@ public partial class MainView : MyForm, IMessageFilter
                 {
                     var position = text.IndexOf(": ");
 
-                    text = text.SubstringSafe(position + 2);
+                    if (position >= 0)
+                        text = text.SubstringSafe(position + 2);
                 }
             }
 
@@ -109,11 +109,12 @@ public partial class MainView : MyForm, IMessageFilter
                 }
             }
 
-            // Stored currency "€" is normalised to "EUR" in the settings, but the local fst still
-            // holds "€", so this posting still takes the foreign-currency branch below.
+            // Stored currency "€" is normalised to "EUR" in the settings, and fst is reloaded so
+            // this posting uses the normalised currency below.
             if (fst.Waehrung == "€")
             {
                 await _stammdatenService.Set(f => f.Waehrung, "EUR");
+                fst = await _stammdatenService.GetFst();
             }
 
             decimal kurs = 0;
