@@ -840,9 +840,10 @@ public partial class MainView : MyForm, IMessageFilter
         if (isKst)
         {
             string ggTmp = eingGgk.Text;
-            // Convert.ToInt32 throws on an empty or non-numeric counter-account text, or on a
-            // number outside the Int32 range.
-            long kstx1 = await TestKtoKst(Convert.ToInt32(ggTmp));
+            // The counter-account is reduced with ExtrGgk, as in the other input fields, before
+            // the cost centre lookup.
+            long ggkKst = ZalnoMex.Ktr.ExtrGgk(ggTmp.ToInt64(), (int)fst.Stellen);
+            long kstx1 = await TestKtoKst((int)ggkKst);
 
             if (kstx1 != 0L)
             {
