@@ -74,9 +74,7 @@ namespace CalriRo.Services
             basename = split.Length == 2
                        ? $"{split[0]}-{now}.{split[1]}"
                        : split[0] + "-" + now + ".dat";
-            await path.Append(basename).ProtoSaveAsync(data);
-
-            return Result.Ok();
+            return await path.Append(basename).ProtoSaveAsync(data);
         }
 
         public Result CleanupBackups(ICustomPath path, string basename)
