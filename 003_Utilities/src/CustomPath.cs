@@ -275,7 +275,7 @@ public record CustomPath : ICustomPath
         }
 
 
-        return UtfUnknown.CharsetDetector.DetectFromFile(Path).Detected.Encoding;
+        return UtfUnknown.CharsetDetector.DetectFromFile(Path).Detected?.Encoding;
     }
 
     public IEnumerable<ICustomPath> GetDirectories()
