@@ -3,6 +3,7 @@ using System.Linq;
 using ZalnoMex.BaseObjects;
 using ZalnoMex.Objects;
 using Utilities.Enums;
+using Utilities.Extension;
 
 namespace ZalnoMex
 {
@@ -42,10 +43,10 @@ namespace ZalnoMex
                   foreach (Bu b in buchungen)
                   {
                         // Update[0] and Update[1] are taken as the debit and credit accounts; a
-                        // posting with fewer than two updates, or with an account missing from the
-                        // list, throws here.
-                        Kto ktoS = konten2[b.Update[0].Nr];
-                        Kto ktoH = konten2[b.Update[1].Nr];
+                        // posting with fewer than two updates throws here, an account missing from
+                        // the list counts as an empty one.
+                        Kto ktoS = konten2.GetValueOrDefault(b.Update[0].Nr) ?? new Kto(new KtoArgs(b.Update[0].Nr, ""));
+                        Kto ktoH = konten2.GetValueOrDefault(b.Update[1].Nr) ?? new Kto(new KtoArgs(b.Update[1].Nr, ""));
 
                         // A posting counts as fixed-asset if either side is a fixed-asset account,
                         // and then every update of that posting is kept out of the opening-balance
@@ -55,6 +56,14 @@ namespace ZalnoMex
                         for (int i = 0; i < b.Update.Count; i++)
                         {
                               UpdateKonto u = b.Update[i];
+                              if (!abrSalden.ContainsKey(u.Nr))
+                              {
+                                    abrSalden.Add(u.Nr, new SortedDictionary<int, AbrDataStruct>());
+                                    for (int j = 1; j <= fst.GetLastAbrNr(); j++)
+                                    {
+                                          abrSalden[u.Nr].Add(j, new AbrDataStruct());
+                                    }
+                              }
 
                               // Ebs
                               if (!isAv)
