@@ -199,6 +199,21 @@ public class AbrechnungJobsTests
     }
 
     /// <summary>
+    /// The account sheet's reconciliation view: the balance of a day follows that day's postings,
+    /// also when the list starts with postings of other accounts.
+    /// </summary>
+    [Fact]
+    public async Task KontoAbstimm_WritesTheBalanceOfEachDay()
+    {
+        var client = await NewClient("a11", (1200, 8400, 119m, Maerz, "Bank"), (1000, 8400, 10m, Maerz.PlusDays(1), "Bar 1"), (1000, 8400, 20m, Maerz.PlusDays(1), "Bar 2"));
+        var buchungen = await client.Get<IBuchungService>().GetBuchungen();
+
+        var rows = await KtoView.GetKtoViewRows(buchungen, KtoViewMode.Abstimm, (await client.Get<IKontenService>().GetKto(1000))!);
+
+        Assert.Equal(["Bar 1", "Bar 2", "Kontostand 02.03.2021"], rows.ktoViewRowsCache.Select(x => x.Text));
+    }
+
+    /// <summary>
     /// The "Abrechnung" menu: a new period, all periods shown and the current one only, an older
     /// period refused for deletion (its bookings stay), the last one deleted with its bookings,
     /// and the end date of the current period set.
@@ -309,6 +324,9 @@ public class AbrechnungJobsTests
         Assert.Empty(meldungen);
         Assert.Equal(12, (await client.Get<IBuchungService>().GetBuchungen()).Single(x => x.Comment == "Kst").Kst);
         Assert.NotNull(await client.Get<IKostenstellenService>().GetKst(12));
+        // a lower number goes in before it
+        Assert.True((await client.Get<IKostenstellenService>().KstAdd(new Kst(5, "Vertrieb"))).Success);
+        Assert.Equal([5, 12], (await client.Get<IStammdatenService>().GetFst()).Kst.Select(x => x.Nummer));
     }
 
     /// <summary>

@@ -126,6 +126,7 @@ public class AuswertungTests
         Assert.True(xml.Success, xml.Error);
         Assert.Contains("Gewinn- und Verlustrechnung", xml.Value.Item2);
         Assert.Contains("Muster GmbH", xml.Value.Item1); // the client's part of the filing
+        Assert.Contains(">Hauptstr. 1<", xml.Value.Item1);
         return xml.Value.Item1;
     }
 }

@@ -265,6 +265,9 @@ public class CalriRoTests
             "06.01.21;Zahlung Meier RE 17;119,00",
             "31.12.2020;Vorjahr;5,00"]);
         var import = client.Get<ImportCsvService>();
+        var leer = ps.BasePfad.Append("leer.csv");
+        await leer.WriteAllBytesAsync([]);
+        Assert.Equal("Die Datei enthält keine Buchungen.", (await import.Import(ImportCsvService.ImportType.Bankbelege, leer)).Error);
         var res = await import.Import(ImportCsvService.ImportType.Bankbelege, bank);
         Assert.True(res.Success, res.Error);
         Assert.Equal(2, res.Value);

@@ -260,14 +260,14 @@ public class DruckDlgTests
         var meldungen = Oeffnen<SerienBriefDlg>(client, f => Klick(f, "okButton"), m => m.Count == 1);
         Assert.Equal([$"Serienbrief: Die Vorlage {vorlage.Path} fehlt."], meldungen);
 
-        await vorlage.WriteAllTextAsync(@"{\rtf1 Rechnung [RechNr] an [Name1], [Plz] [Ort], Kunde [KdNr]\par}");
+        await vorlage.WriteAllTextAsync(@"{\rtf1 Rechnung [RechNr] an [Name1], [Plz] [Ort], Kunde [KdNr], bis [Sys.Datum+7]\par}");
         Oeffnen<SerienBriefDlg>(client, f =>
         {
             Find<TextBox>(f, "reNrTextBox").Text = "2021001";
             Klick(f, "okButton");
         });
         // written in the code page the RTF declares, without a byte-order mark
-        Assert.Equal(@"{\rtf1 Rechnung 2021001 an Meier KG, 50667 K\'f6ln, Kunde 10002\par}",
+        Assert.Equal(@"{\rtf1 Rechnung 2021001 an Meier KG, 50667 K\'f6ln, Kunde 10002, bis " + DateTime.Now.AddDays(7).ToShortDateString() + @"\par}",
             System.Text.Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(vorlage.Directory.Append("rechnungen.rtf").Path)));
         Assert.StartsWith("10002;10.03.2021;500,00;Meier KG;", await vorlage.Directory.Append("Updates.txt").ReadAllTextAsync());
     }

@@ -97,7 +97,8 @@ public class ImportExportJobsTests
         Assert.Equal("Datum 05.03.2021 nicht im Abrechnungszeitraum. Datum geändert.", maerz.Error);
         Assert.Equal(3, (await client.Get<IBuchungService>().GetBuchungen()).Count);
 
-        var res = await import.Import([.. auszug], [], false);
+        // the account field may carry the currency after the number
+        var res = await import.Import([.. auszug.Select(x => x.Replace(":25:37040044/0532013000", ":25:37040044/0532013000EUR"))], [], false);
         Assert.True(res.Success, res.Error);
         var bu = await client.Get<IBuchungService>().GetBuchungen();
         // the receipt comes from "RE 1022" in the purpose, else from the statement number

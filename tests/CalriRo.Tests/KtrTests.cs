@@ -109,6 +109,7 @@ public class KtrTests
         Assert.Equal((3, "Erlöse 19% USt"), (Neu(3, 84001, 6).Ustk, Neu(3, 84001, 6).Text));
         Assert.True(Ktr.IsHaupt(84000, 3, 6) && !Ktr.IsHaupt(84001, 3, 6) && !Ktr.IsHaupt(8401, 3, 5));
         Assert.Equal(17760, Ust.Get(3, 6, Wj2019, 3).Value.kto03);
+        Assert.Contains(17761L, Ust.GetKtnFromKz(3, 6, 81, Wj2019));
 
         // Personal accounts come from the arguments, reserved and unknown numbers fail.
         var kunde = Ktr.GetKonto(fst, new(10001, "Kunde")).Value;

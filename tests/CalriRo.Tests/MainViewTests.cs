@@ -222,6 +222,23 @@ public class MainViewTests
         Assert.Equal("Bürobedarf, Zeitschriften", (await client.Get<IKontenService>().GetKto(ktoNr))!.Text);
     }
 
+    /// <summary>
+    /// A posting text that starts with a time is kept as typed.
+    /// </summary>
+    [Fact]
+    public async Task EntryLine_KeepsATextStartingWithATime()
+    {
+        var client = await NewClient("mv7");
+
+        MitMainView(client, "okButton", async view =>
+        {
+            foreach (var (feld, text) in new[] { ("eingUms", "119,00"), ("eingGgk", "8400"), ("eingBlg", "17"), ("eingDat", "01.03"), ("eingKto", "1200"), ("eingText", "12:30 Besprechung") })
+                await Eingeben(view, feld, text);
+        });
+
+        Assert.Equal("12:30 Besprechung", Assert.Single(await Buchungen(client)).Comment);
+    }
+
     [Fact]
     public async Task EntryLine_RefusesAnUnknownAccount_AndAnAmountOfZero()
     {

@@ -211,6 +211,18 @@ public class MandantDlgTests
     }
 
     /// <summary>
+    /// A fiscal year moved to start in July: its first period ends with July.
+    /// </summary>
+    [Fact]
+    public async Task WjPeriode_MovedToJuly_TheFirstPeriodEndsWithJuly()
+    {
+        var client = await NewClient("wj1");
+        var stammdaten = client.Get<IStammdatenService>();
+        Assert.True((await stammdaten.SetWjPeriode(new LocalDate(2021, 7, 1), new LocalDate(2022, 6, 30))).Success);
+        Assert.Equal(new LocalDate(2021, 7, 31), (await stammdaten.GetFst()).GetAktAbrBis());
+    }
+
+    /// <summary>
     /// "Mandantenstammdaten": the digits cannot change once accounts exist; tax number, VAT return
     /// period, due days and the bank are saved.
     /// </summary>
