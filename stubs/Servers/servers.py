@@ -2,7 +2,7 @@
 """Stand-ins, on 127.0.0.1, for the outside servers the program calls (unreachable here):
   /eric/...      the vendor's tax relay (Konstanten.EricAdresse): POST /abschluss checks a submission
                  and answers with a protocol or the error; GET /finanzaemter the tax-office list
-                 (from 003_Utilities/src/ElsterFinanzaemter.cs); GET /stnr the 13-digit ELSTER tax number
+                 (from Utilities/src/ElsterFinanzaemter.cs); GET /stnr the 13-digit ELSTER tax number
   /ecb/...       the ECB exchange-rate REST service (SDMX-JSON from kurse.csv)
   /update/...    the update server: /version (version.txt) and the setup file
   /plz/...       the postcode list download (plz.csv)
@@ -15,7 +15,7 @@ from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import parse_qs, urlparse
 
 HIER = os.path.dirname(os.path.abspath(__file__))
-FA_DATEI = os.path.join(HIER, "..", "..", "003_Utilities", "src", "ElsterFinanzaemter.cs")
+FA_DATEI = os.path.join(HIER, "..", "..", "Utilities", "src", "ElsterFinanzaemter.cs")
 # first digits of the 4-digit office number -> Land (ELSTER's unified tax number: office + 0 + district + number + check digit)
 LAENDER = {"10": "Saarland", "11": "Berlin", "21": "Schleswig-Holstein", "22": "Hamburg", "23": "Niedersachsen",
            "24": "Bremen", "26": "Hessen", "27": "Rheinland-Pfalz", "28": "Baden-Württemberg", "30": "Brandenburg",

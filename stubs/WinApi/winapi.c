@@ -1,9 +1,9 @@
 /*
  * Stand-in for the Windows API functions the program calls through DllImport, for Mono on Linux:
- * kernel32.dll AttachConsole, Shcore.dll SetProcessDpiAwareness (005_CalriRo/src/Program.cs) and
- * User32.dll GetDC (005_CalriRo/src/Main/MainView.cs, used in ViewResized).
- * The dllmaps in 005_CalriRo/App.config (copied to CalriRo.exe.config) send these calls to
- * libwinapi.so, which 005_CalriRo/CalriRo.csproj builds from this file with gcc and puts beside
+ * kernel32.dll AttachConsole, Shcore.dll SetProcessDpiAwareness (CalriRo/src/Program.cs) and
+ * User32.dll GetDC (CalriRo/src/Main/MainView.cs, used in ViewResized).
+ * The dllmaps in CalriRo/App.config (copied to CalriRo.exe.config) send these calls to
+ * libwinapi.so, which CalriRo/CalriRo.csproj builds from this file with gcc and puts beside
  * CalriRo.exe.
  */
 
