@@ -1137,19 +1137,19 @@ public partial class AdrView : Form
     }
 
     var aktFelder = content[1].Split(';').ToList();
-    var tnt = felderArt.ToDictionary(s => s, s => aktFelder.IndexOf(s));
+    var feldIndex = felderArt.ToDictionary(s => s, s => aktFelder.IndexOf(s));
     var artikel = new List<Artikel>();
     for (var i = 2; i < content.Length; i++)
     {
       content[i] = content[i].Replace("\"", "");
       if (content[i].Split(';').Length >= 100)
       {
-        var num = tnt.TryGetValue("Nummer", out var value) ? value.ToString() : "";
+        var num = feldIndex.TryGetValue("Nummer", out var value) ? value.ToString() : "";
         var art = new Artikel(num)
         {
-          Text = tnt.TryGetValue("Bezeichnung", out value) ? value.ToString() : "",
-          Preis = tnt.TryGetValue("Verkaufspreis", out value) ? value.ToDecimal() : 0,
-          Kto = tnt.TryGetValue("Konto", out value) ? value.ToInt64() : 0
+          Text = feldIndex.TryGetValue("Bezeichnung", out value) ? value.ToString() : "",
+          Preis = feldIndex.TryGetValue("Verkaufspreis", out value) ? value.ToDecimal() : 0,
+          Kto = feldIndex.TryGetValue("Konto", out value) ? value.ToInt64() : 0
         };
         artikel.Add(art);
       }

@@ -126,17 +126,17 @@ public class OposWahl : MyForm,
 
             var offenePosten = await _kontenService.GetKontoOposList(await _buchungService.GetBuchungen(), _konto, salden);
             var saldo = 0m;
-            var six = new List<Bu>();
-            six.AddRange(offenePosten.OrderBy(x => x.Beleg));
-            for (var i = 0; i < six.Count; i++)
+            var postenNachBeleg = new List<Bu>();
+            postenNachBeleg.AddRange(offenePosten.OrderBy(x => x.Beleg));
+            for (var i = 0; i < postenNachBeleg.Count; i++)
             {
-                var b = six[i];
+                var b = postenNachBeleg[i];
                 saldo += b.GetUpdateSaldo(_konto);
                 // Entries with the same Beleg are summed and emitted as one row when the next
                 // entry has a different Beleg. Only adjacent entries merge, so the list is
                 // ordered by Beleg above. The last entry is compared with "$" so its group is
                 // still flushed.
-                var compareTo = i + 1 >= six.Count ? ("$") : six[i + 1].Beleg;
+                var compareTo = i + 1 >= postenNachBeleg.Count ? ("$") : postenNachBeleg[i + 1].Beleg;
                 if (b.Beleg.CompareTo(compareTo) != 0)
                 {
                     var newRow = _dt.NewRow();

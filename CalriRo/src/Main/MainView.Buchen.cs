@@ -163,11 +163,11 @@ public partial class MainView : MyForm, IMessageFilter
             var faellig = _faelligkeit;
             // Due date is computed against the personal side of the posting: the main account if
             // personal, otherwise the contra account without explicit tax key.
-            var faelligFoo = await _fibu.GetFaellig(komprimierterBuchung.Date, komprimierterBuchung.RechDatum ?? Konstanten.MinDate, komprimierterBuchung.Faelligkeit ?? Konstanten.MinDate, Ktr.IsPers(komprimierterBuchung.Konto, fst.Stellen) ? komprimierterBuchung.Konto : komprimierterBuchung.GgKonto.WithoutExplicitStk);
+            var berechneteFaelligkeit = await _fibu.GetFaellig(komprimierterBuchung.Date, komprimierterBuchung.RechDatum ?? Konstanten.MinDate, komprimierterBuchung.Faelligkeit ?? Konstanten.MinDate, Ktr.IsPers(komprimierterBuchung.Konto, fst.Stellen) ? komprimierterBuchung.Konto : komprimierterBuchung.GgKonto.WithoutExplicitStk);
 
             // When the computed due date differs from the stored one, the stored _faelligkeit is
             // set on the entry explicitly; otherwise the entry's due date stays unset.
-            if (faellig != faelligFoo)
+            if (faellig != berechneteFaelligkeit)
             {
                 faellig = default;
                 komprimierterBuchung.Faelligkeit = _faelligkeit;

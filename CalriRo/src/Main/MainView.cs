@@ -584,11 +584,11 @@ public partial class MainView : MyForm, IMessageFilter
                 // -1 is passed as "no account preselected". The date and strings are placeholders
                 // the dialog receives but this call does not use.
                 long persKto = -1;
-                LocalDate dummyBetrag = Utilities.Konstanten.MinDate;
+                LocalDate dummyDatum = Utilities.Konstanten.MinDate;
                 string dummyString1 = "";
                 string dummyString2 = "";
 
-                CustomDialogResult<OposWahl.OposWahlDlgReturnValues> result = _formOpener.ShowModalFormWithReturnValue<OposWahl, OposWahl.OposWahlArgs, OposWahl.OposWahlDlgReturnValues>(new OposWahl.OposWahlArgs(persKto, belegS, dummyBetrag, 0L, dummyString1, dummyString2));
+                CustomDialogResult<OposWahl.OposWahlDlgReturnValues> result = _formOpener.ShowModalFormWithReturnValue<OposWahl, OposWahl.OposWahlArgs, OposWahl.OposWahlDlgReturnValues>(new OposWahl.OposWahlArgs(persKto, belegS, dummyDatum, 0L, dummyString1, dummyString2));
 
                 if (result.DialogResult != DialogResult.OK)
                 {

@@ -291,8 +291,8 @@ namespace ZalnoMex.Services
             // 01.07.2023 to 30.06.2024 but rejects 01.01.2024 to 31.12.2024.
             if (bis.Year != fst.Wj || von.Year != fst.Wj)
             {
-                var doom = new LocalDate(fst.Wj, 12, 31);
-                if (von > doom || bis < doom)
+                var jahresende = new LocalDate(fst.Wj, 12, 31);
+                if (von > jahresende || bis < jahresende)
                     return Result.Fail($"Da Beginn/Ende des Wj nicht in {fst.Wj} liegt, muss zumindest der 31.12.{fst.Wj} " +
                                        $"zwischen Beginn und Ende liegen.");
             }

@@ -17,11 +17,11 @@ namespace ZalnoMex.ValueObjects
     {
       var (ggkBukNr, stk) = Ktr.ExtrGgkBuk(stellen, value);
 
-      var selffy = new Gegenkonto(stellen, ggkBukNr, Ktr.ExtrStk(stk));
+      var gegenkonto = new Gegenkonto(stellen, ggkBukNr, Ktr.ExtrStk(stk));
 
-      selffy.Validate();
+      gegenkonto.Validate();
 
-      return selffy;
+      return gegenkonto;
     }
 
     /// <summary>

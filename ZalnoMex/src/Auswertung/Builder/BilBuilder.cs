@@ -1051,7 +1051,7 @@ namespace ZalnoMex.Auswertung.Builder
             decimal ue = _ar[Cn(1000000000L)].Betrag[0] - _ar[Cn(2000000000L)].Betrag[0];
             
             _isKapital = FibuStatic.IsKapitalges(_fst, _konten, _buchungen);
-            var qux = ue > 0 ? (
+            var ueberschussKey = ue > 0 ? (
                 _isKapital ? 
                     Cn(2151000001L) : 
                     Cn(2164000001L)
@@ -1060,13 +1060,13 @@ namespace ZalnoMex.Auswertung.Builder
                     Cn(2152000001L) : 
                     Cn(2165000001L)
                 );
-            if (!_ar.ContainsKey(qux))
+            if (!_ar.ContainsKey(ueberschussKey))
             {
-                _ar[qux] = new BilPosten();
+                _ar[ueberschussKey] = new BilPosten();
             }
 
-            _ar[qux].Betrag[0] = ue;
-            _ar[qux].Ausgabe[0] = true;
+            _ar[ueberschussKey].Betrag[0] = ue;
+            _ar[ueberschussKey].Ausgabe[0] = true;
             
             CalcSums();
             
@@ -1104,7 +1104,7 @@ namespace ZalnoMex.Auswertung.Builder
             }
             else if (_ar[Cn(2100000000)].Betrag[0] < 0)
             {
-                _ar[Cn(2181000001L)].Betrag[0] = (_ar[qux].Betrag[0] + _ar[Cn(2110000000)].Betrag[0] + _ar[Cn(2120000000)].Betrag[0] + _ar[Cn(2130000000)].Betrag[0] + _ar[Cn(2140000000)].Betrag[0]).Negate(true);
+                _ar[Cn(2181000001L)].Betrag[0] = (_ar[ueberschussKey].Betrag[0] + _ar[Cn(2110000000)].Betrag[0] + _ar[Cn(2120000000)].Betrag[0] + _ar[Cn(2130000000)].Betrag[0] + _ar[Cn(2140000000)].Betrag[0]).Negate(true);
                 _ar[Cn(2181000001L)].Ausgabe[0] = true;
                 _ar[Cn(1521000001L)].Betrag[0] = _ar[Cn(2181000001L)].Betrag[0];
                 _ar[Cn(1521000001L)].Ausgabe[0] = true;
@@ -1159,18 +1159,18 @@ namespace ZalnoMex.Auswertung.Builder
             _ = _ar[key];
             key += kto.Nummer;
 
-            var qux = _ar[key];
-            qux.Text = kto.Text;
-            qux.Betrag[0] = betrag;
+            var posten = _ar[key];
+            posten.Text = kto.Text;
+            posten.Betrag[0] = betrag;
 
             // Liability positions store balances with the sign flipped, so credit balances show as
             // positive.
             if (Ktr.IsBilanzPostenPassiva(kto.Bil, true))
             {
-                qux.Betrag[0] = qux.Betrag[0].Negate(true);
+                posten.Betrag[0] = posten.Betrag[0].Negate(true);
             }
 
-            qux.Ausgabe[0] = true;
+            posten.Ausgabe[0] = true;
         }
 
         private void CreateVorlagePos()

@@ -269,7 +269,7 @@ namespace ZalnoMex.Auswertung.Builder
             var sb = new StringBuilder();
             string context = fst.GetWjD();
             context = "\"" + context + "\"";
-            string general = Utilities.Extension.DecimalExtensions.Geld0(_dividends, true);
+            string dividenden = Utilities.Extension.DecimalExtensions.Geld0(_dividends, true);
             string allgemeine = Utilities.Extension.DecimalExtensions.Geld0(_legalRes, true);
             // The addition to revenue reserves is reported as the negative of the legal reserve
             // amount.
@@ -327,7 +327,7 @@ namespace ZalnoMex.Auswertung.Builder
             // case is written as nil.
             if (isKap && _dividends != decimal.Zero)
             {
-                sb.Append($"<de-gaap-ci:incomeUse.dividends  contextRef={context} unitRef=\"EUR\" decimals =\"2\">{general}</de-gaap-ci:incomeUse.dividends>\n");
+                sb.Append($"<de-gaap-ci:incomeUse.dividends  contextRef={context} unitRef=\"EUR\" decimals =\"2\">{dividenden}</de-gaap-ci:incomeUse.dividends>\n");
             }
             else
             {
@@ -361,9 +361,9 @@ namespace ZalnoMex.Auswertung.Builder
         {
             if (await _registeryService.RegContains(4098).ConfigureAwait(false))
             {
-                var ii = _registeryService.RegGet<object>(4098) + "\n";
-                var iii = ii.Split('\n');
-                if (String.Join("", iii.Take(20)).Length > 100) // Machen wir die Fußnote nur wenn der Text verwendbar ist
+                var notiz = _registeryService.RegGet<object>(4098) + "\n";
+                var zeilen = notiz.Split('\n');
+                if (String.Join("", zeilen.Take(20)).Length > 100) // Machen wir die Fußnote nur wenn der Text verwendbar ist
                 {
                     return true;
                 }

@@ -202,7 +202,7 @@ public partial class BilanzBuilder {
 	/// </summary>
 	private async Task<string> ConvertStuMapToXml(Dictionary<string, BilanzBuilderXmlEntry> map, string contextRef, int mode) {
 		var xml = new StringBuilder();
-		var hnc = await IsFootNote().ConfigureAwait(false);
+		var hatFussnote = await IsFootNote().ConfigureAwait(false);
 		foreach (var (k, v) in map) {
 			var value = v.V;
 
@@ -270,7 +270,7 @@ public partial class BilanzBuilder {
 				xml.Append(contextRef);
 				xml.Append(k == "bs.eqLiab.equity.revenueRes.special.comment" ? "\"/>" : "\" unitRef=\"EUR\"/>");
 			} else {
-				if (hnc && key == "is.netIncome") xml.Append(" id=\"id_footnote_elem_10943534 \"");
+				if (hatFussnote && key == "is.netIncome") xml.Append(" id=\"id_footnote_elem_10943534 \"");
 				xml.Append($" decimals=\"2\" contextRef=\"");
 				xml.Append(contextRef);
 				xml.Append("\" unitRef=\"EUR\">");

@@ -509,15 +509,15 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
             {
                 continue;
             }
-            Result<(decimal me, decimal ta, List<UstvaKtoPosten> ar)> result =
+            Result<(decimal umsatz, decimal steuer, List<UstvaKtoPosten> ar)> result =
                 GetWert(abrNrs, zeitraum, (byte)(skz ?? ukz ?? 0), calcMode);
             if (!result.Success)
             {
                 return Result.Fail(result.Error);
             }
-            (decimal me, decimal ta, List<UstvaKtoPosten> ar) = result.Value;
+            (decimal umsatz, decimal steuer, List<UstvaKtoPosten> ar) = result.Value;
             UstvaPosten up =
-                new(text, (byte)(ukz ?? 0), (byte)(skz ?? 0), me, ta, ar);
+                new(text, (byte)(ukz ?? 0), (byte)(skz ?? 0), umsatz, steuer, ar);
             // Empty lines are dropped, except lines 81, 86, 66 and 83, which always appear.
             if (up is { Umsatz: 0, Steuer: 0 } && up.UmsatzKz is not (81 or 86) &&
                 up.SteuerKz is not (66 or 83))
@@ -543,8 +543,8 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
     private Result<(decimal umsatz, decimal steuer, List<UstvaKtoPosten> ar)> GetWert(
         List<int> abrNrs, Zeitraum zeitraum, byte kz, CalcMode calcMode)
     {
-        decimal me = 0.0m;
-        decimal ta = 0.0m;
+        decimal umsatzSumme = 0.0m;
+        decimal steuerSumme = 0.0m;
         if (!zeitraum.IsKeiner())
         {
             Result<LocalDate> result = fst.GetAbrBis(abrNrs.Max());
@@ -583,15 +583,15 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
         // settlement's end date.
         foreach (int abr in alist)
         {
-            Result<(decimal me, decimal ta, List<UstvaKtoPosten> ar)> result =
+            Result<(decimal umsatz, decimal steuer, List<UstvaKtoPosten> ar)> result =
                 GetWertZeitraum(kz, calcMode, [abr]);
             if (!result.Success)
             {
                 return Result.Fail(result.Error);
             }
             (decimal umsatz, decimal tax, List<UstvaKtoPosten> ktoPosten) = result.Value;
-            me += umsatz;
-            ta += tax;
+            umsatzSumme += umsatz;
+            steuerSumme += tax;
             // Per-account amounts from several settlements are merged into one entry per account
             // number. The first entry is updated in place.
             foreach (UstvaKtoPosten temp in ktoPosten)
@@ -608,7 +608,7 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
                 }
             }
         }
-        return Result.Ok((me, ta, ar));
+        return Result.Ok((umsatzSumme, steuerSumme, ar));
     }
     /// <summary>
     /// Ukz is the turnover code and Skz the tax code. Either may be null. Condition filters lines
@@ -633,8 +633,8 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
         {
             Kto = new List<UstvaKtoPosten>();
             Text = text;
-            edn = 0.0m;
-            edo = 0.0m;
+            _steuer = 0.0m;
+            _umsatz = 0.0m;
             SteuerKz = 0L;
             UmsatzKz = 0L;
         }
@@ -645,16 +645,16 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
             Text = text;
             UmsatzKz = uKz;
             SteuerKz = sKz;
-            edo = umsatz;
-            edn = steuer;
+            _umsatz = umsatz;
+            _steuer = steuer;
             Kto = ktn;
         }
 
         public List<UstvaKtoPosten> Kto { get; }
 
-        public decimal Steuer => edn;
+        public decimal Steuer => _steuer;
 
-        public decimal Umsatz => edo;
+        public decimal Umsatz => _umsatz;
 
         public long SteuerKz { get; }
 
@@ -662,9 +662,9 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
 
         public string Text { get; }
 
-        private readonly decimal edn;
+        private readonly decimal _steuer;
 
-        private readonly decimal edo;
+        private readonly decimal _umsatz;
     }
     /// <summary>
     /// Amounts of one account within a line. Steuer and Umsatz are mutable so that settlements can

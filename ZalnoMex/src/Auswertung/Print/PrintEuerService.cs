@@ -324,18 +324,18 @@ public class PrintEuerService
 		enameRow.Borders.Bottom.Width = 0.0;
 
 		var name = f.MandantenAdresse.Anschrift.Name1.SubstringSafe(0, 40);
-		var admst = _table.AddRow();
-		admst[0].AddParagraph("1");
-		admst[1].MergeRight = 1;
-		admst[1].AddParagraph().AddFormattedText(name, EuerBig());
-		admst[1].Borders.Right.Width = 0.0;
-		admst[2].Borders.Right.Width = 0.0;
-		admst[3].MergeRight = 3;
-		admst[3].AddParagraph($"Anlagen EÜR {f.Wj}");
-		admst[3].Format.Font = EuerBigBold();
-		admst[3].Borders.Left.Width = 0.0;
-		admst.Borders.Top.Width = 0.0;
-		admst.Borders.Bottom.Width = 0.0;
+		var nameRow = _table.AddRow();
+		nameRow[0].AddParagraph("1");
+		nameRow[1].MergeRight = 1;
+		nameRow[1].AddParagraph().AddFormattedText(name, EuerBig());
+		nameRow[1].Borders.Right.Width = 0.0;
+		nameRow[2].Borders.Right.Width = 0.0;
+		nameRow[3].MergeRight = 3;
+		nameRow[3].AddParagraph($"Anlagen EÜR {f.Wj}");
+		nameRow[3].Format.Font = EuerBigBold();
+		nameRow[3].Borders.Left.Width = 0.0;
+		nameRow.Borders.Top.Width = 0.0;
+		nameRow.Borders.Bottom.Width = 0.0;
 
 		var vornameRow = _table.AddRow();
 		vornameRow[0].AddParagraph("2");
@@ -439,9 +439,9 @@ public class PrintEuerService
 		veraeusserung[0].Borders.Top.Width = 0.0;
 		veraeusserung[1].Borders.Right.Width = 0.0;
 		veraeusserung[1].MergeRight = 1;
-		var pune = veraeusserung[1].AddParagraph();
-		pune.AddFormattedText("Im Kj/Wj wurde der Betrieb veräußert oder aufgegeben ", EuerSmall());
-		pune.AddFormattedText("111", EuerBigBold());
+		var veraeusserungText = veraeusserung[1].AddParagraph();
+		veraeusserungText.AddFormattedText("Im Kj/Wj wurde der Betrieb veräußert oder aufgegeben ", EuerSmall());
+		veraeusserungText.AddFormattedText("111", EuerBigBold());
 		veraeusserung[2].Borders.Right.Width = 0.0;
 		veraeusserung[3].AddParagraph("2");
 		veraeusserung[3].Format.Font = EuerBig();
@@ -532,10 +532,10 @@ public class PrintEuerService
 		dav[0].Borders.Bottom.Width = 0.0;
 		dav[0].Borders.Top.Width = 0.0;
 		dav[1].MergeRight = 1;
-		var duniversum = dav[1].AddParagraph();
-		duniversum.AddFormattedText("Dav. nicht  stb. Umsätze, sowie Umsätze\ndie in § 19 Abs. 3 bezeichnet sind", EuerMed());
-		duniversum.AddFormattedText("    119 ", EuerBigBold());
-		duniversum.AddFormattedText(getEuerPosWert(1119).Negate(true).Geld(), EuerBig());
+		var davonText = dav[1].AddParagraph();
+		davonText.AddFormattedText("Dav. nicht  stb. Umsätze, sowie Umsätze\ndie in § 19 Abs. 3 bezeichnet sind", EuerMed());
+		davonText.AddFormattedText("    119 ", EuerBigBold());
+		davonText.AddFormattedText(getEuerPosWert(1119).Negate(true).Geld(), EuerBig());
 		dav[4].MergeRight = 2;
 
 
@@ -618,8 +618,8 @@ public class PrintEuerService
 
 		AddStdRow("AfA auf immaterielle Wirtschaftsgüter", 131, 2131, ref k);
 
-		var kuff = AddStdRow("AfA auf bewegliche Wirtschaftsgüter", 130, 2130, ref k);
-		kuff[0].Borders.Bottom.Width = 0.0;
+		var afaBeweglichRow = AddStdRow("AfA auf bewegliche Wirtschaftsgüter", 130, 2130, ref k);
+		afaBeweglichRow[0].Borders.Bottom.Width = 0.0;
 		// Closes this page with the running expense total and starts a new section, which opens a
 		// new page, with the total repeated at its top.
 		PrintEuerAddUebertrag(f, doc, k, "Übertrag (Summe Zeile 23 bis 31)");
@@ -672,8 +672,8 @@ public class PrintEuerService
 		// Code 0 prints no form code in column 3. The amount is the precomputed vvak, not a
 		// position lookup.
 		AddStdRow("Rückl. u./o. Ausdgleichsbetrag  (Übertr. v. Zeile 77)", 0, vvak, ref k);
-		var uhb = AddStdRow("Übrige unbeschränkt abziehbare Betriebsausgaben", 183, 2183, ref k);
-		uhb[0].Borders.Bottom.Width = 0.0;
+		var uebrigeAusgabenRow = AddStdRow("Übrige unbeschränkt abziehbare Betriebsausgaben", 183, 2183, ref k);
+		uebrigeAusgabenRow[0].Borders.Bottom.Width = 0.0;
 
 		AddHeaderRow("Beschränkt abziehbare Betriebsausgaben");
 

@@ -293,28 +293,28 @@ public class PrintMahnungenRtfService
             text = text.Replace("[Line]", "");
 
             var renderer = new RtfDocumentRenderer(doc);
-            var xxx = renderer.RenderToString(null);
+            var tabelleRtf = renderer.RenderToString(null);
             // Removes the outer braces so that the table can be embedded as a fragment inside the
             // template.
-            xxx = xxx.SubstringSafe(1, xxx.Length - 2); // Die ersten und letzten {} entfernen!!
+            tabelleRtf = tabelleRtf.SubstringSafe(1, tabelleRtf.Length - 2); // Die ersten und letzten {} entfernen!!
 
-            xxx = xxx.SubstringSafe(xxx.IndexOf('{')); // Zeichenfolge muß mit { beginnen!!
+            tabelleRtf = tabelleRtf.SubstringSafe(tabelleRtf.IndexOf('{')); // Zeichenfolge muß mit { beginnen!!
             // Skips the leading groups (color table, stylesheet, font table) by brace counting, so
             // that only the body content is kept.
-            while (xxx.SubstringSafe(0, xxx.IndexOf('}')).Contains("colortbl") ||
-                   xxx.SubstringSafe(0, xxx.IndexOf('}')).Contains("stylesheet") ||
-                   xxx.SubstringSafe(0, xxx.IndexOf('}')).Contains("fonttbl"))
+            while (tabelleRtf.SubstringSafe(0, tabelleRtf.IndexOf('}')).Contains("colortbl") ||
+                   tabelleRtf.SubstringSafe(0, tabelleRtf.IndexOf('}')).Contains("stylesheet") ||
+                   tabelleRtf.SubstringSafe(0, tabelleRtf.IndexOf('}')).Contains("fonttbl"))
             {
                 var ib = 0;
                 int j;
-                for (j = 0; j < xxx.Length; j++)
+                for (j = 0; j < tabelleRtf.Length; j++)
                 {
-                    if (xxx[j] == '{') ib++;
-                    if (xxx[j] == '}') ib--;
+                    if (tabelleRtf[j] == '{') ib++;
+                    if (tabelleRtf[j] == '}') ib--;
                     if (ib == 0) break;
                 }
 
-                xxx = xxx.SubstringSafe(j + 1);
+                tabelleRtf = tabelleRtf.SubstringSafe(j + 1);
             }
 
             // Walks back from the first "Arial" to its opening brace; the three characters after
@@ -330,7 +330,7 @@ public class PrintMahnungenRtfService
             }
 
             var zh2 = text.SubstringSafe(i + 1, 3); // Den Font zwischendurch merken
-            xxx = xxx.Replace("\\f3", zh2); // Den Font übertragen
+            tabelleRtf = tabelleRtf.Replace("\\f3", zh2); // Den Font übertragen
 
             // Removes everything from the enclosing "{" to the placeholder, so that "[Table]"
             // stands alone before it is replaced.
@@ -344,7 +344,7 @@ public class PrintMahnungenRtfService
 
             text = text.RemoveSafe(ix + 1, text.IndexOf("[Table]", StringComparison.Ordinal) - ix - 1);
 
-            text = text.Replace("[Table]", xxx);
+            text = text.Replace("[Table]", tabelleRtf);
 
             var zeile = kto.Nummer.ToString();
             zeile += " ";

@@ -84,28 +84,28 @@ public class PrintOposService
             if (Ktr.IsKred(k.Nummer, fst.Stellen) && ((offPosSaldo && salden.GetSaldo(k) >= 0) || (offNegSaldo && salden.GetSaldo(k) <= 0))) { continue; }
 
             var buchungen2 = await _buchungService.GetBuchungen().ConfigureAwait(false);
-            var opter = await _kontenService.GetKontoOposList(buchungen2, k.Nummer, salden).ConfigureAwait(false);
+            var offenePosten = await _kontenService.GetKontoOposList(buchungen2, k.Nummer, salden).ConfigureAwait(false);
             if (nurFaellig)
             {
                 // The absolute day distance from today is used, so an item dated ahead of today by
                 // at least the due-days also counts as due.
-                opter = opter.Where(x => Math.Abs(NodaTime.Period.Between(_dateTimeNowService.GetDateNow(), x.Date, NodaTime.PeriodUnits.Days).Days) >= faellig).ToList();
+                offenePosten = offenePosten.Where(x => Math.Abs(NodaTime.Period.Between(_dateTimeNowService.GetDateNow(), x.Date, NodaTime.PeriodUnits.Days).Days) >= faellig).ToList();
             }
             if (vor)
             {
-                opter = opter.Where(x => x.Date.CompareTo(datum) <= 0).ToList();
+                offenePosten = offenePosten.Where(x => x.Date.CompareTo(datum) <= 0).ToList();
             }
             if (nach)
             {
-                opter = opter.Where(x => x.Date.CompareTo(datum) >= 0).ToList();
+                offenePosten = offenePosten.Where(x => x.Date.CompareTo(datum) >= 0).ToList();
             }
 
             // Accounts left without items print nothing, not even their header row.
-            if (opter.Count == 0) { continue; }
+            if (offenePosten.Count == 0) { continue; }
 
             if (sortDat)
             {
-                opter = opter.OrderBy(a => a, Comparer<Bu>.Create((a, b) => a.Date.CompareTo(b.Date))).ToList();
+                offenePosten = offenePosten.OrderBy(a => a, Comparer<Bu>.Create((a, b) => a.Date.CompareTo(b.Date))).ToList();
             }
 
             // Tracks the last printed voucher so that consecutive items with the same Beleg show
@@ -124,7 +124,7 @@ public class PrintOposService
             {
                 // With no account text, the first item comment is used, then the address name
                 // matched on KdNr.
-                var bu = opter.FirstOrDefault(x => !string.IsNullOrEmpty(x.Comment));
+                var bu = offenePosten.FirstOrDefault(x => !string.IsNullOrEmpty(x.Comment));
 
                 if (bu is not null)
                 {
@@ -145,7 +145,7 @@ public class PrintOposService
             }
 
 
-            foreach (var b in opter)
+            foreach (var b in offenePosten)
             {
                 if (ktoBeleg != b.Beleg)
                 {
