@@ -1089,7 +1089,7 @@ public partial class AdrView : Form
 
     // Any value above 1200 is reported as newer. A value of 0 is treated as no answer and shows
     // nothing.
-    if (nversion > 1200)
+    if (nversion > Konstanten.Version)
     {
       MessageBox.Show("Eine aktuellere Version(" + nversion + ") wurde gefunden.");
     }

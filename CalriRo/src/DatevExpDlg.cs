@@ -55,7 +55,7 @@ public partial class DatevExpDlg : MyForm
             // DATEV reads the files in the Windows code page.
             var ziel = _pathService.Create(zielTextBox.Text).CreateDir();
             foreach (var (name, zeilen) in result.Value)
-                await ziel.Append(name).WriteAllLinesAsync(zeilen, Encoding.GetEncoding(1252));
+                await ziel.Append(name).WriteAllLinesAsync(zeilen, Utilities.Konstanten.WindowsEncoding);
             DialogResult = DialogResult.OK;
         }
         catch (InvalidOperationException)

@@ -54,7 +54,7 @@ public partial class PruefCdDlg : MyForm
         {
             var datei = ziel.Append(pfad.Split('/', '\\'));
             datei.Directory.CreateDir();
-            await datei.WriteAllLinesAsync(zeilen, Encoding.GetEncoding(1252));
+            await datei.WriteAllLinesAsync(zeilen, Utilities.Konstanten.WindowsEncoding);
         }
 
         ziel.StartProcess();

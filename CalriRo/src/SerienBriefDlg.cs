@@ -43,7 +43,7 @@ public partial class SerienBriefDlg : MyForm
         // The letter files come first (400 letters each), Updates.txt with the result per account
         // last; the first file is opened.
         foreach (var (datei, text) in result.Value)
-            await datei.WriteAllTextAsync(text ?? "", System.Text.Encoding.GetEncoding(1252));
+            await datei.WriteAllTextAsync(text ?? "", Utilities.Konstanten.WindowsEncoding);
         result.Value[0].datei.StartProcess();
         Close();
     }

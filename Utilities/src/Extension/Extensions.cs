@@ -132,7 +132,7 @@ public static class Extensions
             var renderer = new RtfDocumentRenderer(doc);
             var resu = renderer.RenderToString(null);
             // RTF is written as Windows-1252 text.
-            await path.WriteAllTextAsync(resu, Encoding.GetEncoding(1252));
+            await path.WriteAllTextAsync(resu, Konstanten.WindowsEncoding);
             path.StartProcess();
         }
     }
@@ -181,7 +181,7 @@ public static class Extensions
         var resu = rtfrenderer.RenderToString(null);
 
         // Uses the same 1252 code page as the RTF file output.
-        return StringExtension.ToBase64(Encoding.GetEncoding(1252).GetBytes(resu));
+        return StringExtension.ToBase64(Konstanten.WindowsEncoding.GetBytes(resu));
     }
 
     public static string ToBase64(this byte[] ar)

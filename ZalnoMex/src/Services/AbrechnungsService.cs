@@ -299,9 +299,9 @@ public class AbrechnungsService : IAbrechnungsService
         await _db.SetParam(param);
 
         // Period numbers are stored as a byte and capped at 99.
-        if (fst.GetLastAbrNr() >= 99)
+        if (fst.GetLastAbrNr() >= Fst.MaxNAbr)
         {
-            return Result.Fail($"Bereits {99} Abrechnungen (Maximum) angelegt.");
+            return Result.Fail($"Bereits {Fst.MaxNAbr} Abrechnungen (Maximum) angelegt.");
         }
 
         if (fst.WdkBu)

@@ -73,11 +73,11 @@ public class BuchungenImportService : Interfaces.IBuchungenImportService
         // list may be empty after this.
         buAr = buAr.Where(x => x.Betrag.InForeign != decimal.Zero).ToList();
         var aktAbr = fst.AktAbrNr;
-        var defaultGgk = fst.Ktr == 3 ? 1590 : 1590;
+        var defaultGgk = fst.Ktr == 3 ? Utilities.Konstanten.DefaultSkr3Ggk : Utilities.Konstanten.DefaultSkr4Ggk;
         // Default numbers scale with the digit count, e.g. 1590 * 10 = 15900 when StellenMult is
         // 10.
         defaultGgk = defaultGgk * fst.StellenMult;
-        var defaultKto = fst.Ktr == 3 ? 1591 : 1591;
+        var defaultKto = fst.Ktr == 3 ? Utilities.Konstanten.DefaultSkr3Kto : Utilities.Konstanten.DefaultSkr4Kto;
         defaultKto = defaultKto * fst.StellenMult;
 
         buAr.ForEach(x => EnsureValidFields(fst, x, aktAbr, defaultKto, defaultGgk));

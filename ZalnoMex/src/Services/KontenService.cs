@@ -53,9 +53,9 @@ namespace ZalnoMex.Services
             // The limit counts every incoming entry, including ones that only rename an existing
             // account, so a batch of renames can be refused near the limit. Example: 14990 stored
             // plus 10 requested gives 15000, which already fails.
-            if (await this._db.KontenCount().ConfigureAwait(false) + konten.Count >= 15000)
+            if (await this._db.KontenCount().ConfigureAwait(false) + konten.Count >= Konstanten.MaxNKonten)
             {
-                return Result.Fail($"Maximalzahl an Konten ({15000}) ist bereits erreicht. Weitere Konten können nicht "
+                return Result.Fail($"Maximalzahl an Konten ({Konstanten.MaxNKonten}) ist bereits erreicht. Weitere Konten können nicht "
                     + $"eingerichtet werden. Abhilfe: Löschen Sie unbenutzte Konten.");
             }
 
@@ -403,9 +403,9 @@ namespace ZalnoMex.Services
 
             // This check is on the stored count only; AddKontenArray checks the count including
             // the batch beforehand.
-            if (existingKonten.Count >= 15000)
+            if (existingKonten.Count >= Konstanten.MaxNKonten)
             {
-                return Result.Fail($"Maximalzahl an Konten ({15000}) ist bereits erreicht. Weitere Konten können " +
+                return Result.Fail($"Maximalzahl an Konten ({Konstanten.MaxNKonten}) ist bereits erreicht. Weitere Konten können " +
                     $"nicht eingerichtet werden. Abhilfe: Löschen Sie unbenutzte Konten.");
             }
 

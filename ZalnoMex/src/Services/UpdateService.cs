@@ -62,7 +62,7 @@ public class UpdateService : IUpdateService
         var newestVersion = await GetNewestVersion();
         return newestVersion switch
         {
-            > 1200 => $"Eine aktuellere Version({newestVersion}) wurde gefunden.",
+            > Konstanten.Version => $"Eine aktuellere Version({newestVersion}) wurde gefunden.",
             0 => "Es ist ein Fehler bei der Kommunikation mit dem Server aufgetreten.",
             _ => $"Das Programm ist aktuell."
         };

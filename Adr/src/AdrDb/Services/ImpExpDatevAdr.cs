@@ -19,7 +19,7 @@ public static class ImpExpDatevAdr
 {
     private const string FormatFehler = "Die Datei ist keine DATEV-Datei mit Debitoren/Kreditoren.";
 
-    private static readonly Encoding Ansi = Encoding.GetEncoding(1252);
+    private static readonly Encoding Ansi = Utilities.Konstanten.WindowsEncoding;
 
     private static readonly string[] Spalten =
     [
