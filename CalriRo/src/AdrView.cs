@@ -1517,8 +1517,7 @@ public partial class AdrView : Form
       // Every space-separated word must occur in the collected text, in any order and case. For
       // example, "Müller Berlin" needs both words. An empty word from a double space always
       // matches.
-      var res = search.Split(' ').Aggregate(true, (current, w) => current && str.Contains(w.ToUpper()));
-      return res;
+      return search.Split(' ').Aggregate(true, (current, w) => current && str.Contains(w.ToUpper()));
     }
   }
 

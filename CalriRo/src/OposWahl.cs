@@ -78,9 +78,7 @@ public class OposWahl : MyForm,
         // The return values are built whatever the dialog result is, so callers must check the
         // result before using them.
         var rc = new OposWahlDlgReturnValues(_buchKonto, _datum, _konto, _rcBelegeStr, _rcSkonto, _skontoBelegStr, _oposText);
-        var dlgResult = new CustomDialogResult<OposWahlDlgReturnValues>(rcDialogResult, rc);
-
-        return dlgResult;
+        return new CustomDialogResult<OposWahlDlgReturnValues>(rcDialogResult, rc);
     }
 
     /// <summary>

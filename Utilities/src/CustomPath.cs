@@ -254,8 +254,7 @@ public record CustomPath : ICustomPath
 
         if (!_fileSystem.Path.HasExtension(Path)) { return false; }
 
-        var info = _fileSystem.File.Exists(Path);
-        return info;
+        return _fileSystem.File.Exists(Path);
     }
 
     public long FileLength()

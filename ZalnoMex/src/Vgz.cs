@@ -137,10 +137,7 @@ public class Vgz
 
     public decimal GetBil(long posten)
     {
-        var bilp = _bilanzList.FirstOrDefault(x => x.Nr == posten);
-        var ret = bilp?.BetragDec;
-
-        return ret ?? 0;
+        return _bilanzList.FirstOrDefault(x => x.Nr == posten)?.BetragDec ?? 0;
     }
 
     public bool IsBil5()

@@ -173,8 +173,7 @@ public static class Extensions
             var renderer = new PdfDocumentRenderer(true) { Document = doc };
             renderer.RenderDocument();
             renderer.Save(ms, true);
-            var datafile = ms.ToArray();
-            return datafile.ToBase64();
+            return ms.ToArray().ToBase64();
         }
 
         var rtfrenderer = new RtfDocumentRenderer(doc);

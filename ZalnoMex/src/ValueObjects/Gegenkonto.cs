@@ -44,9 +44,7 @@ namespace ZalnoMex.ValueObjects
         throw new WrongInputException("Stk in der Kontonummer und explizit angegeben");
       }
 
-      var selffy = new Gegenkonto(stellen, nummer, stk);
-
-      return selffy;
+      return new Gegenkonto(stellen, nummer, stk);
     }
 
     public Gegenkonto WithStk(byte stk) => From(Stellen, WithoutExplicitStk, stk);

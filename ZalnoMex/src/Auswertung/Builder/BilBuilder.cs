@@ -129,8 +129,7 @@ namespace ZalnoMex.Auswertung.Builder
             // Builds the same composite key as the constructor: Bil 1342 and Kto 1200 give
             // 1342001200.
             var b = n.Bil * 1000000 + n.Kto;
-            var betrag = _ar[b].Betrag[(int)s];
-            return betrag;
+            return _ar[b].Betrag[(int)s];
         }
 
         public BilPosten GetBilPosten(Bz z)
@@ -1155,7 +1154,7 @@ namespace ZalnoMex.Auswertung.Builder
             if (betrag == 0)
                 return;
 
-            var key = (long)kto.Bil * 1000000;
+            var key = kto.Bil * 1000000;
             _ = _ar[key];
             key += kto.Nummer;
 

@@ -367,9 +367,7 @@ public partial class BilanzBuilder
 
 	private (long Nummer, string Gliederung, string Name, string Nr) GetBilanzKey(IEnumerable<(long Nummer, string Gliederung, string Name, string Nr)> xmlPosten, long nr)
 	{
-		var ret = xmlPosten.FirstOrDefault(x => x.Nummer == nr);
-
-		return ret;
+		return xmlPosten.FirstOrDefault(x => x.Nummer == nr);
 	}
 
 	private BilParam GetBilParam()

@@ -260,8 +260,7 @@ namespace ZalnoMex.Auswertung.Builder
             }
 
 
-            var cpll = GetCogsXml(fst);
-            sb.Append(cpll);
+            sb.Append(GetCogsXml(fst));
             sb.Append('\n');
 
             protocol += "\n";
@@ -386,8 +385,7 @@ namespace ZalnoMex.Auswertung.Builder
         /// </summary>
         private string GetRechtsform()
         {
-            var paramz = GetBilParam();
-            return paramz.Rechtsform;
+            return GetBilParam().Rechtsform;
         }
 
         /// <summary>

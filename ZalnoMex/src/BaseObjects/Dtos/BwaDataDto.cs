@@ -94,8 +94,7 @@ public sealed class BwaDataDto
     /// </summary>
     private bool Equals(BwaDataDto other)
     {
-        var result = true;
-        return result && AbrAn == other.AbrAn && AbrEnde == other.AbrEnde && AbrNr == other.AbrNr &&
+        return AbrAn == other.AbrAn && AbrEnde == other.AbrEnde && AbrNr == other.AbrNr &&
                Posten.SequenceEqual(other.Posten) && Wj == other.Wj;
     }
 }
