@@ -1,7 +1,6 @@
 /*
  * Stand-in for the Windows API functions the program calls through DllImport, for Mono on Linux:
- * kernel32.dll AttachConsole, Shcore.dll SetProcessDpiAwareness (CalriRo/src/Program.cs) and
- * User32.dll GetDC (CalriRo/src/Main/MainView.cs, used in ViewResized).
+ * kernel32.dll AttachConsole and Shcore.dll SetProcessDpiAwareness (CalriRo/src/Program.cs).
  * The dllmaps in CalriRo/App.config (copied to CalriRo.exe.config) send these calls to
  * libwinapi.so, which CalriRo/CalriRo.csproj builds from this file with gcc and puts beside
  * CalriRo.exe.
@@ -17,26 +16,4 @@ int AttachConsole(int processId)
 int SetProcessDpiAwareness(int value)
 {
     return 0;
-}
-
-/* libgdiplus (Mono's System.Drawing) */
-int GdipCreateBitmapFromScan0(int width, int height, int stride, int format, void *scan0, void **bitmap);
-int GdipGetImageGraphicsContext(void *image, void **graphics);
-
-/*
- * GetDC(NULL) is the screen's device context, which the caller hands to Graphics.FromHdc for the
- * screen's DpiX. Mono's Graphics.FromHdc takes a libgdiplus graphics as its "HDC": the graphics of
- * a 1x1 bitmap, made once, which gives the display resolution.
- */
-void *GetDC(void *hwnd)
-{
-    static void *graphics;
-    if (!graphics)
-    {
-        void *bitmap = 0;
-        GdipCreateBitmapFromScan0(1, 1, 0, 0x26200A /* PixelFormat32bppARGB */, 0, &bitmap);
-        GdipGetImageGraphicsContext(bitmap, &graphics);
-    }
-
-    return graphics;
 }

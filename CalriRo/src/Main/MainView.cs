@@ -20,7 +20,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Resources;
-using System.Runtime.InteropServices;
 using System.Runtime.Versioning;
 using System.Threading.Tasks;
 using System.Timers;
@@ -478,9 +477,6 @@ public partial class MainView : MyForm, IMessageFilter
         eingUms.SelectionStart = eingUms.TextLength;
         eingUms.SelectionLength = 0;
     }
-
-    [DllImport("User32.dll")]
-    private static extern IntPtr GetDC(IntPtr hWnd);
 
     /// <summary>
     /// Closes the voucher field. A non-zero amount just carries the date over and moves on. A zero
