@@ -363,10 +363,10 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
     private Result<(decimal sh, decimal sht, decimal s10, decimal sts)> Get13BKtoDaten(
         long kontoNr, byte kz, ICollection<int> abrNrsLocal)
     {
-        decimal sts = 0;
         decimal s10 = 0;
-        decimal sht = 0;
+        decimal sts = 0;
         decimal sh = 0;
+        decimal sht = 0;
         Result<LocalDate> result = fst.GetAbrVon(abrNrsLocal.Min());
         if (!result.Success)
         {
@@ -400,22 +400,22 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
             {
                 if (!bu.Betrag.IsPositive)
                 {
-                    sts += bu.SteuerS;
+                    s10 += bu.SteuerS;
                 }
                 else
                 {
-                    s10 += bu.SteuerH;
+                    sts += bu.SteuerH;
                 }
             }
             // Debit and credit of the account are only added for code 85 and only when the counter
             // account is the one looked up above.
             if (kz == 85 && bu.GgKonto.WithoutExplicitStk == igKto)
             {
-                sht += s;
-                sh += h;
+                sh += s;
+                sht += h;
             }
         }
-        return Result.Ok((sht, sh, sts, s10));
+        return Result.Ok((sh, sht, s10, sts));
     }
     private Result<(decimal sh, decimal sht, decimal s10, decimal sts)> GetKtoDaten(long kontoNr,
         byte kz, List<int> abrNrsLocal)
@@ -434,7 +434,7 @@ public class UstvaBuilder(Fst fst, IReadOnlyList<Bu> buchungen, IReadOnlyList<Kt
         decimal vih = 0;
         if (is13B)
         {
-            Result<(decimal sht, decimal sh, decimal sts, decimal shs)> result =
+            Result<(decimal sh, decimal sht, decimal s10, decimal sts)> result =
                 Get13BKtoDaten(kontoNr, kz, abrNrsLocal);
             if (!result.Success)
             {
