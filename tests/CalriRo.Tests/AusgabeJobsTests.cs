@@ -108,6 +108,9 @@ public class AusgabeJobsTests
         var client = await MainViewTests.NewClient("aj1");
         foreach (var konto in new long[] { 1000, 8300, 10000 })
             await client.Get<IKontenService>().AddKonto(new KtoArgs(konto, ""));
+        // default interest from the third level on
+        var stammdaten = client.Get<IStammdatenService>();
+        await stammdaten.SetMahnTage(14, (await stammdaten.GetFst()).MahnTage, 5m, 3);
         var (kasse, bwaDruck, mahnung) = ("", "", "");
 
         var meldungen = MainViewTests.MitMainView(client, "okButton", async view =>
@@ -140,6 +143,8 @@ public class AusgabeJobsTests
         Assert.Contains("Umsatzerlöse 300,00 100,00 900,00 100,00", bwaDruck);
         Assert.Contains("Kundennummer 10000", mahnung);
         Assert.Contains("595,00", mahnung);
+        // the invoice is overdue for years: third level, with interest
+        Assert.Contains("Verzugszinsen", mahnung);
         // no bank in the master data: the bank line goes
         Assert.DoesNotContain("IBAN", mahnung);
         // the reminder's margin stays in its own document; later prints keep theirs on the page
