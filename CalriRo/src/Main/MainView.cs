@@ -836,10 +836,9 @@ public partial class MainView : MyForm, IMessageFilter
         if (isKst)
         {
             string ggTmp = eingGgk.Text;
-            // The counter-account is reduced with ExtrGgk, as in the other input fields, before
-            // the cost centre lookup.
-            long ggkKst = ZalnoMex.Ktr.ExtrGgk(ggTmp.ToInt64(), (int)fst.Stellen);
-            long kstx1 = await TestKtoKst((int)ggkKst);
+            // TestKtoKst reduces the counter-account with ExtrGgk before the cost centre lookup;
+            // text that is no number gives 0.
+            long kstx1 = await TestKtoKst(ggTmp.ToInt64());
 
             if (kstx1 != 0L)
             {
