@@ -298,12 +298,6 @@ namespace CalriRo.Main
             return betragDiff;
         }
 
-        private decimal GetRowBetrag(int rowInd)
-        {
-            // Unsigned amount. Which side it belongs to is decided by the caller.
-            return Math.Abs(GetRowBetragWithSign(rowInd));
-        }
-
         private Task UpdateGridViewEntry(Guid id)
         {
             return ReplaceGridViewEntryWith(id, id);
