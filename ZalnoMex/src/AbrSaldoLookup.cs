@@ -30,13 +30,19 @@ namespace ZalnoMex
 
                   bool calcJvm = fst.UseEbSammel;
 
-                  foreach (Kto k in konten)
+                  // Each account starts with an empty entry for every period 1 to GetLastAbrNr.
+                  void AddKonto(long nr)
                   {
-                        abrSalden.Add(k.Nummer, new SortedDictionary<int, AbrDataStruct>());
+                        abrSalden.Add(nr, new SortedDictionary<int, AbrDataStruct>());
                         for (int i = 1; i <= fst.GetLastAbrNr(); i++)
                         {
-                              abrSalden[k.Nummer].Add(i, new AbrDataStruct());
+                              abrSalden[nr].Add(i, new AbrDataStruct());
                         }
+                  }
+
+                  foreach (Kto k in konten)
+                  {
+                        AddKonto(k.Nummer);
                   }
                   SortedDictionary<long, Kto> konten2 = new(konten.ToDictionary(x => x.Nummer));
 
@@ -58,11 +64,7 @@ namespace ZalnoMex
                               UpdateKonto u = b.Update[i];
                               if (!abrSalden.ContainsKey(u.Nr))
                               {
-                                    abrSalden.Add(u.Nr, new SortedDictionary<int, AbrDataStruct>());
-                                    for (int j = 1; j <= fst.GetLastAbrNr(); j++)
-                                    {
-                                          abrSalden[u.Nr].Add(j, new AbrDataStruct());
-                                    }
+                                    AddKonto(u.Nr);
                               }
 
                               // Ebs
