@@ -153,7 +153,9 @@ public record CustomPath : ICustomPath
 
     public ICustomPath Append(ICustomPath path)
     {
-        var combined = new List<string>(Parts);
+        // Path, not Parts: Parts keeps a bare drive or empty root entries, which would lose the
+        // root in the combination.
+        var combined = new List<string> { Path };
         combined.AddRange(path.Parts);
         return _pathService.Create(_fileSystem.Path.Combine(combined.ToArray()));
     }
@@ -344,7 +346,8 @@ public record CustomPath : ICustomPath
             return;
         }
 
-        //Now Create all of the directories
+        //Now Create all of the directories, the destination itself first
+        _fileSystem.Directory.CreateDirectory(dest.Path);
         foreach (string dirPath in _fileSystem.Directory.GetDirectories(Path, "*", SearchOption.AllDirectories))
         {
             _fileSystem.Directory.CreateDirectory(dirPath.Replace(Path, dest.Path));

@@ -55,6 +55,14 @@ public class UtilitiesTests
         Assert.Equal("report1.pdf", ps.Create(dir, "report.pdf").IncreaseInd().Filename);
         Assert.True(ps.Create("").IsEmpty());
         Assert.Equal("Mandanten" + Path.DirectorySeparatorChar, new PathService(new TestMainPath(""), new FileSystem(), Log.Logger).MandantenPfad.Path);
+
+        // a relative path appended to a rooted one keeps the root; a folder copied to one that
+        // does not exist yet brings its files along
+        Assert.Equal(Path.Combine(dir, "Druck", "a.pdf"), ps.Create(dir).Append(ps.Create("Druck", "a.pdf")).Path);
+        var quelle = ps.Create(dir, "quelle").CreateDir();
+        File.WriteAllText(Path.Combine(quelle.Path, "a.txt"), "x");
+        quelle.DirectoryCopyTo(ps.Create(dir, "ziel"));
+        Assert.True(File.Exists(Path.Combine(dir, "ziel", "a.txt")));
     }
 
     [Fact]
