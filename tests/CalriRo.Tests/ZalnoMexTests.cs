@@ -46,6 +46,7 @@ public class ZalnoMexTests
 
         var loaded = await file.ProtoLoadAsync<SavedataDto>();
         Assert.Equal(saved, loaded);
+        Assert.Equal(fst, fst with { Gesellschafter = new Gesellschafter() }); // a partner list of the same content is the same
         Assert.Equal(("bsp", 2021), Utilities.Help.DissassembleManFilePath(file).Value);
         Assert.Equal(("Muster GmbH", 2021, 10), (loaded.Fst.MandantenAdresse.Name, loaded.Fst.Wj, loaded.Fst.Kst[0].Nummer));
         Assert.Equal(new long[] { 1200, 8400, 10001 }, loaded.Konten.Select(x => x.Nummer));

@@ -186,7 +186,7 @@ public sealed record Fst
         ret &= Wechselkurse.Count == other.Wechselkurse.Count && !Wechselkurse.Except(other.Wechselkurse).Any();
         ret &= RegEmulator.Count == other.RegEmulator.Count && !RegEmulator.Except(other.RegEmulator).Any();
         ret &= SavedAbrBu.Count == other.SavedAbrBu.Count && !SavedAbrBu.Except(other.SavedAbrBu).Any();
-        ret &= Gesellschafter.Equals(other.Gesellschafter);
+        ret &= Gesellschafter.SequenceEqual(other.Gesellschafter);
         return ret;
     }
 
