@@ -202,6 +202,24 @@ public class DruckDlgTests
         Oeffnen<EuerDlg>(client, f => Klick(f, "wordButton"));
         Assert.Contains("2.190,00", await Druck(client, "rtf"));
         Assert.Contains("1.952,00", await Druck(client, "rtf"));
+
+        // 500 of income as a farmer (line 104) and 100 of a reserve released (code 3120)
+        var konten = client.Get<IKontenService>();
+        foreach (var (nr, kz) in new[] { (2750L, 1104), (2700L, 3120) })
+        {
+            await konten.AddKonto(new KtoArgs(nr, ""));
+            var k = (await konten.GetKto(nr))!;
+            await konten.UpdateKonto(k.Id, k.SetKontoEuer(kz, 3, 5).Value);
+        }
+        Assert.True((await client.BookAsync(1200, 2750, 500m, Maerz)).Success);
+        Assert.True((await client.BookAsync(1200, 2700, 100m, Maerz)).Success);
+        Oeffnen<EuerDlg>(client, f => Klick(f, "wordButton"));
+        var euer = string.Join("|", Regex.Matches(await Druck(client, "rtf"), @"\{\\plain\S* ([^}]*)\}").Cast<Match>().Select(m => m.Groups[1].Value).Where(z => z != ""));
+        // both count as income; line 21 shows the release alone, under release code 120
+        Assert.Contains("Zeile  77)|100,00|22|Summe Betriebseinnahmen|159|2.790,00|", euer);
+        Assert.Contains("Steuerpflichtiger Gewinn/Verlust|219|2.552,00|", euer);
+        Assert.Contains("Existenzgr\\'fcnder|187 |120 |100,00|", euer);
+
         Oeffnen<EuerDlg>(client, f =>
         {
             Find<RadioButton>(f, "ktoNachRadioButton").Checked = true;

@@ -543,7 +543,7 @@ public class PrintEuerService
 		// AddStdRow row.
 		_euerLineCount = 13;
 
-		AddStdRow("Betriebseinnahmen als Land- u. Forstwirt soweit die Durch-\nschnittssatzbesteuerung nach § 24 UStG angewandt wird", 104, 1104, ref vorJahr);
+		AddStdRow("Betriebseinnahmen als Land- u. Forstwirt soweit die Durch-\nschnittssatzbesteuerung nach § 24 UStG angewandt wird", 104, 1104, ref diesesJahr);
 		AddStdRow("Umsatzsteuerpflichtige Betriebseinnahmen",                                                                        112, 1112, ref diesesJahr);
 		AddStdRow("USt-freie, nicht USt-bare Betriebseinnahmen sowie BE, für die\nder Leistungsempfänger die USt nach § 13 b UStG schuldet", 103, 1103, ref diesesJahr);
 		var vStUSt = AddStdRow("Vereinnahmte USt, sowie USt auf unentgeltl. Wertabgaben",                                            140, 1140, ref diesesJahr);
@@ -563,10 +563,9 @@ public class PrintEuerService
 		auflsgRow[1].AddParagraph("Auflsg. von Rückl. ,  Anspar-AfA oder Ausgleichsposten  (Übertr. v. Zeile  77)");
 		auflsgRow[1].Format.Font = EuerSmall();
 		auflsgRow[4].MergeRight = 2;
-		// Adds the negated vva1 to the income running total. The cell then shows the cumulative
-		// income including it, not vva1 alone.
+		// Adds the negated vva1 to the income running total; the cell shows vva1 alone.
 		diesesJahr += vva1 * -1.0M;
-		auflsgRow[4].AddParagraph(diesesJahr.Geld());
+		auflsgRow[4].AddParagraph((vva1 * -1.0M).Geld());
 
 
 		var summeBetriebseinnahmen = _table.AddRow();
@@ -845,7 +844,7 @@ public class PrintEuerService
 		anSparabRow.Borders.Bottom.Width = 0.0;
 		anSparabRow[1].AddParagraph("- nach § 6c i.V.m. § 6 b EStG, R 6.6 EStR\nAnsparabschreibungen für Existenzgründer");
 		var para = anSparabRow[2].AddParagraph();
-		para.AddFormattedText("120 ", EuerBigBold());
+		para.AddFormattedText("187 ", EuerBigBold());
 		para.AddFormattedText(vvjr4.Geld(), EuerMed());
 		anSparabRow[1].Borders.Right.Width = 0.0;
 		anSparabRow[2].Borders.Right.Width = 0.0;
@@ -853,7 +852,7 @@ public class PrintEuerService
 		anSparabRow[3].MergeRight = 3;
 		anSparabRow[3].Borders.Left.Width = 0.0;
 		para = anSparabRow[3].AddParagraph();
-		para.AddFormattedText("187 ", EuerBigBold());
+		para.AddFormattedText("120 ", EuerBigBold());
 		para.AddFormattedText((getEuerPosWert(3120) * -1.0M).Geld(), EuerMed());
 
 		var uebertragRow = _table.AddRow();
