@@ -178,6 +178,8 @@ public class AusgabeJobsTests
     {
         var client = await NewClient("aj3");
         var rtf = DruckPfad(client, "rtf");
+        // the list is written asynchronously: done once the document is closed
+        bool Geschrieben(List<string> _) => rtf.FileExists() && File.ReadAllText(rtf.Path).TrimEnd().EndsWith("}");
         var meldungen = Oeffnen<OposPrintDlg>(client, f =>
         {
             Find<RadioButton>(f, "alleKonten").Checked = true;
@@ -192,12 +194,25 @@ public class AusgabeJobsTests
             Find<RadioButton>(f, "alleKonten").Checked = true;
             Find<CheckBox>(f, "debCheck").Checked = true;
             Klick(f, "button1");
-        }, _ => rtf.FileExists());
+        }, Geschrieben);
         var liste = await rtf.ReadAllTextAsync();
         // R17: 595 less 300 paid, R18: 357; together 652
         Assert.Contains("*** 295,00", liste);
         Assert.Contains("*** 357,00", liste);
         Assert.Contains("652,00", liste);
+
+        // the creditors alone: an open supplier invoice of 119 sums to a credit
+        await client.Get<IKontenService>().AddKonto(new KtoArgs(70000, ""));
+        await Buchen(client, (70000, 904930, -119m, Am(5, 20), "Rechnung L1", "L1"));
+        rtf.Delete();
+        Oeffnen<OposPrintDlg>(client, f =>
+        {
+            Find<RadioButton>(f, "alleKonten").Checked = true;
+            Find<CheckBox>(f, "debCheck").Checked = false;
+            Find<CheckBox>(f, "kredCheck").Checked = true;
+            Klick(f, "button1");
+        }, Geschrieben);
+        Assert.Matches(@"(?s)SUMME .*119,00-\}\\cell", await rtf.ReadAllTextAsync());
     }
 
     [Fact]

@@ -247,15 +247,15 @@ public class PrintOposService
         // for due dates.
         row[0].MergeRight(1).AddParagraph($"SUMME {DateTime.Now:dd.MM.yy}");
 
-        // Positive totals get "+"; zero and negative both get only a space, so the sign of a
-        // negative total does not show.
+        // Positive totals get "+", negative ones a trailing minus as on the account rows, zero a
+        // space.
         if (total > 0)
         {
             row[8].AddParagraph(Math.Abs(total).Geld() + "+");
         }
         else
         {
-            row[8].AddParagraph(Math.Abs(total).Geld() + "\u00A0");
+            row[8].AddParagraph(Math.Abs(total).Geld() + (total < 0 ? "-" : "\u00A0"));
         }
         return Result.Ok(doc);
     }
