@@ -124,6 +124,13 @@ public class AusgabeJobsTests
             await Buchen(client, (1000, 8300, 107m, Am(3, 1), "Barverkauf", "1"), (10000, 8400, 595m, Am(3, 5), "Rechnung 17", "R17"));
             await Abrechnung(client, Am(6, 30), true);
             await Buchen(client, (1000, 8300, 214m, Am(4, 10), "Barverkauf", "2"), (1200, 8400, 119m, Am(4, 12), "Erlöse", "3"));
+            // bought in: 100 of services (BWA line 6) and 50 of materials moved to BWA line 8
+            var konten = client.Get<IKontenService>();
+            foreach (var konto in new long[] { 3000, 3100 })
+                await konten.AddKonto(new KtoArgs(konto, ""));
+            var material = (await konten.GetKto(3000))!;
+            await konten.UpdateKonto(material.Id, material.SetKontoBwa(8).Value);
+            await Buchen(client, (1200, 3100, -100m, Am(5, 2), "Montage", "4"), (1200, 3000, -50m, Am(5, 3), "Material", "5"));
 
             await Menue(view, "grundbuchKasseToolStripMenuItem", DruckPfad(client, "pdf"));
             kasse = PdfText(DruckPfad(client, "pdf"));
@@ -141,6 +148,9 @@ public class AusgabeJobsTests
         Assert.Equal((300m, 900m), (bwa[0].JvzDec, bwa[30].JvzDec));
         // the shares in percent: period and year all revenue
         Assert.Contains("Umsatzerlöse 300,00 100,00 900,00 100,00", bwaDruck);
+        // the goods line sums lines 5 to 9 once, and the services have no row of their own
+        Assert.Contains("Rohertag 150,00 50,00 - 300,00 750,00", bwaDruck);
+        Assert.DoesNotContain("Fremdleistungen", bwaDruck);
         Assert.Contains("Kundennummer 10000", mahnung);
         Assert.Contains("595,00", mahnung);
         // the invoice is overdue for years: third level, with interest

@@ -320,11 +320,8 @@ public class PrintBwaService
                     row.Shading.Color = clr;
                     break;
 
+                // Lines 6 to 9 are already in the sum of line 5.
                 case 6 or 7 or 8 or 9:
-                    gesleistV -= posten[i].JvzDec;
-                    gesleistV0 -= oldPosten[i].JvzDec;
-                    kumgesleistV -= kumPosten[i].JvzDec;
-                    kumgesleistV0 -= oldKumPosten[i].JvzDec;
                     break;
 
                 case 10:
@@ -812,10 +809,9 @@ public class PrintBwaService
                 row = tab.AddRow();
                 row.Shading.Color = clr;
             }
-            else if (i is 7 or 8 or 9)
+            else if (i is 6 or 7 or 8 or 9)
             {
-                gesleistV += posten[i].JvzDec;
-                kumgesleistV += kumPosten[i].JvzDec;
+                // already in the sum of line 5, with no row of their own
             }
             else if (i == 10)
             {
