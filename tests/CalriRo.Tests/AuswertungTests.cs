@@ -125,6 +125,8 @@ public class AuswertungTests
         var xml = await builder.GetFullXml(true);
         Assert.True(xml.Success, xml.Error);
         Assert.Contains("Gewinn- und Verlustrechnung", xml.Value.Item2);
+        // a group's total follows its entries, without item number and letter
+        Assert.Contains("  1 b Umsatzerlöse ermäßigter Steuersatz                   100,00\n      Umsatzerlöse                                       1.100,00 #\n", xml.Value.Item2);
         Assert.Contains("Muster GmbH", xml.Value.Item1); // the client's part of the filing
         Assert.Contains(">Hauptstr. 1<", xml.Value.Item1);
         return xml.Value.Item1;

@@ -53,9 +53,11 @@ public partial class BilanzBuilder {
 		// The trailing "#" marks group total lines in the protocol.
 		var saldo = "#";
 		foreach (var (key, value) in dic1) {
-			var s1 = key.ToString().PadLeft(5);
+			// Keyed as sub-item 99 of the group and followed by a blank, so the total sorts after
+			// the group's entries and prints without item number and letter.
+			var s1 = $"{key}99 ".PadLeft(6);
 			s1 += dic2.ContainsKey(key) ? dic2[key] : "Postensumme";
-			s1 = s1.OLeft(50);
+			s1 = s1.OLeft(51);
 			s1 += value.Geld(14);
 			s1 += " ";
 			s1 += saldo;
