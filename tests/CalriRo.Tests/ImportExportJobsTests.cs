@@ -146,7 +146,15 @@ public class ImportExportJobsTests
         var client = await NewClient("ie5", c => c.Register<INewWjService, NewWjService>());
         var konten = client.Get<IKontenService>();
         var miete = (await konten.GetKto(4210))!;
-        await konten.UpdateKonto(miete.Id, miete.SetKontoText("Miete Lager").Value);
+        // the rent taken out of the BWA cannot be carried over: the year is refused and undone
+        // (the menu saves the year first)
+        await konten.UpdateKonto(miete.Id, miete.SetKontoBwa(0).Value);
+        await client.Get<IFibuDataService>().Save();
+        Assert.Equal("GuV-Konto muss auch BWA-Konto sein.", (await client.Get<INewWjService>().NewWj()).Error);
+        Assert.Equal(2021, (await client.Get<IStammdatenService>().GetFst()).Wj);
+        Assert.False(client.Get<IMandantPathService>().GetManFilePath("ie5", 2022).FileExists());
+        miete = (await konten.GetKto(4210))!;
+        await konten.UpdateKonto(miete.Id, miete.SetKontoBwa(12).Value.SetKontoText("Miete Lager").Value);
 
         Assert.True((await client.Get<INewWjService>().NewWj()).Success);
         var fst = await client.Get<IStammdatenService>().GetFst();

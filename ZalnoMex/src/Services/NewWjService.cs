@@ -67,9 +67,14 @@ namespace ZalnoMex.Services
                 await this._mandantService.CreateAndSelectMandant(newFst, false);
                 // Accounts must exist before opening balances can be posted to them.
                 result = await AddKonten(newFst, oldData);
-                if (!result.Success) return Result.Fail(result.Error);
-                result = await AddEbBuchnungen(newFst, oldData);
-                if (!result.Success) return result;
+                if (result.Success) result = await AddEbBuchnungen(newFst, oldData);
+                if (!result.Success)
+                {
+                    // A refused account or opening balance is rolled back as an exception is.
+                    await _mandantSelectionService.SetSelectedMandant(oldFst.SelectedNr, oldFst.Wj);
+                    await _mandantService.RemoveMandant(oldFst.SelectedNr, newWj);
+                    return Result.Fail(result.Error);
+                }
             }
             catch (Exception e)
             {
