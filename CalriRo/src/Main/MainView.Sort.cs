@@ -31,7 +31,7 @@ public partial class MainView
         // suppressed for it.
         var redraw = true;
 
-        var sortOrder = SortOrder.None;
+        var sortOrder = order;
 
         if (string.IsNullOrEmpty(columnName) && gridView.IsSorted())
         {
@@ -193,7 +193,7 @@ public partial class MainView
 
                 // Rows with an empty Nr act as separators. Each run of rows before one is sorted
                 // on its own and the separator follows it, so blocks never mix. Rows after the
-                // last separator are not copied into the new list.
+                // last separator are sorted as a block of their own.
                 var sorted = new List<KtoViewRowCacheObject>();
 
                 var tempSort = new List<KtoViewRowCacheObject>();
@@ -213,9 +213,9 @@ public partial class MainView
                     }
                 }
 
+                tempSort.Sort(compare);
+                sorted.AddRange(tempSort);
                 _kontoRowCache = sorted;
-                // The row count must follow the rebuilt list, because trailing rows without a
-                // closing separator are dropped.
                 gridView.RowCount = _kontoRowCache.Count;
 
 
