@@ -97,6 +97,22 @@ public class AuswertungTests
     }
 
     /// <summary>
+    /// The balance sheet with its accounts (BilBuilder): goods for 1.190 more overdraw the bank,
+    /// which then stands among the liabilities; the VAT accounts are pooled on the side of their
+    /// balance, here the claim of 40,50.
+    /// </summary>
+    [Fact]
+    public async Task BalanceSheet_PutsAnOverdrawnBankAmongTheLiabilities_AndPoolsTheVat()
+    {
+        var client = await NewClient("r3", (1200, 3400, -1190m, Maerz, "Wareneingang"));
+        var builder = new BilBuilder(await client.Get<IStammdatenService>().GetFst(), await client.Get<IKontenService>().GetKonten(),
+            await client.Get<IBuchungService>().GetBuchungen(), true, null, false);
+        var posten = Enumerable.Range(0, builder.N()).Select(builder.GetZeileFromIdx).Where(z => z.Kto != 0).ToDictionary(z => z.Kto, z => z.Bil);
+        Assert.Equal(24121, posten[1200]);
+        Assert.Equal([13271, 13271, 13271], new[] { posten[1576], posten[1771], posten[1776] });
+    }
+
+    /// <summary>
     /// The balance-sheet items as the balance-sheet dialog hands them to the E-Bilanz: balances by
     /// position (VAT accounts pooled), the profit on the equity side.
     /// </summary>

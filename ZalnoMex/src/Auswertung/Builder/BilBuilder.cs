@@ -1118,10 +1118,10 @@ namespace ZalnoMex.Auswertung.Builder
                 if (kto.Bil != 0 && kto.HasFlag(KtoType.Bank))
                 {
                     // A positive bank balance belongs to position 1342, and any other balance to
-                    // 2412.
+                    // 2412; the account leaves the position CreateKtoPos gave it.
                     var n = kontenSalden.GetSaldo(kto.Nummer) > 0 ? 1342L : 2412L;
-                    Ktr.Cbf(n);
-                    AddKto(kto, kontenSalden);
+                    _ar.Remove(kto.Bil * 1000000 + kto.Nummer);
+                    AddKto(new Kto(kto) { Bil = Ktr.Cbf(n) }, kontenSalden);
                 }
             }
         }
@@ -1129,10 +1129,10 @@ namespace ZalnoMex.Auswertung.Builder
         private void UstZusammenfassen(IReadOnlyList<Kto> konten, SaldoLookup kontenSalden)
         {
             var n = kontenSalden.GetUStZahllast() > 0 ? 1327L : 2419L;
-            Ktr.Cbf(n);
             foreach (var kto in konten.Where((kto) => kto.IsUstZahllast()))
             {
-                AddKto(kto, kontenSalden);
+                _ar.Remove(kto.Bil * 1000000 + kto.Nummer);
+                AddKto(new Kto(kto) { Bil = Ktr.Cbf(n) }, kontenSalden);
             }
         }
 
