@@ -82,6 +82,17 @@ public class ZalnoMexTests
     }
 
     [Fact]
+    public void CostCentreSheet_PutsEachExpenseAccountInTheColumnOfItsCostCentre()
+    {
+        var fst = Fst2021 with { IsKst = true, Kst = [new Kst(10, "Verwaltung"), new Kst(20, "Vertrieb")] };
+        var konten = new[] { Konto(1200), Konto(4210) with { Kst = 20 } };
+        var bu = Update.CalcUpdate(fst, Buchung(4210, 1200, 100m, new LocalDate(2021, 1, 5)), konten[1], konten[0]).Value;
+        var bab = new ZalnoMex.Auswertung.Builder.BabRaster(fst, konten, [bu], false);
+        Assert.Equal((10L, 20L), (bab.GetKst(0), bab.GetKst(1)));
+        Assert.Equal((0m, 100m, 100m), (bab.At(0, 0).J, bab.At(0, 1).A, bab.At(0, 1).J));
+    }
+
+    [Fact]
     public void Booking_IsRefused_WithoutAccount_OnTheSameAccountTwice_OrWithAWrongCostCentreSplit()
     {
         var date = new LocalDate(2021, 3, 1);

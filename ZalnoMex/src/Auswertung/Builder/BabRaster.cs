@@ -110,7 +110,8 @@ public class BabRaster
 
     private void CalcKst(int kstX)
     {
-        var kontenloc = new List<Kto>();
+        // The accounts assigned to this cost centre.
+        var kontenloc = _konten.Where(x => x.Kst == _kst[kstX]).ToList();
 
         var abrNr = _fst.AktAbrNr;
         foreach (var ktoLoc in kontenloc.Where(ktoLoc => ktoLoc.HasFlag(KtoType.Auf)))
