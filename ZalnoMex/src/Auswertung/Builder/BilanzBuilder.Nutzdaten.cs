@@ -213,16 +213,16 @@ public partial class BilanzBuilder
 			while (info.Count < 4) info.Insert(0, "");
 
 			var newName = info[1];
-			stnr = info[2];
+			var gesStnr = info[2];
 			var newFaNr = info[3].ToInt32();
 
-			stnr = stnr.Trim();
+			gesStnr = gesStnr.Trim();
 			newName = ToXml(newName, true, 200);
 			newName = newName.Trim();
 
 			// If no ELSTER tax number is found, the result is empty instead of an error. This
 			// differs from the company tax number, where a failure stops the build.
-			stnr = await _finanzamtService.GetElsterStNr(stnr, newFaNr, fst.MandantenAdresse.Anschrift.Plz).IfNone("").ConfigureAwait(false);
+			gesStnr = await _finanzamtService.GetElsterStNr(gesStnr, newFaNr, fst.MandantenAdresse.Anschrift.Plz).IfNone("").ConfigureAwait(false);
 
 			var accordingToName = new StringBuilder(
 				"<de-gcd:genInfo.report.id.accordingTo>\n");
@@ -241,7 +241,7 @@ public partial class BilanzBuilder
 				"<de-gcd:genInfo.company.id.business contextRef=\"[wjD]\">Handelsunternehmen</de-gcd:genInfo.company.id.business>\n");
 
 			accordingToName = accordingToName.Replace("[name]", newName);
-			accordingToName = accordingToName.Replace("[stnr]", stnr);
+			accordingToName = accordingToName.Replace("[stnr]", gesStnr);
 			s0 = s0.Replace("[accordingToName]", accordingToName.ToString());
 		}
 		else
@@ -280,8 +280,7 @@ public partial class BilanzBuilder
 		}
 
 		s0 = s0.Replace("[server]", "http://www.rzf-nrw.de/Steuernummer");
-		// The stnr used here is the one from the SB branch when ArtPers is "SB", not the
-		// company's. The later Bundesland lookup uses it too.
+		// The company's tax number; the later Bundesland lookup uses it too.
 		s0 = s0.Replace("[stnr]", stnr);
 		s0 = s0.Replace("[wj_end]", wjEnd);
 		s0 = s0.Replace("[stichtag]", stichtag);
