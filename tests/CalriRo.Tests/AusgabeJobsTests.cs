@@ -143,6 +143,8 @@ public class AusgabeJobsTests
         Assert.Equal(["Grundbuch / Kasse", "Mahnungen"], meldungen);
         // cash book of period 2: opening balance 107 from period 1, 214 received, closing 321
         Assert.Contains("214,00 Einnahmen / Ausgaben 107,00 321,00 Anfangs-", kasse);
+        // the header names the cash account beside its number
+        Assert.Contains("1000 Kasse", kasse);
         // BWA revenue: 300 in period 2 (200 + 100 net), 900 in the year
         var bwa = (await client.Get<IStammdatenService>().GetFst()).BwaData.Single().Posten;
         Assert.Equal((300m, 900m), (bwa[0].JvzDec, bwa[30].JvzDec));

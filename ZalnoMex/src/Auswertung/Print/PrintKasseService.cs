@@ -169,7 +169,7 @@ public class PrintKasseService
         var row = table.AddRow();
         row[0].AddParagraph(fst.SelectedNr);
         row[2].MergeRight(1).AddParagraph($"{k} ");
-        row[3].AddParagraph(text);
+        row[4].AddParagraph(text);
         row[5].MergeRight(1).AddParagraph("Abr. " + fst.AktAbrNr + "/" + fst.Wj);
 
         var templateRow = table.AddRow();
