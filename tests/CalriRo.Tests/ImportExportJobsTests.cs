@@ -97,10 +97,12 @@ public class ImportExportJobsTests
         Assert.Equal("Datum 05.03.2021 nicht im Abrechnungszeitraum. Datum geändert.", maerz.Error);
         Assert.Equal(3, (await client.Get<IBuchungService>().GetBuchungen()).Count);
 
-        // the account field may carry the currency after the number
-        var res = await import.Import([.. auszug.Select(x => x.Replace(":25:37040044/0532013000", ":25:37040044/0532013000EUR"))], [], false);
+        // the account field may carry the currency after the number; a ten-digit account number
+        // is kept whole on each booking
+        var res = await import.Import([.. auszug.Select(x => x.Replace(":25:37040044/0532013000", ":25:37040044/5320130000EUR"))], [], false);
         Assert.True(res.Success, res.Error);
         var bu = await client.Get<IBuchungService>().GetBuchungen();
+        Assert.All(bu.Skip(3), x => Assert.Equal(5320130000L, x.DtaKto));
         // the receipt comes from "RE 1022" in the purpose, else from the statement number
         Assert.Equal(new[] { (1200L, 1595L, 1190m, new LocalDate(2021, 2, 19), "1022"), (1200L, 1595L, -250m, new LocalDate(2021, 2, 23), "00012") },
             bu.Skip(3).Select(x => (x.Konto, x.GgKonto.WithoutExplicitStk, x.Betrag.InEur, x.Date, x.Beleg)));

@@ -71,7 +71,7 @@ public class ImportMt940Service : IImportMt940Service
         var ret = new List<BuArgs>();
         
         //Handle Header    
-        int kontoNr = 0;
+        long kontoNr = 0;
         string dtaTxt = "";
         string beleg = "";
 
@@ -115,7 +115,7 @@ public class ImportMt940Service : IImportMt940Service
                         return Result.Fail("mt940 : Feld :25: mit Kontonummer <= 2 Stellen.");
                     }
 
-                    kontoNr = rest.ToInt32();
+                    kontoNr = rest.ToInt64();
                     break;
                 case "62F":
                     string noticeText = value.First();
