@@ -28,10 +28,10 @@ public class Parser
         s = s.Replace("[Name2!=\"\"?\" \"+Name2:\"\"]", !string.IsNullOrEmpty(_fst.MandantenAdresse.Anschrift.Name2) ? " " + _fst.MandantenAdresse.Anschrift.Name2 : "");
         s = s.Replace("[Ort!=\"\"?\", \"+Ort:\"\"]", !string.IsNullOrEmpty(_fst.MandantenAdresse.Anschrift.Ort) ? ", " + _fst.MandantenAdresse.Anschrift.Ort : "");
 
-        // Only the first "[<" is handled, and only when it is not at index 0; the removal includes
-        // the closing ">]", and a block without it is left as written.
+        // Only the first "[<" is handled; the removal includes the closing ">]", and a block
+        // without it is left as written.
         var posS = s.IndexOf("[<");
-        if (posS > 0)
+        if (posS >= 0)
         {
             var e = s.IndexOf(">]", posS);
             if (e >= 0)
@@ -55,9 +55,8 @@ public class Parser
                 start = pos + 1;
         }
 
-        // The scan starts at the first "[" and stops when IndexOf returns -1; a "[" at index 0
-        // also ends it, so a macro at the very start is never evaluated.
-        for (var i = s.IndexOf("["); i < s.Length && i > 0; i = s.IndexOf("[", i + 1)) // Suche Macros
+        // The scan starts at the first "[" and stops when IndexOf returns -1.
+        for (var i = s.IndexOf("["); i < s.Length && i >= 0; i = s.IndexOf("[", i + 1)) // Suche Macros
         {
             var tok = s.SubstringSafe(i + 1, s.IndexOf("]", i) - i - 1);
             var r = ParseToken(tok);

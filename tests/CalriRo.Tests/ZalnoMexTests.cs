@@ -93,6 +93,12 @@ public class ZalnoMexTests
     }
 
     [Fact]
+    public void TemplateText_ThatBeginsWithAMacro_HasItEvaluated()
+    {
+        Assert.Equal("0,00", new Parser(Fst2021).Make("[<Block>][KTR==0 ? a : b]"));
+    }
+
+    [Fact]
     public void Booking_IsRefused_WithoutAccount_OnTheSameAccountTwice_OrWithAWrongCostCentreSplit()
     {
         var date = new LocalDate(2021, 3, 1);
